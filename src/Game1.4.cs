@@ -713,7 +713,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game {
 
 			talkingCounter = 10;
 			talkingIdx_hero = -1;
-			talkingIdx_oldMan = (int)MJustAnotherEnum.OldMan_BorderWarn;
+			talkingIdx_oldMan = 18;
 			{
 				this.PauseState_isPaused = true;
 				options_lookAtOldMan();
@@ -849,7 +849,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game {
 					if (Enemies[i].Check_CollisionDetect_AttackList(ref hero.L_attackingTris)) {
 						// An enemy holding BLOCK stops the hit only when the hero is in front of
 						// it. FINISH_POISON bypasses blocking entirely.
-						if (hero.Action != (int)Hero.Actions.FINISH_POISON && Enemies[i].Action == (int)Enemy.Actions.BLOCK && !calc_isAttackFromBehind(ref hero.POS, ref Enemies[i].POS, ref Enemies[i].ROT)) {
+						if (hero.Action != (int)CommonVars.Action_attack_chargeRelease && Enemies[i].Action == (int)CommonVars.Action_block && !calc_isAttackFromBehind(ref hero.POS, ref Enemies[i].POS, ref Enemies[i].ROT)) {
 
 							// =================
 							// hero got blocked
@@ -899,7 +899,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game {
 								skinningData = (SkinnedModelXbox.SkinningData)Content.Load<Model>("Models/Characters/Animations/ap_char_blockBroken").Tag;
 								load_setupAnimationPlayer(ref Enemies[i].ap, false);
 
-								Enemies[i].Action = (int)Enemy.Actions.DO_BLOCKBROKEN;
+								Enemies[i].Action = (int)CommonVars.Action_blockBroken;
 								Enemies[i].TryAction = -1;
 
 								hero.help_getForceFromPOS(ref Enemies[i].POS, hero.attackStrength * 0.50f);
@@ -910,12 +910,12 @@ public partial class Game1 : Microsoft.Xna.Framework.Game {
 								hero.attackWasBlocked = true;
 								hero.L_attackingTris.Clear();
 							}
-						} else if (hero.Action == (int)Hero.Actions.FINISH_POISON) {
+						} else if (hero.Action == (int)CommonVars.Action_attack_chargeRelease) {
 							calc_deathType(false, 8, i, 0);
 
 
 							Enemies.RemoveAt(i);
-						} else if (hero.Action != (int)Hero.Actions.FINISH_POISON && Enemies[i].L_attackingTris.Count > 0) {
+						} else if (hero.Action != (int)CommonVars.Action_attack_chargeRelease && Enemies[i].L_attackingTris.Count > 0) {
 							if (hero.Check_CollisionDetect_AttackList(ref Enemies[i].L_attackingTris)) {
 								screenFlash_swordsClashed = true;
 
@@ -943,17 +943,17 @@ public partial class Game1 : Microsoft.Xna.Framework.Game {
 								// by hero action, and any other action uses 3.
 								shakeScreen(15); // force screenshake, as these attacks removes the hero.attackStrength-shakescreen
 
-								if (hero.Action == (int)Hero.Actions.SWORD_SLASH_FINISHER) {
+								if (hero.Action == (int)CommonVars.Action_attack_combo01) {
 									calc_deathType(false, 3, i, 0);
-								} else if (hero.Action == (int)Hero.Actions.SWORD_BAZOOKA) {
+								} else if (hero.Action == (int)CommonVars.Action_attack_combo02) {
 									calc_deathType(false, 4, i, 0);
-								} else if (hero.Action == (int)Hero.Actions.NECROMANCY) {
+								} else if (hero.Action == (int)CommonVars.Action_attack_combo03) {
 									calc_deathType(false, 5, i, 0);
-								} else if (hero.Action == (int)Hero.Actions.DARK_WORLD) {
+								} else if (hero.Action == (int)CommonVars.Action_attack_lunge) {
 									calc_deathType(false, 6, i, 0);
-								} else if (hero.Action == (int)Hero.Actions.INFERNO_PILLARS) {
+								} else if (hero.Action == (int)CommonVars.Action_attack_spin) {
 									calc_deathType(false, 7, i, 0);
-								} else if (hero.Action == (int)Hero.Actions.BOULDER_BOUNCE) {
+								} else if (hero.Action == (int)CommonVars.Action_attack_airLanding) {
 									calc_deathType(false, 9, i, 0);
 								} else {
 									calc_deathType(false, 3, i, 0);
@@ -964,8 +964,8 @@ public partial class Game1 : Microsoft.Xna.Framework.Game {
 						} else {
 							// A DEMON_Blocker that is running or about to strike turns to face the
 							// hero and blocks as if it were holding BLOCK.
-							if (Enemies[i].enemyType == (int)Enemy.EnemyTypes.DEMON_Blocker &&
-								(Enemies[i].Action == (int)Enemy.Actions.RUN || Enemies[i].Action == (int)Enemy.Actions.ALMOST_STRIKE)) {
+							if (Enemies[i].enemyType == (int)CommonVars.EnemyType_Dumb &&
+								(Enemies[i].Action == (int)CommonVars.Action_run || Enemies[i].Action == (int)CommonVars.Action_attack_chargeHold)) {
 								// almost strike it is..
 								Enemies[i].ROT = -hero.ROT;
 								screenFlash_swordsClashed = true;
@@ -994,17 +994,17 @@ public partial class Game1 : Microsoft.Xna.Framework.Game {
 							} else {
 								shakeScreen(15); // force screenshake, as these attacks removes the hero.attackStrength-shakescreen
 
-								if (hero.Action == (int)Hero.Actions.SWORD_SLASH_FINISHER) {
+								if (hero.Action == (int)CommonVars.Action_attack_combo01) {
 									calc_deathType(false, 3, i, 0);
-								} else if (hero.Action == (int)Hero.Actions.SWORD_BAZOOKA) {
+								} else if (hero.Action == (int)CommonVars.Action_attack_combo02) {
 									calc_deathType(false, 4, i, 0);
-								} else if (hero.Action == (int)Hero.Actions.NECROMANCY) {
+								} else if (hero.Action == (int)CommonVars.Action_attack_combo03) {
 									calc_deathType(false, 5, i, 0);
-								} else if (hero.Action == (int)Hero.Actions.DARK_WORLD) {
+								} else if (hero.Action == (int)CommonVars.Action_attack_lunge) {
 									calc_deathType(false, 6, i, 0);
-								} else if (hero.Action == (int)Hero.Actions.INFERNO_PILLARS) {
+								} else if (hero.Action == (int)CommonVars.Action_attack_spin) {
 									calc_deathType(false, 7, i, 0);
-								} else if (hero.Action == (int)Hero.Actions.BOULDER_BOUNCE) {
+								} else if (hero.Action == (int)CommonVars.Action_attack_airLanding) {
 									calc_deathType(false, 9, i, 0);
 								} else {
 									calc_deathType(false, 3, i, 0);
@@ -1038,7 +1038,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game {
 						// Adding half a turn sends the star back opposite the hero's facing.
 						// DARK_WORLD returns it faster, at 150 against 50, on a flatter bounce.
 						NinjaStars[i].ROT = hero.ROT + 0.5f * MathHelper.TwoPi;
-						if (hero.Action == (int)Hero.Actions.DARK_WORLD) {
+						if (hero.Action == (int)CommonVars.Action_attack_lunge) {
 							NinjaStars[i].bounceUpToY = NinjaStars[i].POS.Y + 8.0f;
 							NinjaStars[i].speed = 150.0f; // stars bounce back very fast at the enemy...
 							NinjaStars[i].speedY = 0.0f;

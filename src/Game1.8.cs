@@ -9,25 +9,12 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Storage;
-using Microsoft.Xna.Framework.Net;
 using SkinnedModelXbox;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Graphics;
 #endregion
 
 namespace Hypotenuse {
     public partial class Game1 : Microsoft.Xna.Framework.Game {
-
-        Effect shader_animated;
-
-        SkinningData skinningData;
-
-        Hero hero;
 
         /// <summary>
         /// Steps one enemy's animation, draws it and advances its state machine for this frame.
@@ -45,7 +32,7 @@ namespace Hypotenuse {
 
                 // This method never leaves idle; the idle clip keeps playing until Action is
                 // changed elsewhere.
-                case ENEMY.ACTION_IDLE:
+                case CommonVars.Action_idle:
 
                     refreshAnimationData(ref Enemies[eIdx].ap, ref Enemies[eIdx].POS, ref Enemies[eIdx].ROT, ref gameTime);
                     drawModel_animatedChar(ref thisModel, ref thisTexture, ref Enemies[eIdx].ap, ref Enemies[eIdx].lightDir_blue, ref Enemies[eIdx].lightDir_peach, ref shader_animated);
@@ -57,7 +44,7 @@ namespace Hypotenuse {
 
                 // Walking loops by hand: each time the clip finishes it is reset, and one footstep
                 // cue is flagged per cycle.
-                case ENEMY.ACTION_WALK01:
+                case CommonVars.Action_run:
 
                     refreshAnimationData(ref Enemies[eIdx].ap, ref Enemies[eIdx].POS, ref Enemies[eIdx].ROT, ref gameTime);
                     drawModel_animatedChar(ref thisModel, ref thisTexture, ref Enemies[eIdx].ap, ref Enemies[eIdx].lightDir_blue, ref Enemies[eIdx].lightDir_peach, ref shader_animated);
@@ -73,14 +60,14 @@ namespace Hypotenuse {
                 #region /// ACTION =  2 : (JUMP_PNT1)
 
                 // Jump start: once its clip finishes, the enemy moves to the in-air clip.
-                case ENEMY.ACTION_JUMP_PNT1:
+                case CommonVars.Action_jump_fromRun_takeOff:
 
                     refreshAnimationData(ref Enemies[eIdx].ap, ref Enemies[eIdx].POS, ref Enemies[eIdx].ROT, ref gameTime);
                     drawModel_animatedChar(ref thisModel, ref thisTexture, ref Enemies[eIdx].ap, ref Enemies[eIdx].lightDir_blue, ref Enemies[eIdx].lightDir_peach, ref shader_animated);
                     if(Enemies[eIdx].ap.hasFinishedAnimating) {
                         skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_jumpInAir").Tag as SkinningData;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = ENEMY.ACTION_JUMP_INAIR;
+                        Enemies[eIdx].Action = CommonVars.Action_jump_fromRun_inAirUp;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
@@ -90,7 +77,7 @@ namespace Hypotenuse {
                 #region /// ACTION =  3 : (JUMP_INAIR)
 
                 // This method never leaves the in-air state, since there is no finish check here.
-                case ENEMY.ACTION_JUMP_INAIR:
+                case CommonVars.Action_jump_fromRun_inAirUp:
 
                     refreshAnimationData(ref Enemies[eIdx].ap, ref Enemies[eIdx].POS, ref Enemies[eIdx].ROT, ref gameTime);
                     drawModel_animatedChar(ref thisModel, ref thisTexture, ref Enemies[eIdx].ap, ref Enemies[eIdx].lightDir_blue, ref Enemies[eIdx].lightDir_peach, ref shader_animated);
@@ -103,7 +90,7 @@ namespace Hypotenuse {
                 // Landing needs both the clip finished and the enemy at or below ground. If the
                 // clip ends while POS.Y is still above zero, this state keeps replaying the check
                 // every frame until the height reaches zero.
-                case ENEMY.ACTION_JUMP_PNT2:
+                case CommonVars.Action_jump_fromRun_inAirDown:
 
                     refreshAnimationData(ref Enemies[eIdx].ap, ref Enemies[eIdx].POS, ref Enemies[eIdx].ROT, ref gameTime);
                     drawModel_animatedChar(ref thisModel, ref thisTexture, ref Enemies[eIdx].ap, ref Enemies[eIdx].lightDir_blue, ref Enemies[eIdx].lightDir_peach, ref shader_animated);
@@ -114,7 +101,7 @@ namespace Hypotenuse {
                         Enemies[eIdx].blockHoldCounter = 0;
                         skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_jumpLanded").Tag as SkinningData;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = ENEMY.ACTION_JUMP_PNT3;
+                        Enemies[eIdx].Action = CommonVars.Action_jump_fromRun_landing;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
@@ -124,7 +111,7 @@ namespace Hypotenuse {
                 #region /// ACTION =  5 : (JUMP_PNT3)
 
                 // Landing recovery returns to idle and clears the block hold counter.
-                case ENEMY.ACTION_JUMP_PNT3:
+                case CommonVars.Action_jump_fromRun_landing:
 
                     refreshAnimationData(ref Enemies[eIdx].ap, ref Enemies[eIdx].POS, ref Enemies[eIdx].ROT, ref gameTime);
                     drawModel_animatedChar(ref thisModel, ref thisTexture, ref Enemies[eIdx].ap, ref Enemies[eIdx].lightDir_blue, ref Enemies[eIdx].lightDir_peach, ref shader_animated);
@@ -132,7 +119,7 @@ namespace Hypotenuse {
                         Enemies[eIdx].blockHoldCounter = 0;
                         skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_idle").Tag as SkinningData;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = ENEMY.ACTION_IDLE;
+                        Enemies[eIdx].Action = CommonVars.Action_idle;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
@@ -147,14 +134,14 @@ namespace Hypotenuse {
                 // the roll always pass. Because the roll repeats every frame, the exit is likely
                 // to come soon after the keyframe threshold. With N = 4 the chance of staying
                 // through 3 eligible frames is (3/4)^3, about 42 percent.
-                case ENEMY.ACTION_ATTACK_LUNGE:
+                case CommonVars.Action_attack_lunge:
 
                     refreshAnimationData(ref Enemies[eIdx].ap, ref Enemies[eIdx].POS, ref Enemies[eIdx].ROT, ref gameTime);
                     drawModel_animatedChar(ref thisModel, ref thisTexture, ref Enemies[eIdx].ap, ref Enemies[eIdx].lightDir_blue, ref Enemies[eIdx].lightDir_peach, ref shader_animated);
 
                     // SLOW types may cut the lunge short after keyframe 7. Once the roll passes, 1
                     // in 7 chains into CRAZY1 and the other 6 in 7 go idle.
-                    if(Enemies[eIdx].enemyType == Enemy.ENEMYTYPE_SLOW && rand.Next(Enemies[eIdx].actionRatio_oneIn) == 0
+                    if(Enemies[eIdx].enemyType == CommonVars.EnemyType_Aggressive && rand.Next(Enemies[eIdx].actionRatio_oneIn) == 0
                         && Enemies[eIdx].ap.actualKeyframe > 7) {//enough of lunge, time to start doing something else
                         // Each new attack gets a fresh attack ID before its thrust, and the thrust
                         // aims at the hero's position as it is this frame.
@@ -163,23 +150,23 @@ namespace Hypotenuse {
                             Enemies[eIdx].help_attackThrust(100, ref hero.POS);
                             skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_attack01").Tag as SkinningData;
                             load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                            Enemies[eIdx].Action = ENEMY.ACTION_ATTACK_CRAZY1;
+                            Enemies[eIdx].Action = CommonVars.Action_attack_combo01;
                             Enemies[eIdx].TryAction = -1;
                         } else {
                             Enemies[eIdx].help_stopAttack();
                             Enemies[eIdx].blockHoldCounter = 0;
                             skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_idle").Tag as SkinningData;
                             load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                            Enemies[eIdx].Action = ENEMY.ACTION_IDLE;
+                            Enemies[eIdx].Action = CommonVars.Action_idle;
                             Enemies[eIdx].TryAction = -1;
                         }
-                    } else if(Enemies[eIdx].enemyType == Enemy.ENEMYTYPE_MEDIUM && rand.Next(Enemies[eIdx].actionRatio_oneIn) == 0
+                    } else if(Enemies[eIdx].enemyType == CommonVars.EnemyType_Normal && rand.Next(Enemies[eIdx].actionRatio_oneIn) == 0
                         && Enemies[eIdx].ap.actualKeyframe > 5) {//enough of lunge, time to start doing something else
                         Enemies[eIdx].help_stopAttack();
                         Enemies[eIdx].blockHoldCounter = 0;
                         skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_idle").Tag as SkinningData;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = ENEMY.ACTION_IDLE;
+                        Enemies[eIdx].Action = CommonVars.Action_idle;
                         Enemies[eIdx].TryAction = -1;
                     } else if(Enemies[eIdx].ap.hasFinishedAnimating) {
                         Enemies[eIdx].help_cancelAllMomentum();
@@ -187,7 +174,7 @@ namespace Hypotenuse {
                         Enemies[eIdx].blockHoldCounter = 0;
                         skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_idle").Tag as SkinningData;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = ENEMY.ACTION_IDLE;
+                        Enemies[eIdx].Action = CommonVars.Action_idle;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
@@ -198,7 +185,7 @@ namespace Hypotenuse {
 
                 // Both block parts return to idle when their clip ends. They stop any attack and
                 // clear the block hold counter.
-                case ENEMY.ACTION_BLOCK_PNT1:
+                case CommonVars.Action_attack_airLanding:
 
                     refreshAnimationData(ref Enemies[eIdx].ap, ref Enemies[eIdx].POS, ref Enemies[eIdx].ROT, ref gameTime);
                     drawModel_animatedChar(ref thisModel, ref thisTexture, ref Enemies[eIdx].ap, ref Enemies[eIdx].lightDir_blue, ref Enemies[eIdx].lightDir_peach, ref shader_animated);
@@ -207,7 +194,7 @@ namespace Hypotenuse {
                         Enemies[eIdx].blockHoldCounter = 0;
                         skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_idle").Tag as SkinningData;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = ENEMY.ACTION_IDLE;
+                        Enemies[eIdx].Action = CommonVars.Action_idle;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
@@ -216,7 +203,7 @@ namespace Hypotenuse {
 
                 #region /// ACTION = 106 : (BLOCK_PNT3)
 
-                case ENEMY.ACTION_BLOCK_PNT3:
+                case CommonVars.Action_attack_spin:
 
                     refreshAnimationData(ref Enemies[eIdx].ap, ref Enemies[eIdx].POS, ref Enemies[eIdx].ROT, ref gameTime);
                     drawModel_animatedChar(ref thisModel, ref thisTexture, ref Enemies[eIdx].ap, ref Enemies[eIdx].lightDir_blue, ref Enemies[eIdx].lightDir_peach, ref shader_animated);
@@ -225,7 +212,7 @@ namespace Hypotenuse {
                         Enemies[eIdx].blockHoldCounter = 0;
                         skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_idle").Tag as SkinningData;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = ENEMY.ACTION_IDLE;
+                        Enemies[eIdx].Action = CommonVars.Action_idle;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
@@ -237,37 +224,37 @@ namespace Hypotenuse {
                 // Combo chaining after CRAZY1. For SLOW (after keyframe 7) and MEDIUM (after
                 // keyframe 5) there is no ratio roll: once past the threshold, the enemy always
                 // leaves this state on that frame.
-                case ENEMY.ACTION_ATTACK_CRAZY1:
+                case CommonVars.Action_attack_combo01:
 
                     refreshAnimationData(ref Enemies[eIdx].ap, ref Enemies[eIdx].POS, ref Enemies[eIdx].ROT, ref gameTime);
                     drawModel_animatedChar(ref thisModel, ref thisTexture, ref Enemies[eIdx].ap, ref Enemies[eIdx].lightDir_blue, ref Enemies[eIdx].lightDir_peach, ref shader_animated);
 
                     // SLOW odds: 1/2 lunge, then 1/2 of the rest CRAZY2, so 1/4 CRAZY2 and 1/4
                     // idle.
-                    if(Enemies[eIdx].enemyType == Enemy.ENEMYTYPE_SLOW && Enemies[eIdx].ap.actualKeyframe > 7) {
+                    if(Enemies[eIdx].enemyType == CommonVars.EnemyType_Aggressive && Enemies[eIdx].ap.actualKeyframe > 7) {
                         if(rand.Next(2) == 0) {//Do The Crazy attack again!!!
                             Enemies[eIdx].help_createNewAttackID();
                             Enemies[eIdx].help_attackThrust(100, ref hero.POS);
                             skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_attackLunge").Tag as SkinningData;
                             load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                            Enemies[eIdx].Action = ENEMY.ACTION_ATTACK_LUNGE;
+                            Enemies[eIdx].Action = CommonVars.Action_attack_lunge;
                             Enemies[eIdx].TryAction = -1;
                         } else if(rand.Next(2) == 0) {//Do next attack2!!!
                             Enemies[eIdx].help_createNewAttackID();
                             Enemies[eIdx].help_attackThrust(100, ref hero.POS);
                             skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_attack02").Tag as SkinningData;
                             load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                            Enemies[eIdx].Action = ENEMY.ACTION_ATTACK_CRAZY2;
+                            Enemies[eIdx].Action = CommonVars.Action_attack_combo02;
                             Enemies[eIdx].TryAction = -1;
                         } else {
                             Enemies[eIdx].help_stopAttack();
                             Enemies[eIdx].blockHoldCounter = 0;
                             skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_idle").Tag as SkinningData;
                             load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                            Enemies[eIdx].Action = ENEMY.ACTION_IDLE;
+                            Enemies[eIdx].Action = CommonVars.Action_idle;
                             Enemies[eIdx].TryAction = -1;
                         }
-                    } else if(Enemies[eIdx].enemyType == Enemy.ENEMYTYPE_MEDIUM && Enemies[eIdx].ap.actualKeyframe > 5) {
+                    } else if(Enemies[eIdx].enemyType == CommonVars.EnemyType_Normal && Enemies[eIdx].ap.actualKeyframe > 5) {
                         // MEDIUM odds: 1/4 back to the lunge, 3/4 on to CRAZY2. MEDIUM never goes
                         // idle from this branch.
                         if(rand.Next(4) == 0) {//decide to do again the FIRST attack, or not!
@@ -275,14 +262,14 @@ namespace Hypotenuse {
                             Enemies[eIdx].help_attackThrust(100, ref hero.POS);
                             skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_attackLunge").Tag as SkinningData;
                             load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                            Enemies[eIdx].Action = ENEMY.ACTION_ATTACK_LUNGE;
+                            Enemies[eIdx].Action = CommonVars.Action_attack_lunge;
                             Enemies[eIdx].TryAction = -1;
                         } else {//Do next attack2!!!
                             Enemies[eIdx].help_createNewAttackID();
                             Enemies[eIdx].help_attackThrust(100, ref hero.POS);
                             skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_attack02").Tag as SkinningData;
                             load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                            Enemies[eIdx].Action = ENEMY.ACTION_ATTACK_CRAZY2;
+                            Enemies[eIdx].Action = CommonVars.Action_attack_combo02;
                             Enemies[eIdx].TryAction = -1;
                         }
                     } else {//DEFAULT!
@@ -292,7 +279,7 @@ namespace Hypotenuse {
                             Enemies[eIdx].help_attackThrust(100, ref hero.POS);
                             skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_attack02").Tag as SkinningData;
                             load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                            Enemies[eIdx].Action = ENEMY.ACTION_ATTACK_CRAZY2;
+                            Enemies[eIdx].Action = CommonVars.Action_attack_combo02;
                             Enemies[eIdx].TryAction = -1;
 
                         } else if(Enemies[eIdx].ap.hasFinishedAnimating) {
@@ -300,7 +287,7 @@ namespace Hypotenuse {
                             Enemies[eIdx].blockHoldCounter = 0;
                             skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_idle").Tag as SkinningData;
                             load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                            Enemies[eIdx].Action = ENEMY.ACTION_IDLE;
+                            Enemies[eIdx].Action = CommonVars.Action_idle;
                             Enemies[eIdx].TryAction = -1;
                         }
                     }
@@ -313,36 +300,36 @@ namespace Hypotenuse {
                 // Combo chaining after CRAZY2, using the same thresholds as CRAZY1. For SLOW and
                 // MEDIUM, every outcome is another attack, so neither type goes idle from its own
                 // branch here.
-                case ENEMY.ACTION_ATTACK_CRAZY2:
+                case CommonVars.Action_attack_combo02:
 
                     refreshAnimationData(ref Enemies[eIdx].ap, ref Enemies[eIdx].POS, ref Enemies[eIdx].ROT, ref gameTime);
                     drawModel_animatedChar(ref thisModel, ref thisTexture, ref Enemies[eIdx].ap, ref Enemies[eIdx].lightDir_blue, ref Enemies[eIdx].lightDir_peach, ref shader_animated);
 
                     // SLOW odds: 1/2 lunge, 1/4 CRAZY1, 1/4 CRAZY3.
-                    if(Enemies[eIdx].enemyType == Enemy.ENEMYTYPE_SLOW && Enemies[eIdx].ap.actualKeyframe > 7) {
+                    if(Enemies[eIdx].enemyType == CommonVars.EnemyType_Aggressive && Enemies[eIdx].ap.actualKeyframe > 7) {
                         if(rand.Next(2) == 0) {//Do The Crazy attack again!!!
                             Enemies[eIdx].help_createNewAttackID();
                             Enemies[eIdx].help_attackThrust(100, ref hero.POS);
                             skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_attackLunge").Tag as SkinningData;
                             load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                            Enemies[eIdx].Action = ENEMY.ACTION_ATTACK_LUNGE;
+                            Enemies[eIdx].Action = CommonVars.Action_attack_lunge;
                             Enemies[eIdx].TryAction = -1;
                         } else if(rand.Next(2) == 0) {//Do next attack2!!!
                             Enemies[eIdx].help_createNewAttackID();
                             Enemies[eIdx].help_attackThrust(100, ref hero.POS);
                             skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_attack01").Tag as SkinningData;
                             load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                            Enemies[eIdx].Action = ENEMY.ACTION_ATTACK_CRAZY1;
+                            Enemies[eIdx].Action = CommonVars.Action_attack_combo01;
                             Enemies[eIdx].TryAction = -1;
                         } else {
                             Enemies[eIdx].help_createNewAttackID();
                             Enemies[eIdx].help_attackThrust(100, ref hero.POS);
                             skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_attack03").Tag as SkinningData;
                             load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                            Enemies[eIdx].Action = ENEMY.ACTION_ATTACK_CRAZY3;
+                            Enemies[eIdx].Action = CommonVars.Action_attack_combo03;
                             Enemies[eIdx].TryAction = -1;
                         }
-                    } else if(Enemies[eIdx].enemyType == Enemy.ENEMYTYPE_MEDIUM && Enemies[eIdx].ap.actualKeyframe > 5) {
+                    } else if(Enemies[eIdx].enemyType == CommonVars.EnemyType_Normal && Enemies[eIdx].ap.actualKeyframe > 5) {
                         // MEDIUM odds come from two nested rolls. The first gives 1/3 lunge. Of
                         // the other 2/3, one in 5 goes to CRAZY1 (2/15 overall) and the rest go to
                         // CRAZY3 (8/15 overall).
@@ -351,21 +338,21 @@ namespace Hypotenuse {
                             Enemies[eIdx].help_attackThrust(100, ref hero.POS);
                             skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_attackLunge").Tag as SkinningData;
                             load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                            Enemies[eIdx].Action = ENEMY.ACTION_ATTACK_LUNGE;
+                            Enemies[eIdx].Action = CommonVars.Action_attack_lunge;
                             Enemies[eIdx].TryAction = -1;
                         } else if(rand.Next(5) == 0) {//decide to do again the FIRST attack, or not!
                             Enemies[eIdx].help_createNewAttackID();
                             Enemies[eIdx].help_attackThrust(100, ref hero.POS);
                             skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_attack01").Tag as SkinningData;
                             load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                            Enemies[eIdx].Action = ENEMY.ACTION_ATTACK_CRAZY1;
+                            Enemies[eIdx].Action = CommonVars.Action_attack_combo01;
                             Enemies[eIdx].TryAction = -1;
                         } else {
                             Enemies[eIdx].help_createNewAttackID();
                             Enemies[eIdx].help_attackThrust(100, ref hero.POS);
                             skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_attack03").Tag as SkinningData;
                             load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                            Enemies[eIdx].Action = ENEMY.ACTION_ATTACK_CRAZY3;
+                            Enemies[eIdx].Action = CommonVars.Action_attack_combo03;
                             Enemies[eIdx].TryAction = -1;
                         }
                     } else {//DEFAULT!
@@ -375,7 +362,7 @@ namespace Hypotenuse {
                             Enemies[eIdx].help_attackThrust(100, ref hero.POS);
                             skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_attack03").Tag as SkinningData;
                             load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                            Enemies[eIdx].Action = ENEMY.ACTION_ATTACK_CRAZY3;
+                            Enemies[eIdx].Action = CommonVars.Action_attack_combo03;
                             Enemies[eIdx].TryAction = -1;
 
                         } else if(Enemies[eIdx].ap.hasFinishedAnimating) {
@@ -383,7 +370,7 @@ namespace Hypotenuse {
                             Enemies[eIdx].blockHoldCounter = 0;
                             skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_idle").Tag as SkinningData;
                             load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                            Enemies[eIdx].Action = ENEMY.ACTION_IDLE;
+                            Enemies[eIdx].Action = CommonVars.Action_idle;
                             Enemies[eIdx].TryAction = -1;
                         }
                     }
@@ -395,42 +382,42 @@ namespace Hypotenuse {
 
                 // CRAZY3 ends the combo: the only follow-up is the lunge, otherwise the enemy goes
                 // idle.
-                case ENEMY.ACTION_ATTACK_CRAZY3:
+                case CommonVars.Action_attack_combo03:
 
                     refreshAnimationData(ref Enemies[eIdx].ap, ref Enemies[eIdx].POS, ref Enemies[eIdx].ROT, ref gameTime);
                     drawModel_animatedChar(ref thisModel, ref thisTexture, ref Enemies[eIdx].ap, ref Enemies[eIdx].lightDir_blue, ref Enemies[eIdx].lightDir_peach, ref shader_animated);
 
                     // For SLOW and MEDIUM alike, once past the threshold: 1/4 lunge, 3/4 idle.
-                    if(Enemies[eIdx].enemyType == Enemy.ENEMYTYPE_SLOW && Enemies[eIdx].ap.actualKeyframe > 7) {
+                    if(Enemies[eIdx].enemyType == CommonVars.EnemyType_Aggressive && Enemies[eIdx].ap.actualKeyframe > 7) {
                         if(rand.Next(4) == 0) {//Do The Crazy attack again!!!
                             Enemies[eIdx].help_createNewAttackID();
                             Enemies[eIdx].help_attackThrust(100, ref hero.POS);
                             skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_attackLunge").Tag as SkinningData;
                             load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                            Enemies[eIdx].Action = ENEMY.ACTION_ATTACK_LUNGE;
+                            Enemies[eIdx].Action = CommonVars.Action_attack_lunge;
                             Enemies[eIdx].TryAction = -1;
                         } else {
                             Enemies[eIdx].help_stopAttack();
                             Enemies[eIdx].blockHoldCounter = 0;
                             skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_idle").Tag as SkinningData;
                             load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                            Enemies[eIdx].Action = ENEMY.ACTION_IDLE;
+                            Enemies[eIdx].Action = CommonVars.Action_idle;
                             Enemies[eIdx].TryAction = -1;
                         }
-                    } else if(Enemies[eIdx].enemyType == Enemy.ENEMYTYPE_MEDIUM && Enemies[eIdx].ap.actualKeyframe > 5) {
+                    } else if(Enemies[eIdx].enemyType == CommonVars.EnemyType_Normal && Enemies[eIdx].ap.actualKeyframe > 5) {
                         if(rand.Next(4) == 0) {//decide to do again the FIRST attack, or not!
                             Enemies[eIdx].help_createNewAttackID();
                             Enemies[eIdx].help_attackThrust(100, ref hero.POS);
                             skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_attackLunge").Tag as SkinningData;
                             load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                            Enemies[eIdx].Action = ENEMY.ACTION_ATTACK_LUNGE;
+                            Enemies[eIdx].Action = CommonVars.Action_attack_lunge;
                             Enemies[eIdx].TryAction = -1;
                         } else {
                             Enemies[eIdx].help_stopAttack();
                             Enemies[eIdx].blockHoldCounter = 0;
                             skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_idle").Tag as SkinningData;
                             load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                            Enemies[eIdx].Action = ENEMY.ACTION_IDLE;
+                            Enemies[eIdx].Action = CommonVars.Action_idle;
                             Enemies[eIdx].TryAction = -1;
                         }
                     } else if(Enemies[eIdx].ap.hasFinishedAnimating) {//DEFAULT!
@@ -438,7 +425,7 @@ namespace Hypotenuse {
                         Enemies[eIdx].blockHoldCounter = 0;
                         skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_idle").Tag as SkinningData;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = ENEMY.ACTION_IDLE;
+                        Enemies[eIdx].Action = CommonVars.Action_idle;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
@@ -450,7 +437,7 @@ namespace Hypotenuse {
                 // The charge release leads into a second part. When the first clip ends, a new
                 // attack ID is made and a much larger thrust (2000 against the usual 100) is aimed
                 // at holding_heroPOS, not at the hero's current position.
-                case ENEMY.ACTION_ATTACK_CHARGE_RELEASE:
+                case CommonVars.Action_attack_chargeHold:
 
                     refreshAnimationData(ref Enemies[eIdx].ap, ref Enemies[eIdx].POS, ref Enemies[eIdx].ROT, ref gameTime);
                     drawModel_animatedChar(ref thisModel, ref thisTexture, ref Enemies[eIdx].ap, ref Enemies[eIdx].lightDir_blue, ref Enemies[eIdx].lightDir_peach, ref shader_animated);
@@ -460,7 +447,7 @@ namespace Hypotenuse {
                         Enemies[eIdx].help_attackThrust(2000, ref Enemies[eIdx].holding_heroPOS);
                         skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_attackChargeRelease").Tag as SkinningData;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = ENEMY.ACTION_ATTACK_CHARGE_RELEASE2;
+                        Enemies[eIdx].Action = CommonVars.Action_attack_chargeRelease;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
@@ -470,7 +457,7 @@ namespace Hypotenuse {
                 #region /// ACTION = 108 : (CHARGE_RELEASE2)
 
                 // After the second release clip, the attack stops and the enemy goes idle.
-                case ENEMY.ACTION_ATTACK_CHARGE_RELEASE2:
+                case CommonVars.Action_attack_chargeRelease:
 
                     refreshAnimationData(ref Enemies[eIdx].ap, ref Enemies[eIdx].POS, ref Enemies[eIdx].ROT, ref gameTime);
                     drawModel_animatedChar(ref thisModel, ref thisTexture, ref Enemies[eIdx].ap, ref Enemies[eIdx].lightDir_blue, ref Enemies[eIdx].lightDir_peach, ref shader_animated);
@@ -480,7 +467,7 @@ namespace Hypotenuse {
                         Enemies[eIdx].blockHoldCounter = 0;
                         skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_idle").Tag as SkinningData;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = ENEMY.ACTION_IDLE;
+                        Enemies[eIdx].Action = CommonVars.Action_idle;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
@@ -490,7 +477,7 @@ namespace Hypotenuse {
                 #region /// ACTION = 12 : (DYING)
 
                 // This method never leaves the dying state, since there is no finish check here.
-                case ENEMY.ACTION_DYING:
+                case CommonVars.Action_block:
 
                     refreshAnimationData(ref Enemies[eIdx].ap, ref Enemies[eIdx].POS, ref Enemies[eIdx].ROT, ref gameTime);
                     drawModel_animatedChar(ref thisModel, ref thisTexture, ref Enemies[eIdx].ap, ref Enemies[eIdx].lightDir_blue, ref Enemies[eIdx].lightDir_peach, ref shader_animated);
@@ -502,7 +489,7 @@ namespace Hypotenuse {
 
                 // The end of dying returns to idle. Nothing here stops an attack, unlike most of
                 // the other returns to idle.
-                case ENEMY.ACTION_DYING_END:
+                case CommonVars.Action_blockToIdle:
 
                     refreshAnimationData(ref Enemies[eIdx].ap, ref Enemies[eIdx].POS, ref Enemies[eIdx].ROT, ref gameTime);
                     drawModel_animatedChar(ref thisModel, ref thisTexture, ref Enemies[eIdx].ap, ref Enemies[eIdx].lightDir_blue, ref Enemies[eIdx].lightDir_peach, ref shader_animated);
@@ -510,7 +497,7 @@ namespace Hypotenuse {
                         Enemies[eIdx].blockHoldCounter = 0;
                         skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_idle").Tag as SkinningData;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = ENEMY.ACTION_IDLE;
+                        Enemies[eIdx].Action = CommonVars.Action_idle;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
@@ -521,7 +508,7 @@ namespace Hypotenuse {
 
                 // A hit reaction returns to idle when its clip ends. Like the end of dying, it
                 // does not call help_stopAttack.
-                case ENEMY.ACTION_HIT_REACTION:
+                case CommonVars.Action_blockBroken:
 
                     refreshAnimationData(ref Enemies[eIdx].ap, ref Enemies[eIdx].POS, ref Enemies[eIdx].ROT, ref gameTime);
                     drawModel_animatedChar(ref thisModel, ref thisTexture, ref Enemies[eIdx].ap, ref Enemies[eIdx].lightDir_blue, ref Enemies[eIdx].lightDir_peach, ref shader_animated);
@@ -529,7 +516,7 @@ namespace Hypotenuse {
                         Enemies[eIdx].blockHoldCounter = 0;
                         skinningData = Content.Load<Model>(@"Models/Characters/Animations/ap_char_idle").Tag as SkinningData;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = ENEMY.ACTION_IDLE;
+                        Enemies[eIdx].Action = CommonVars.Action_idle;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
@@ -541,19 +528,5 @@ namespace Hypotenuse {
                 break;
             }
         }
-
-
-
-        /// <summary>
-        /// Indexed by eIdx; the ref arguments above reach this list's elements directly through the
-        /// indexer.
-        /// </summary>
-        private List<Enemy> Enemies;
-
-        /// <summary>
-        /// Shared by all enemies, so every roll made for one enemy shifts the sequence the others
-        /// get.
-        /// </summary>
-        private Random rand;
     }
 }

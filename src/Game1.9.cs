@@ -6,29 +6,6 @@ namespace Hypotenuse
 
     public partial class Game1 : Game
     {
-        private GraphicsDeviceManager graphics;
-        private SpriteBatch spriteBatch;
-        private Matrix cameraRenderMatrix;
-        private Matrix projectionMatrix;
-        private Hero hero;
-        private bool PauseState_isPaused;
-        private bool gameStarted;
-        private int killsCount;
-        private Texture2D t_infoBoard;
-        private int talkingIdx_oldMan;
-        private Texture2D t_overlayTexture;
-        private Vector2 windowOffset;
-        private Rectangle screenRect;
-        private Matrix[] gRender_transforms;
-        private Vector3 cameraPOS;
-        private int ninjaStarsCount;
-        private int scrollsCount;
-        private Vector3 infoManPOS;
-        private Texture2D[] t_oldManTalking;
-        private Texture2D[] t_numbers;
-        private Vector3 screenPOS;
-        private Vector2 dataNumbersOffset;
-
         /// <summary>
         /// Draws the old man's speech panel and score board at his projected screen spot. Drawing
         /// happens either when the projected depth is in front of the far plane, or, failing that,

@@ -26,8 +26,8 @@ namespace Hypotenuse {
         SkinningData skinningData;      // Doesn't get user, but important to use for animations nonetheless.
 
         // For camera and models.
-        Matrix[] gRender_transforms = new Matrix[59],           // Stored transformation matices for gRender_model;
-          cameraRenderMatrix;                                   // What the camera sees.
+        Matrix[] gRender_transforms = new Matrix[59];           // Stored transformation matices for gRender_model;
+        Matrix cameraRenderMatrix;                              // What the camera sees.
         Matrix projectionMatrix;                                // Used for special model operations.
         /// <summary>
         /// Starts at the origin pointing up; its position is moved to the point being tested for
@@ -46,6 +46,10 @@ namespace Hypotenuse {
         ControlReader controller;       // Interprets the controls, and controls the game.
         World world;
         Hero hero;                      // Hero class.
+        /// <summary>
+        /// Shared by all enemies, so every roll made for one enemy shifts the sequence the others
+        /// get.
+        /// </summary>
         Random rand;                    // Random generator.
 
         AudioEngine audioEngine;
@@ -110,6 +114,10 @@ namespace Hypotenuse {
           scrollsCount = 3;
         bool hasReleasedEnemies = false; // if this is true and CE.towerLevelController == 0, reset hasReleasedEnemies to false.
 
+        /// <summary>
+        /// Indexed by eIdx; the ref arguments in draw_ingame_enemies_atAction reach this list's
+        /// elements directly through the indexer.
+        /// </summary>
         List<Enemy> Enemies = new List<Enemy>();
         Model m_enemy; // model of enemies is important
 

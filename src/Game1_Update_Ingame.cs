@@ -69,8 +69,8 @@ namespace Hypotenuse
 
                         // A vertical speed is given only when the hero or this enemy is airborne.
                         // Otherwise the star flies level.
-                        if (hero.Action == Hero.STATES.RUNNING_JUMPINAIR || hero.Action == Hero.STATES.RUNNING_JUMPINAIR_FALLING ||
-                        Enemies[i].Action == Enemy.STATES.RUNNING_JUMPINAIR || Enemies[i].Action == Enemy.STATES.RUNNING_JUMPINAIR_FALLING)
+                        if (hero.Action == CommonVars.Action_jump_fromRun_inAirUp || hero.Action == CommonVars.Action_jump_fromRun_inAirDown ||
+                        Enemies[i].Action == CommonVars.Action_jump_fromRun_inAirUp || Enemies[i].Action == CommonVars.Action_jump_fromRun_inAirDown)
                         {
                             // dst_z is reused here to hold the vertical gap, not the z offset.
                             // Example: a gap of 100 with distToHero 500 gives ratio 100/(500-100)
@@ -153,7 +153,7 @@ namespace Hypotenuse
                         if (!hero.isDead && !hero.isUsingScroll && hero.Check_CollisionDetect_AttackList(ref Enemies[i].L_attackingTris))
                         {
                             //attacks from behind and the charge release attack can't be blocked
-                            if (Enemies[i].Action != Enemy.STATES.HOLD_CHARGEATTACKRELEASE && hero.Check_BlockingStatus() && !calc_isAttackFromBehind(ref Enemies[i].POS, ref hero.POS, ref hero.ROT))
+                            if (Enemies[i].Action != CommonVars.Action_attack_chargeRelease && hero.Check_BlockingStatus() && !calc_isAttackFromBehind(ref Enemies[i].POS, ref hero.POS, ref hero.ROT))
                             {
                                 // The first block reaction and the clearing of the triangle list
                                 // run before the fresh-or-held split, so the same hit cannot
@@ -194,7 +194,7 @@ namespace Hypotenuse
                                 }
                             }
                             //death
-                            else if (Enemies[i].Action == Enemy.STATES.HOLD_CHARGEATTACKRELEASE)
+                            else if (Enemies[i].Action == CommonVars.Action_attack_chargeRelease)
                             {
                                 shakeScreen(15);
                                 // With no scrolls left the hero dies. Otherwise a scroll is spent
@@ -223,7 +223,7 @@ namespace Hypotenuse
                                 }
                             }
                             //if both attack each other
-                            else if (Enemies[i].Action != Enemy.STATES.HOLD_CHARGEATTACKRELEASE && hero.L_attackingTris.Count > 0)
+                            else if (Enemies[i].Action != CommonVars.Action_attack_chargeRelease && hero.L_attackingTris.Count > 0)
                             {
                                 // When the two attack shapes overlap, the swords clash. Both
                                 // attacks are cancelled, and each side is pushed by half the
@@ -255,22 +255,22 @@ namespace Hypotenuse
                                         // back to 3.
                                         switch (Enemies[i].Action)
                                         {
-                                            case Enemy.STATES.ATTACKING01:
+                                            case CommonVars.Action_attack_combo01:
                                                 calc_deathType(true, 3, i, 0);
                                                 break;
-                                            case Enemy.STATES.ATTACKING02:
+                                            case CommonVars.Action_attack_combo02:
                                                 calc_deathType(true, 4, i, 0);
                                                 break;
-                                            case Enemy.STATES.ATTACKING03:
+                                            case CommonVars.Action_attack_combo03:
                                                 calc_deathType(true, 5, i, 0);
                                                 break;
-                                            case Enemy.STATES.ATTACKING_THRUST_ADVANCE:
+                                            case CommonVars.Action_attack_lunge:
                                                 calc_deathType(true, 6, i, 0);
                                                 break;
-                                            case Enemy.STATES.ATTACKING_RUNNING_JUMP:
+                                            case CommonVars.Action_attack_spin:
                                                 calc_deathType(true, 7, i, 0);
                                                 break;
-                                            case Enemy.STATES.ATTACKING_AIRLANDING:
+                                            case CommonVars.Action_attack_airLanding:
                                                 calc_deathType(true, 9, i, 0);
                                                 break;
                                             default:
@@ -302,22 +302,22 @@ namespace Hypotenuse
                                     hero.help_clearAttack();
                                     switch (Enemies[i].Action)
                                     {
-                                        case Enemy.STATES.ATTACKING01:
+                                        case CommonVars.Action_attack_combo01:
                                             calc_deathType(true, 3, i, 0);
                                             break;
-                                        case Enemy.STATES.ATTACKING02:
+                                        case CommonVars.Action_attack_combo02:
                                             calc_deathType(true, 4, i, 0);
                                             break;
-                                        case Enemy.STATES.ATTACKING03:
+                                        case CommonVars.Action_attack_combo03:
                                             calc_deathType(true, 5, i, 0);
                                             break;
-                                        case Enemy.STATES.ATTACKING_THRUST_ADVANCE:
+                                        case CommonVars.Action_attack_lunge:
                                             calc_deathType(true, 6, i, 0);
                                             break;
-                                        case Enemy.STATES.ATTACKING_RUNNING_JUMP:
+                                        case CommonVars.Action_attack_spin:
                                             calc_deathType(true, 7, i, 0);
                                             break;
-                                        case Enemy.STATES.ATTACKING_AIRLANDING:
+                                        case CommonVars.Action_attack_airLanding:
                                             calc_deathType(true, 9, i, 0);
                                             break;
                                         default:
@@ -359,7 +359,7 @@ namespace Hypotenuse
                                         NinjaStars[ii].ROT = (float)(Enemies[i].ROT + Math.PI);
 
                                         //if enemy is thrusting forward through enemy's lunge, then it will hit with higher force
-                                        if (Enemies[i].Action == Enemy.STATES.ATTACKING_THRUST_ADVANCE)
+                                        if (Enemies[i].Action == CommonVars.Action_attack_lunge)
                                         {
                                             // A lunge sends the star off faster (150) and with a
                                             // lower bounce (8) than other swings, which use 50 and
@@ -393,18 +393,18 @@ namespace Hypotenuse
         {
             //simply returns true if animation is done playing
             //or if blocking is released early enough
-            if ((Enemies[eIdx].Action == Enemy.STATES.RUNNING_JUMP_LANDING && Enemies[eIdx].ap.hasFinishedAnimating) ||
-                (Enemies[eIdx].Action == Enemy.STATES.ATTACKING01 && Enemies[eIdx].ap.hasFinishedAnimating) ||
-                (Enemies[eIdx].Action == Enemy.STATES.ATTACKING02 && Enemies[eIdx].ap.hasFinishedAnimating) ||
-                (Enemies[eIdx].Action == Enemy.STATES.ATTACKING03 && Enemies[eIdx].ap.hasFinishedAnimating) ||
-                (Enemies[eIdx].Action == Enemy.STATES.ATTACKING_THRUST_ADVANCE && Enemies[eIdx].ap.hasFinishedAnimating) ||
-                (Enemies[eIdx].Action == Enemy.STATES.ATTACKING_AIRLANDING && Enemies[eIdx].ap.hasFinishedAnimating) ||
-                (Enemies[eIdx].Action == Enemy.STATES.ATTACKING_RUNNING_JUMP && Enemies[eIdx].ap.hasFinishedAnimating) ||
-                (Enemies[eIdx].Action == Enemy.STATES.CHARGEATTACK_CHARGEHOLD && Enemies[eIdx].ap.hasFinishedAnimating) ||
-                (Enemies[eIdx].Action == Enemy.STATES.HOLD_CHARGEATTACKRELEASE && Enemies[eIdx].ap.hasFinishedAnimating) ||
-                (Enemies[eIdx].Action == Enemy.STATES.BLOCKING_FROMIDLE && (Enemies[eIdx].blockHoldCounter < 10 && Enemies[eIdx].block_keepHoldingCounter == 0)) ||
-                (Enemies[eIdx].Action == Enemy.STATES.BLOCKING_BROKEN && Enemies[eIdx].ap.hasFinishedAnimating) ||
-                (Enemies[eIdx].Action == Enemy.STATES.BLOCKING_TOIDLE && (Enemies[eIdx].ap.hasFinishedAnimating || Enemies[eIdx].blockHoldCounter < 10)))
+            if ((Enemies[eIdx].Action == CommonVars.Action_jump_fromRun_landing && Enemies[eIdx].ap.hasFinishedAnimating) ||
+                (Enemies[eIdx].Action == CommonVars.Action_attack_combo01 && Enemies[eIdx].ap.hasFinishedAnimating) ||
+                (Enemies[eIdx].Action == CommonVars.Action_attack_combo02 && Enemies[eIdx].ap.hasFinishedAnimating) ||
+                (Enemies[eIdx].Action == CommonVars.Action_attack_combo03 && Enemies[eIdx].ap.hasFinishedAnimating) ||
+                (Enemies[eIdx].Action == CommonVars.Action_attack_lunge && Enemies[eIdx].ap.hasFinishedAnimating) ||
+                (Enemies[eIdx].Action == CommonVars.Action_attack_airLanding && Enemies[eIdx].ap.hasFinishedAnimating) ||
+                (Enemies[eIdx].Action == CommonVars.Action_attack_spin && Enemies[eIdx].ap.hasFinishedAnimating) ||
+                (Enemies[eIdx].Action == CommonVars.Action_attack_chargeHold && Enemies[eIdx].ap.hasFinishedAnimating) ||
+                (Enemies[eIdx].Action == CommonVars.Action_attack_chargeRelease && Enemies[eIdx].ap.hasFinishedAnimating) ||
+                (Enemies[eIdx].Action == CommonVars.Action_block && (Enemies[eIdx].blockHoldCounter < 10 && Enemies[eIdx].block_keepHoldingCounter == 0)) ||
+                (Enemies[eIdx].Action == CommonVars.Action_blockBroken && Enemies[eIdx].ap.hasFinishedAnimating) ||
+                (Enemies[eIdx].Action == CommonVars.Action_blockToIdle && (Enemies[eIdx].ap.hasFinishedAnimating || Enemies[eIdx].blockHoldCounter < 10)))
             {
                 return true;
             }
@@ -424,12 +424,12 @@ namespace Hypotenuse
             switch (Enemies[eIdx].TryAction)
             {
                 //try action as idle
-                case Enemy.STATES.IDLE:
-                    if (Enemies[eIdx].Action == Enemy.STATES.IDLE)
+                case CommonVars.Action_idle:
+                    if (Enemies[eIdx].Action == CommonVars.Action_idle)
                     {
                         Enemies[eIdx].TryAction = -1;
                     }
-                    else if (Enemies[eIdx].Action == Enemy.STATES.RUNNING || update_ingame_enemies_checkIfAnisDone(ref eIdx))
+                    else if (Enemies[eIdx].Action == CommonVars.Action_run || update_ingame_enemies_checkIfAnisDone(ref eIdx))
                     {
                         Enemies[eIdx].blockHoldCounter = 0;
 
@@ -437,119 +437,119 @@ namespace Hypotenuse
                         // before load_setupAnimationPlayer reads it for the enemy's player.
                         skinningData = (SkinningData)Content.Load<Model>(@"Models/Characters/Animations/ap_char_idle").Tag;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = Enemy.STATES.IDLE;
+                        Enemies[eIdx].Action = CommonVars.Action_idle;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
                 //try action as running
-                case Enemy.STATES.RUNNING:
-                    if (Enemies[eIdx].Action == Enemy.STATES.RUNNING)
+                case CommonVars.Action_run:
+                    if (Enemies[eIdx].Action == CommonVars.Action_run)
                     {
                         Enemies[eIdx].TryAction = -1;
                     }
-                    else if (Enemies[eIdx].Action == Enemy.STATES.IDLE || update_ingame_enemies_checkIfAnisDone(ref eIdx))
+                    else if (Enemies[eIdx].Action == CommonVars.Action_idle || update_ingame_enemies_checkIfAnisDone(ref eIdx))
                     {
                         skinningData = (SkinningData)Content.Load<Model>(@"Models/Characters/Animations/ap_char_run").Tag;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = Enemy.STATES.RUNNING;
+                        Enemies[eIdx].Action = CommonVars.Action_run;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
                 //try on jump start
-                case Enemy.STATES.RUNNING_JUMP_TAKEOFF:
-                    if (Enemies[eIdx].Action == Enemy.STATES.RUNNING_JUMP_TAKEOFF)
+                case CommonVars.Action_jump_fromRun_takeOff:
+                    if (Enemies[eIdx].Action == CommonVars.Action_jump_fromRun_takeOff)
                     {
                         Enemies[eIdx].TryAction = -1;
                     }
-                    else if (Enemies[eIdx].Action == Enemy.STATES.IDLE || Enemies[eIdx].Action == Enemy.STATES.RUNNING || update_ingame_enemies_checkIfAnisDone(ref eIdx))
+                    else if (Enemies[eIdx].Action == CommonVars.Action_idle || Enemies[eIdx].Action == CommonVars.Action_run || update_ingame_enemies_checkIfAnisDone(ref eIdx))
                     {
                         // The jump target height is fixed at 150 above the takeoff position.
                         Enemies[eIdx].jumpToPoint = Enemies[eIdx].POS.Y + 150;
 
                         skinningData = (SkinningData)Content.Load<Model>(@"Models/Characters/Animations/ap_char_jumpTakeOff").Tag;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = Enemy.STATES.RUNNING_JUMP_TAKEOFF;
+                        Enemies[eIdx].Action = CommonVars.Action_jump_fromRun_takeOff;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
                 //try on jump mid air
-                case Enemy.STATES.RUNNING_JUMPINAIR:
-                    if (Enemies[eIdx].Action == Enemy.STATES.RUNNING_JUMPINAIR)
+                case CommonVars.Action_jump_fromRun_inAirUp:
+                    if (Enemies[eIdx].Action == CommonVars.Action_jump_fromRun_inAirUp)
                     {
                         Enemies[eIdx].TryAction = -1;
                     }
-                    else if (Enemies[eIdx].Action == Enemy.STATES.RUNNING_JUMP_TAKEOFF)
+                    else if (Enemies[eIdx].Action == CommonVars.Action_jump_fromRun_takeOff)
                     {
                         skinningData = (SkinningData)Content.Load<Model>(@"Models/Characters/Animations/ap_char_jumpInAir").Tag;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = Enemy.STATES.RUNNING_JUMPINAIR;
+                        Enemies[eIdx].Action = CommonVars.Action_jump_fromRun_inAirUp;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
                 //try running jump falling
-                case Enemy.STATES.RUNNING_JUMPINAIR_FALLING:
-                    if (Enemies[eIdx].Action == Enemy.STATES.RUNNING_JUMPINAIR_FALLING)
+                case CommonVars.Action_jump_fromRun_inAirDown:
+                    if (Enemies[eIdx].Action == CommonVars.Action_jump_fromRun_inAirDown)
                     {
                         Enemies[eIdx].TryAction = -1;
                     }
-                    else if (Enemies[eIdx].Action == Enemy.STATES.RUNNING_JUMPINAIR)
+                    else if (Enemies[eIdx].Action == CommonVars.Action_jump_fromRun_inAirUp)
                     {
                         // This branch sets Action but leaves TryAction set and does not swap the
                         // clip. The request therefore returns next frame and is cleared by the
                         // first check.
                         Enemies[eIdx].fallingRate = 0.025f;
                         Enemies[eIdx].dist_fell = 0;
-                        Enemies[eIdx].Action = Enemy.STATES.RUNNING_JUMPINAIR_FALLING;
+                        Enemies[eIdx].Action = CommonVars.Action_jump_fromRun_inAirDown;
                     }
                     else
                     {
                         skinningData = (SkinningData)Content.Load<Model>(@"Models/Characters/Animations/ap_char_jumpInAir").Tag;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = Enemy.STATES.RUNNING_JUMPINAIR_FALLING;
+                        Enemies[eIdx].Action = CommonVars.Action_jump_fromRun_inAirDown;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
                 //try running jump landing
-                case Enemy.STATES.RUNNING_JUMP_LANDING:
-                    if (Enemies[eIdx].Action == Enemy.STATES.RUNNING_JUMP_LANDING)
+                case CommonVars.Action_jump_fromRun_landing:
+                    if (Enemies[eIdx].Action == CommonVars.Action_jump_fromRun_landing)
                     {
                         Enemies[eIdx].TryAction = -1;
                     }
-                    else if (Enemies[eIdx].Action == Enemy.STATES.RUNNING_JUMPINAIR_FALLING || Enemies[eIdx].Action == Enemy.STATES.RUNNING_JUMPINAIR)
+                    else if (Enemies[eIdx].Action == CommonVars.Action_jump_fromRun_inAirDown || Enemies[eIdx].Action == CommonVars.Action_jump_fromRun_inAirUp)
                     {
                         skinningData = (SkinningData)Content.Load<Model>(@"Models/Characters/Animations/ap_char_jumpLanded").Tag;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = Enemy.STATES.RUNNING_JUMP_LANDING;
+                        Enemies[eIdx].Action = CommonVars.Action_jump_fromRun_landing;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
                 //LUNGE action
-                case Enemy.STATES.ATTACKING_THRUST_ADVANCE:
-                    if (Enemies[eIdx].Action == Enemy.STATES.ATTACKING_THRUST_ADVANCE)
+                case CommonVars.Action_attack_lunge:
+                    if (Enemies[eIdx].Action == CommonVars.Action_attack_lunge)
                     {
                         Enemies[eIdx].TryAction = -1;
                     }
-                    else if (Enemies[eIdx].Action == Enemy.STATES.IDLE || Enemies[eIdx].Action == Enemy.STATES.RUNNING || update_ingame_enemies_checkIfAnisDone(ref eIdx))
+                    else if (Enemies[eIdx].Action == CommonVars.Action_idle || Enemies[eIdx].Action == CommonVars.Action_run || update_ingame_enemies_checkIfAnisDone(ref eIdx))
                     {
                         Enemies[eIdx].help_createNewAttackID();
                         Enemies[eIdx].help_attackThrust_lunge(ref hero.POS);
 
                         skinningData = (SkinningData)Content.Load<Model>(@"Models/Characters/Animations/ap_char_attackLunge").Tag;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = Enemy.STATES.ATTACKING_THRUST_ADVANCE;
+                        Enemies[eIdx].Action = CommonVars.Action_attack_lunge;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
                 //aerial landing slam
-                case Enemy.STATES.ATTACKING_AIRLANDING:
-                    if (Enemies[eIdx].Action == Enemy.STATES.ATTACKING_AIRLANDING)
+                case CommonVars.Action_attack_airLanding:
+                    if (Enemies[eIdx].Action == CommonVars.Action_attack_airLanding)
                     {
                         Enemies[eIdx].TryAction = -1;
                         // The trigger flag is cleared even when the slam is already running, so a
                         // stale trigger cannot restart it.
                         if (Enemies[eIdx].hasTriggeredAttackAirLanding) { Enemies[eIdx].hasTriggeredAttackAirLanding = false; }
                     }
-                    else if (Enemies[eIdx].Action == Enemy.STATES.RUNNING_JUMPINAIR_FALLING &&
+                    else if (Enemies[eIdx].Action == CommonVars.Action_jump_fromRun_inAirDown &&
                         Enemies[eIdx].hasTriggeredAttackAirLanding)
                     {
                         Enemies[eIdx].hasTriggeredAttackAirLanding = false;
@@ -559,35 +559,35 @@ namespace Hypotenuse
 
                         skinningData = (SkinningData)Content.Load<Model>(@"Models/Characters/Animations/ap_char_attackAirLanding").Tag;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = Enemy.STATES.ATTACKING_AIRLANDING;
+                        Enemies[eIdx].Action = CommonVars.Action_attack_airLanding;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
                 //spin attack
-                case Enemy.STATES.ATTACKING_RUNNING_JUMP:
-                    if (Enemies[eIdx].Action == Enemy.STATES.ATTACKING_RUNNING_JUMP)
+                case CommonVars.Action_attack_spin:
+                    if (Enemies[eIdx].Action == CommonVars.Action_attack_spin)
                     {
                         Enemies[eIdx].TryAction = -1;
                     }
-                    else if (Enemies[eIdx].Action == Enemy.STATES.IDLE || Enemies[eIdx].Action == Enemy.STATES.RUNNING || update_ingame_enemies_checkIfAnisDone(ref eIdx))
+                    else if (Enemies[eIdx].Action == CommonVars.Action_idle || Enemies[eIdx].Action == CommonVars.Action_run || update_ingame_enemies_checkIfAnisDone(ref eIdx))
                     {
                         Enemies[eIdx].help_createNewAttackID();
                         Enemies[eIdx].help_cancelAllMomentum();
 
                         skinningData = (SkinningData)Content.Load<Model>(@"Models/Characters/Animations/ap_char_attackSpin").Tag;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = Enemy.STATES.ATTACKING_RUNNING_JUMP;
+                        Enemies[eIdx].Action = CommonVars.Action_attack_spin;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
                 //attack 01
-                case Enemy.STATES.ATTACKING01:
-                    if (Enemies[eIdx].Action == Enemy.STATES.ATTACKING01)
+                case CommonVars.Action_attack_combo01:
+                    if (Enemies[eIdx].Action == CommonVars.Action_attack_combo01)
                     {
                         Enemies[eIdx].TryAction = -1;
                     }
-                    else if (Enemies[eIdx].Action == Enemy.STATES.IDLE || Enemies[eIdx].Action == Enemy.STATES.RUNNING ||
-                        (Enemies[eIdx].Action == Enemy.STATES.ATTACKING_THRUST_ADVANCE && Enemies[eIdx].ap.actualKeyframe > 5) ||
+                    else if (Enemies[eIdx].Action == CommonVars.Action_idle || Enemies[eIdx].Action == CommonVars.Action_run ||
+                        (Enemies[eIdx].Action == CommonVars.Action_attack_lunge && Enemies[eIdx].ap.actualKeyframe > 5) ||
                         update_ingame_enemies_checkIfAnisDone(ref eIdx))
                     {
                         Enemies[eIdx].help_createNewAttackID();
@@ -595,18 +595,18 @@ namespace Hypotenuse
 
                         skinningData = (SkinningData)Content.Load<Model>(@"Models/Characters/Animations/ap_char_attack01").Tag;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = Enemy.STATES.ATTACKING01;
+                        Enemies[eIdx].Action = CommonVars.Action_attack_combo01;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
                 //attack 02
-                case Enemy.STATES.ATTACKING02:
-                    if (Enemies[eIdx].Action == Enemy.STATES.ATTACKING02)
+                case CommonVars.Action_attack_combo02:
+                    if (Enemies[eIdx].Action == CommonVars.Action_attack_combo02)
                     {
                         Enemies[eIdx].TryAction = -1;
                     }
-                    else if (Enemies[eIdx].Action == Enemy.STATES.IDLE || Enemies[eIdx].Action == Enemy.STATES.RUNNING ||
-                        (Enemies[eIdx].Action == Enemy.STATES.ATTACKING01 && Enemies[eIdx].ap.actualKeyframe > 5) ||
+                    else if (Enemies[eIdx].Action == CommonVars.Action_idle || Enemies[eIdx].Action == CommonVars.Action_run ||
+                        (Enemies[eIdx].Action == CommonVars.Action_attack_combo01 && Enemies[eIdx].ap.actualKeyframe > 5) ||
                         update_ingame_enemies_checkIfAnisDone(ref eIdx))
                     {
                         Enemies[eIdx].help_createNewAttackID();
@@ -614,18 +614,18 @@ namespace Hypotenuse
 
                         skinningData = (SkinningData)Content.Load<Model>(@"Models/Characters/Animations/ap_char_attack02").Tag;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = Enemy.STATES.ATTACKING02;
+                        Enemies[eIdx].Action = CommonVars.Action_attack_combo02;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
                 //attack 03
-                case Enemy.STATES.ATTACKING03:
-                    if (Enemies[eIdx].Action == Enemy.STATES.ATTACKING03)
+                case CommonVars.Action_attack_combo03:
+                    if (Enemies[eIdx].Action == CommonVars.Action_attack_combo03)
                     {
                         Enemies[eIdx].TryAction = -1;
                     }
-                    else if (Enemies[eIdx].Action == Enemy.STATES.IDLE || Enemies[eIdx].Action == Enemy.STATES.RUNNING ||
-                        (Enemies[eIdx].Action == Enemy.STATES.ATTACKING02 && Enemies[eIdx].ap.actualKeyframe > 5) ||
+                    else if (Enemies[eIdx].Action == CommonVars.Action_idle || Enemies[eIdx].Action == CommonVars.Action_run ||
+                        (Enemies[eIdx].Action == CommonVars.Action_attack_combo02 && Enemies[eIdx].ap.actualKeyframe > 5) ||
                         update_ingame_enemies_checkIfAnisDone(ref eIdx))
                     {
                         Enemies[eIdx].help_createNewAttackID();
@@ -633,50 +633,50 @@ namespace Hypotenuse
 
                         skinningData = (SkinningData)Content.Load<Model>(@"Models/Characters/Animations/ap_char_attack03").Tag;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = Enemy.STATES.ATTACKING03;
+                        Enemies[eIdx].Action = CommonVars.Action_attack_combo03;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
                 //charge attack - charge up
-                case Enemy.STATES.CHARGEATTACK_CHARGEHOLD:
-                    if (Enemies[eIdx].Action == Enemy.STATES.CHARGEATTACK_CHARGEHOLD)
+                case CommonVars.Action_attack_chargeHold:
+                    if (Enemies[eIdx].Action == CommonVars.Action_attack_chargeHold)
                     {
                         Enemies[eIdx].TryAction = -1;
                     }
-                    else if (Enemies[eIdx].Action == Enemy.STATES.IDLE || Enemies[eIdx].Action == Enemy.STATES.RUNNING ||
-                        (Enemies[eIdx].Action == Enemy.STATES.ATTACKING01 && Enemies[eIdx].ap.actualKeyframe > 5) ||
+                    else if (Enemies[eIdx].Action == CommonVars.Action_idle || Enemies[eIdx].Action == CommonVars.Action_run ||
+                        (Enemies[eIdx].Action == CommonVars.Action_attack_combo01 && Enemies[eIdx].ap.actualKeyframe > 5) ||
                         update_ingame_enemies_checkIfAnisDone(ref eIdx))
                     {
                         skinningData = (SkinningData)Content.Load<Model>(@"Models/Characters/Animations/ap_char_attackChargeHold").Tag;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = Enemy.STATES.CHARGEATTACK_CHARGEHOLD;
+                        Enemies[eIdx].Action = CommonVars.Action_attack_chargeHold;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
                 //charge attack - release
-                case Enemy.STATES.HOLD_CHARGEATTACKRELEASE:
-                    if (Enemies[eIdx].Action == Enemy.STATES.HOLD_CHARGEATTACKRELEASE)
+                case CommonVars.Action_attack_chargeRelease:
+                    if (Enemies[eIdx].Action == CommonVars.Action_attack_chargeRelease)
                     {
                         Enemies[eIdx].TryAction = -1;
                     }
-                    else if (Enemies[eIdx].Action == Enemy.STATES.CHARGEATTACK_CHARGEHOLD && Enemies[eIdx].ap.hasFinishedAnimating)
+                    else if (Enemies[eIdx].Action == CommonVars.Action_attack_chargeHold && Enemies[eIdx].ap.hasFinishedAnimating)
                     {
                         Enemies[eIdx].help_createNewAttackID();
                         Enemies[eIdx].help_attackThrust(2000, ref hero.POS);
 
                         skinningData = (SkinningData)Content.Load<Model>(@"Models/Characters/Animations/ap_char_attackChargeRelease").Tag;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = Enemy.STATES.HOLD_CHARGEATTACKRELEASE;
+                        Enemies[eIdx].Action = CommonVars.Action_attack_chargeRelease;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
                 //blocking FROM IDLE
-                case Enemy.STATES.BLOCKING_FROMIDLE:
-                    if (Enemies[eIdx].Action == Enemy.STATES.BLOCKING_FROMIDLE)
+                case CommonVars.Action_block:
+                    if (Enemies[eIdx].Action == CommonVars.Action_block)
                     {
                         Enemies[eIdx].TryAction = -1;
                     }
-                    else if (Enemies[eIdx].Action == Enemy.STATES.IDLE || Enemies[eIdx].Action == Enemy.STATES.RUNNING || update_ingame_enemies_checkIfAnisDone(ref eIdx))
+                    else if (Enemies[eIdx].Action == CommonVars.Action_idle || Enemies[eIdx].Action == CommonVars.Action_run || update_ingame_enemies_checkIfAnisDone(ref eIdx))
                     {
                         Enemies[eIdx].help_blockROT(ref hero.POS);
                         // The hold counter starts at 1, not 0. The done-check reads values under
@@ -685,39 +685,39 @@ namespace Hypotenuse
 
                         skinningData = (SkinningData)Content.Load<Model>(@"Models/Characters/Animations/ap_char_blockFromIdle").Tag;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = Enemy.STATES.BLOCKING_FROMIDLE;
+                        Enemies[eIdx].Action = CommonVars.Action_block;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
                 //blocking TO IDLE
-                case Enemy.STATES.BLOCKING_TOIDLE:
-                    if (Enemies[eIdx].Action == Enemy.STATES.BLOCKING_TOIDLE)
+                case CommonVars.Action_blockToIdle:
+                    if (Enemies[eIdx].Action == CommonVars.Action_blockToIdle)
                     {
                         Enemies[eIdx].TryAction = -1;
                     }
-                    else if (Enemies[eIdx].Action == Enemy.STATES.BLOCKING_FROMIDLE && Enemies[eIdx].ap.hasFinishedAnimating)
+                    else if (Enemies[eIdx].Action == CommonVars.Action_block && Enemies[eIdx].ap.hasFinishedAnimating)
                     {
                         Enemies[eIdx].blockHoldCounter = 0;
 
                         skinningData = (SkinningData)Content.Load<Model>(@"Models/Characters/Animations/ap_char_blockToIdle").Tag;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = Enemy.STATES.BLOCKING_TOIDLE;
+                        Enemies[eIdx].Action = CommonVars.Action_blockToIdle;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
                 //blocking broken
-                case Enemy.STATES.BLOCKING_BROKEN:
-                    if (Enemies[eIdx].Action == Enemy.STATES.BLOCKING_BROKEN)
+                case CommonVars.Action_blockBroken:
+                    if (Enemies[eIdx].Action == CommonVars.Action_blockBroken)
                     {
                         Enemies[eIdx].TryAction = -1;
                     }
-                    else if (Enemies[eIdx].Action == Enemy.STATES.BLOCKING_FROMIDLE)
+                    else if (Enemies[eIdx].Action == CommonVars.Action_block)
                     {
                         Enemies[eIdx].blockHoldCounter = 0;
 
                         skinningData = (SkinningData)Content.Load<Model>(@"Models/Characters/Animations/ap_char_blockBroken").Tag;
                         load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
-                        Enemies[eIdx].Action = Enemy.STATES.BLOCKING_BROKEN;
+                        Enemies[eIdx].Action = CommonVars.Action_blockBroken;
                         Enemies[eIdx].TryAction = -1;
                     }
                     break;
