@@ -15,10 +15,21 @@ namespace Hypotenuse
         {
             // The using block disposes the game and its graphics and content resources when Run
             // returns.
-            using (Game1 game = new Game1())
+            using (Game1 game = Start())
             {
                 game.Run();
             }
+        }
+
+        /// <summary>
+        /// Creates the game as it is started here: its art comes from the placeholder content
+        /// manager in stubs/, which loads real built assets where they exist.
+        /// </summary>
+        internal static Game1 Start()
+        {
+            Game1 game = new Game1();
+            game.Content = new PlaceholderContent(game.Services, "Content");
+            return game;
         }
     }
 }
