@@ -23,12 +23,14 @@ namespace Hypotenuse
 
         /// <summary>
         /// Creates the game as it is started here: its art comes from the placeholder content
-        /// manager in stubs/, which loads real built assets where they exist.
+        /// manager in stubs/, which loads real built assets where they exist, and the stand-in
+        /// pad in stubs/ plays the Xbox 360 gamepad from the keyboard.
         /// </summary>
         internal static Game1 Start()
         {
             Game1 game = new Game1();
             game.Content = new PlaceholderContent(game.Services, "Content");
+            game.Components.Add(new StandInPad(game));
             return game;
         }
     }
