@@ -890,7 +890,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game {
 								shakeScreen(15);
 
 								Enemies[i].ExtAction_blockBroken();
-								Enemies[i].help_getForceFromPOS(ref Enemies[i].POS, hero.attackStrength * 0.5f);
+								Enemies[i].help_getForceFromPOS(ref hero.POS, hero.attackStrength * 0.5f);
 
 
 								Enemies[i].blockHoldCounter = 0;

@@ -329,7 +329,7 @@ namespace Hypotenuse
                                 {
                                     // stupid star - leave him be
                                     Enemies[eIdx].ninjaStarWatchingIdx_settled = -1;
-                                    Enemies[eIdx].distOfNinjaStar_flying = 10000f;
+                                    Enemies[eIdx].distOfNinjaStar_settled = 10000f;
                                 }
                             }
                         }

@@ -171,9 +171,7 @@ namespace Hypotenuse
                                     hero.ExtAction_blockHit();
                                     hero.blockHoldCounter = 0;
                                     Enemies[i].ExtAction_blockBroken();
-                                    // The force source is the enemy's own position, so this pushes
-                                    // the enemy relative to itself and not away from the hero.
-                                    Enemies[i].help_getForceFromPOS(ref Enemies[i].POS, Enemies[i].attackStrength);
+                                    Enemies[i].help_getForceFromPOS(ref hero.POS, Enemies[i].attackStrength);
                                     Enemies[i].attackWasBlocked = true;
                                     Enemies[i].L_attackingTris.Clear();
                                 }
@@ -188,7 +186,7 @@ namespace Hypotenuse
                                     // becomes 12.
                                     hero.help_getForceFromPOS(ref Enemies[i].POS, Enemies[i].attackStrength / 2);
                                     hero.blockHoldCounter = 0;
-                                    Enemies[i].help_getForceFromPOS(ref Enemies[i].POS, Enemies[i].attackStrength / 2);
+                                    Enemies[i].help_getForceFromPOS(ref hero.POS, Enemies[i].attackStrength / 2);
                                     Enemies[i].attackWasBlocked = true;
                                     Enemies[i].L_attackingTris.Clear();
                                 }

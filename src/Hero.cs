@@ -1702,11 +1702,10 @@ namespace Hypotenuse
                         break;
 
                         case 108: // charge Release
-                        // The charge-release hit area is rebuilt on key-frame changes read from
-                        // this player, not from the charge-release player. It is also rebuilt
-                        // without checking attackWasBlocked, so the same seven triangles return on
-                        // every frame change for as long as Action stays 108.
-                        this.attacking_current_aniFrame = this.apF_attack_airLanding.actualKeyframe;
+                        // The charge-release hit area is rebuilt without checking
+                        // attackWasBlocked, so the same seven triangles return on every frame
+                        // change for as long as Action stays 108.
+                        this.attacking_current_aniFrame = this.apF_attack_chargeRelease.actualKeyframe;
                         if ((this.attacking_last_aniFrame != this.attacking_current_aniFrame))
                         {
                             this.attacking_last_aniFrame = this.attacking_current_aniFrame;
