@@ -83,7 +83,7 @@ namespace Hypotenuse.Tests
         public List<Enemy> Enemies { get { return Get<List<Enemy>>("Enemies"); } }
 
         /// <summary>Waits until the condition holds; fails the test when it does not within the frames given.</summary>
-        public IEnumerable Until(Func<bool> condition, int frames = 1500)
+        public IEnumerable Until(Func<bool> condition, int frames = 5000)
         {
             for (int i = 0; !condition(); i++)
             {
@@ -98,22 +98,30 @@ namespace Hypotenuse.Tests
                 yield return null;
         }
 
-        /// <summary>Holds the buttons long enough for the game to read a press, then lets go.</summary>
+        /// <summary>
+        /// Holds the buttons until the game has read them pressed, then lets go until it reads
+        /// them released. The pad's state changes only when SDL's events are read, once a tick,
+        /// and a busy machine runs several updates a tick, so this waits on what GamePad reads.
+        /// </summary>
         public IEnumerable Press(Buttons buttons)
         {
             Pad.Held |= buttons;
-            yield return Wait(4);
+            yield return Until(() => GamePad.GetState(PlayerIndex.One).IsButtonDown(buttons));
+            yield return null;
             Pad.Held &= ~buttons;
-            yield return Wait(4);
+            yield return Until(() => GamePad.GetState(PlayerIndex.One).IsButtonUp(buttons));
+            yield return null;
         }
 
-        /// <summary>Pushes the left stick that way and lets it go back to the middle.</summary>
+        /// <summary>Pushes the left stick that way and lets it go back to the middle, as Press does.</summary>
         public IEnumerable Flick(Vector2 left)
         {
             Pad.LeftStick = left;
-            yield return Wait(4);
+            yield return Until(() => Vector2.Distance(GamePad.GetState(PlayerIndex.One).ThumbSticks.Left, left) < 0.05f);
+            yield return null;
             Pad.LeftStick = Vector2.Zero;
-            yield return Wait(4);
+            yield return Until(() => GamePad.GetState(PlayerIndex.One).ThumbSticks.Left.Length() < 0.05f);
+            yield return null;
         }
 
         /// <summary>Presses A once the dialogue takes input again, and waits until it has moved on.</summary>
