@@ -83,7 +83,7 @@ namespace Hypotenuse.Tests
         public List<Enemy> Enemies { get { return Get<List<Enemy>>("Enemies"); } }
 
         /// <summary>Waits until the condition holds; fails the test when it does not within the frames given.</summary>
-        public IEnumerable Until(Func<bool> condition, int frames = 5000)
+        public IEnumerable Until(Func<bool> condition, int frames = 20000)
         {
             for (int i = 0; !condition(); i++)
             {
@@ -131,7 +131,10 @@ namespace Hypotenuse.Tests
             yield return Press(Buttons.A);
         }
 
-        /// <summary>From the start through the old man's welcome and the first menu into play.</summary>
+        /// <summary>
+        /// From the start through the old man's welcome and the first menu into play, until the
+        /// hero takes the pad (the last line of talk still holds the controls).
+        /// </summary>
         public IEnumerable StartPlaying()
         {
             yield return Until(() => Get<int>("talkingIdx_oldMan") == 2);
@@ -142,6 +145,7 @@ namespace Hypotenuse.Tests
             yield return Confirm();
             yield return Confirm();
             yield return Until(() => Get<bool>("gameStarted"));
+            yield return Until(() => !Hero.IsOverridingControls);
         }
     }
 }

@@ -11,22 +11,6 @@ namespace Hypotenuse.Tests
     /// <summary>The hero's moves in play, through the stand-in pad: run, sprint, jump, the three-hit combo and the lunge.</summary>
     public class HeroMovesTests
     {
-        /// <summary>
-        /// run.StartPlaying(), then waits until the hero takes the pad (the last line of talk
-        /// still holds the controls). On a busy machine the fixed-step loop runs several updates
-        /// a tick, between two readings of SDL's events and with one draw: the intro fade, which
-        /// advances a drawn frame, then outlasts StartPlaying's first 1500 updates, and a 4-frame
-        /// Press can come and go unseen. So the way in runs one update a tick; the moves are played
-        /// in the fixed step again.
-        /// </summary>
-        static IEnumerable startPlaying(GameRun run)
-        {
-            run.Game.IsFixedTimeStep = false;
-            yield return run.StartPlaying();
-            run.Game.IsFixedTimeStep = true;
-            yield return run.Until(() => !run.Hero.IsOverridingControls, 600);
-        }
-
         /// <summary>The actions the hero went through, one entry a change.</summary>
         static void note(List<int> actions, int action)
         {
@@ -55,7 +39,7 @@ namespace Hypotenuse.Tests
 
         static IEnumerable runAndSprint(GameRun run)
         {
-            yield return startPlaying(run);
+            yield return run.StartPlaying();
             Hero hero = run.Hero;
             Vector3 start = hero.POS;
             Assert.Equal(0, hero.Action);
@@ -97,7 +81,7 @@ namespace Hypotenuse.Tests
 
         static IEnumerable jump(GameRun run)
         {
-            yield return startPlaying(run);
+            yield return run.StartPlaying();
             Hero hero = run.Hero;
             var actions = new List<int>();
             float top = 0;
@@ -124,7 +108,7 @@ namespace Hypotenuse.Tests
 
         static IEnumerable combo(GameRun run)
         {
-            yield return startPlaying(run);
+            yield return run.StartPlaying();
             Hero hero = run.Hero;
             var actions = new List<int>();
             var hitFrames = new Dictionary<int, List<int>>();
@@ -162,7 +146,7 @@ namespace Hypotenuse.Tests
 
         static IEnumerable lunge(GameRun run)
         {
-            yield return startPlaying(run);
+            yield return run.StartPlaying();
             Hero hero = run.Hero;
             Vector3 start = hero.POS;
             var actions = new List<int>();
