@@ -1,0 +1,379 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using SkinnedModelXbox;
+using Xunit;
+
+namespace Hypotenuse.Tests
+{
+    /// <summary>Ninja stars, lock-on, the enemies' blows and the hero's kills, played through the stand-in pad.</summary>
+    public class CombatTests
+    {
+        [Fact]
+        public void YThrowsAStarThatKillsTheEnemyItHits()
+        {
+            GameRun run = GameRun.Play(throwAhead);
+            Assert.Equal(6, run.Get<int>("ninjaStarsCount"));
+            Assert.Equal(1, run.Get<int>("killsCount"));
+        }
+
+        static IEnumerable throwAhead(GameRun run)
+        {
+            yield return startPlaying(run);
+            run.Pad.Held = Buttons.Y;
+            yield return run.Until(() => run.Controller.buttonY != 0, 600);
+            Assert.Equal(6, run.Get<int>("ninjaStarsCount"));
+            Assert.Single(stars(run));
+            run.Pad.Held = 0;
+            // An enemy that neither dodges nor blocks, where the star flies next.
+            Enemy foe = run.Enemies.OrderBy(e => e.enemyType == CommonVars.EnemyType_Timid ? 0 : 1).First(e => e.enemyType != CommonVars.EnemyType_Dumb);
+            Vector3 star = field<Vector3>(stars(run)[0], "POS");
+            place(run, foe, run.Hero.ROT, Vector2.Distance(new Vector2(star.X, star.Z), new Vector2(run.Hero.POS.X, run.Hero.POS.Z)) + 30f);
+            yield return run.Until(() => !run.Enemies.Contains(foe), 60);
+            Assert.Empty(stars(run)); // spent on the hit
+        }
+
+        [Fact]
+        public void TheRightTriggerLocksOnTheNearestEnemyAndTheRightStickTurnsTheCamera()
+        {
+            GameRun.Play(lockOnAndTurn);
+        }
+
+        static IEnumerable lockOnAndTurn(GameRun run)
+        {
+            yield return startPlaying(run);
+            // Off to the hero's right, so a star thrown straight ahead would miss it.
+            Enemy foe = run.Enemies.First(e => e.enemyType != CommonVars.EnemyType_Dumb);
+            place(run, foe, run.Hero.ROT - MathHelper.PiOver2, 180f);
+            run.Pad.RightTrigger = 1;
+            yield return run.Until(() => run.Controller.buttonShoulderRight > 0.2f, 600);
+            yield return null;
+            Assert.True(run.Hero.isLockedOn);
+            Assert.Same(foe, run.Enemies[run.Get<int>("enemyLockedOnIdx")]);
+            Assert.True(Vector3.Distance(foe.POS, run.Hero.lockedOntoPOS) < 30, "the hero follows it");
+
+            yield return press(run, Buttons.Y, () => run.Controller.buttonY);
+            yield return run.Until(() => !run.Enemies.Contains(foe), 60);
+            Assert.Equal(1, run.Get<int>("killsCount"));
+
+            run.Pad.RightTrigger = 0;
+            yield return run.Until(() => run.Controller.buttonShoulderRight == 0, 600);
+            Assert.False(run.Hero.isLockedOn);
+            Assert.Equal(-1, run.Get<int>("enemyLockedOnIdx"));
+
+            float before = run.Get<float>("cameraROT");
+            run.Pad.RightStick = new Vector2(1, 0);
+            yield return run.Until(() => run.Controller.thumbRightX > 0.9f, 600);
+            yield return run.Wait(9);
+            run.Pad.RightStick = Vector2.Zero;
+            yield return run.Until(() => run.Controller.thumbRightX == 0, 600);
+            // 0.1 a frame at full tilt, to the left for the stick to the right.
+            float turned = MathHelper.WrapAngle(run.Get<float>("cameraROT") - before);
+            Assert.InRange(turned, -3f, -0.9f);
+        }
+
+        [Fact]
+        public void EnemiesComeAndStrikeAScrollSavesTheHeroOnceABlockFromTheFrontAlways()
+        {
+            GameRun run = GameRun.Play(enemyBlows);
+            Assert.True(run.Hero.isDead);
+            Assert.Equal(0, run.Get<int>("scrollsCount"));
+        }
+
+        static IEnumerable enemyBlows(GameRun run)
+        {
+            yield return startPlaying(run);
+            // The trial's level asks for ten at a time.
+            yield return run.Until(() => run.Enemies.Count == 10, 60);
+            yield return run.Wait(30);
+            Assert.Equal(10, run.Enemies.Count);
+            Enemy foe = run.Enemies.FirstOrDefault(e => e.enemyType == 6) ?? run.Enemies[0];
+            float far = foe.distToHero;
+            yield return run.Until(() => foe.distToHero < far - 300, 300);
+
+            place(run, foe, run.Hero.ROT, 400f);
+            run.Pad.Held = Buttons.B;
+            yield return run.Until(() => foe.attackWasBlocked, 900);
+            Assert.False(run.Hero.isDead);
+            Assert.False(run.Hero.isUsingScroll);
+            Assert.Equal(3, run.Get<int>("scrollsCount"));
+
+            run.Pad.Held = 0;
+            yield return run.Until(() => run.Hero.isUsingScroll, 900);
+            Assert.False(run.Hero.isDead);
+            Assert.Equal(2, run.Get<int>("scrollsCount"));
+
+            yield return run.Until(() => !run.Hero.isUsingScroll, 700);
+            run.Set("scrollsCount", 0); // as if the other two had gone the same way
+            if (run.Enemies.Contains(foe))
+                place(run, foe, run.Hero.ROT, 400f);
+            yield return run.Until(() => run.Hero.isDead, 900);
+            Assert.Contains(deathAnis(run).Cast<object>(), d => field<int>(d, "charType") == -1);
+        }
+
+        [Fact]
+        public void SwordKillsAreCountedPlayTheirDeathAndClearingTheWaveRaisesTheLevel()
+        {
+            GameRun run = GameRun.Play(clearFirstWave);
+            Assert.Equal(3, run.Get<int>("killsCount"));
+            Assert.Equal(1, run.Get<int>("level"));
+        }
+
+        static IEnumerable clearFirstWave(GameRun run)
+        {
+            Guide.SimulateTrialMode = false; // waves by level are the full version's
+            yield return startPlaying(run);
+            yield return run.Until(() => run.Enemies.Count == 3, 60);
+            yield return run.Wait(30);
+            Assert.Equal(3, run.Enemies.Count);
+            Assert.Equal(0, run.Get<int>("level"));
+
+            for (int k = 1; k <= 3; k++)
+            {
+                Enemy foe = run.Enemies[0];
+                Hero hero = run.Hero;
+                yield return run.Until(() => hero.Action == CommonVars.Action_idle);
+                // The charged blow, which no block stops: the wave may hold blockers.
+                yield return strike(run, CommonVars.Action_attack_chargeRelease, chain(run,
+                    hold(run, Buttons.X, Vector2.Zero, () => hero.Action == 107 && hero.apF_attack_chargeHold.hasFinishedAnimating),
+                    hold(run, 0, Vector2.Zero, () => run.Controller.buttonX == 0)), e => e == foe);
+                Assert.Equal(k, run.Get<int>("killsCount"));
+                Assert.DoesNotContain(foe, run.Enemies);
+                object death = deathAnis(run)[deathAnis(run).Count - 1];
+                Assert.Equal(foe.enemyType, field<int>(death, "charType"));
+                AnimationPlayer ap = field<AnimationPlayer>(death, "ap");
+                yield return run.Wait(10);
+                Assert.True(ap.actualKeyframe > 0, "the death clip runs");
+                yield return run.Until(() => !deathAnis(run).Contains(death), 600);
+            }
+            yield return run.Until(() => run.Get<int>("level") == 1, 10);
+        }
+
+        /// <summary>
+        /// Each hero attack's kill goes through the death code named for it (hero Action 101 to code
+        /// 3, 102 to 4, 103 to 5, 104 to 6, 106 to 7, 105 to 9 and the unblockable 108 to 8). The
+        /// game's dice are loaded so that calc_deathType's roll always lands on its last outcome;
+        /// the roll's size and that outcome's death animation then tell the seven codes apart.
+        /// Meanwhile every enemy's Action must be the code of the clip it is playing.
+        /// </summary>
+        [Fact]
+        public void EachAttackKillsByItsOwnDeathCodeAndEveryEnemyActionMatchesItsClip()
+        {
+            LastOutcome dice = new LastOutcome();
+            var seen = new Dictionary<int, (int rollSize, int aniType)>();
+            var mismatches = new List<string>();
+            GameRun.Play(run => everyAttack(run, dice, seen, mismatches));
+
+            // The enemy faces the hero, so the codes' first half-circle lists apply; the trial
+            // shows types 5 to 8 as 2 or 3 (Game1.5.cs create_deathAni).
+            Assert.Equal((3, 3), seen[101]);  // code 3: 3, 4, 7 -> 7, shown as 3
+            Assert.Equal((4, 2), seen[102]);  // code 4: 3, 4, 7, 8 -> 8, shown as 2
+            Assert.Equal((5, 3), seen[103]);  // code 5: 3, 4, 7, 8, 6 -> 6, shown as 3
+            Assert.Equal((3, 2), seen[104]);  // code 6: 3, 5, 5 -> 5, shown as 2
+            Assert.Equal((5, 2), seen[106]);  // code 7: 3, 4, 6, 7, 8 -> 8, shown as 2
+            Assert.Equal((6, 2), seen[105]);  // code 9: 10, 10, 9, 9, 3, 2 -> 2
+            Assert.Equal((10, 1), seen[108]); // code 8: 10 down to 1 -> 1
+            Assert.Empty(mismatches);
+        }
+
+        static IEnumerable everyAttack(GameRun run, LastOutcome dice, Dictionary<int, (int, int)> seen, List<string> mismatches)
+        {
+            yield return startPlaying(run);
+            run.Set("rand", dice);
+            Hero hero = run.Hero;
+            ControlReader pad = run.Controller;
+            Func<IEnumerable> x = () => press(run, Buttons.X, () => pad.buttonX);
+            var attacks = new (int action, Func<IEnumerable> input)[]
+            {
+                (CommonVars.Action_attack_combo01, x),
+                (CommonVars.Action_attack_combo02, () => chain(run, x(), run.Until(() => hero.apF_attack_combo01.actualKeyframe > 5), x())),
+                (CommonVars.Action_attack_combo03, () => chain(run, x(), run.Until(() => hero.apF_attack_combo01.actualKeyframe > 5), x(),
+                    run.Until(() => hero.Action == 102 && hero.apF_attack_combo02.actualKeyframe > 5), x())),
+                // A stick press opens the lunge's window; X in it lunges.
+                (CommonVars.Action_attack_lunge, () => chain(run, hold(run, Buttons.X, new Vector2(0, 1), () => pad.buttonX != 0), hold(run, 0, Vector2.Zero, () => pad.buttonX == 0))),
+                // The stick round up, right, down, left, then X.
+                (CommonVars.Action_attack_spin, () => chain(run,
+                    hold(run, 0, new Vector2(0, 1), () => pad.thumbLeftAsButtonUp != 0),
+                    hold(run, 0, new Vector2(1, 0), () => pad.thumbLeftAsButtonRight != 0),
+                    hold(run, 0, new Vector2(0, -1), () => pad.thumbLeftAsButtonDown != 0),
+                    hold(run, 0, new Vector2(-1, 0), () => pad.thumbLeftAsButtonLeft != 0),
+                    hold(run, Buttons.X, new Vector2(-1, 0), () => pad.buttonX != 0),
+                    hold(run, 0, Vector2.Zero, () => pad.buttonX == 0))),
+                // X in the air, then the landing.
+                (CommonVars.Action_attack_airLanding, () => chain(run, press(run, Buttons.A, () => pad.buttonA),
+                    run.Until(() => hero.Action == 3 || hero.Action == 4), x())),
+                // X held through the charge, then let go.
+                (CommonVars.Action_attack_chargeRelease, () => chain(run,
+                    hold(run, Buttons.X, Vector2.Zero, () => hero.Action == 107 && hero.apF_attack_chargeHold.hasFinishedAnimating),
+                    hold(run, 0, Vector2.Zero, () => pad.buttonX == 0))),
+            };
+            foreach (var (action, input) in attacks)
+            {
+                yield return run.Until(() => hero.Action == CommonVars.Action_idle && hero.L_attackingTris.Count == 0);
+                yield return run.Until(() => run.Enemies.Any(e => e.enemyType != CommonVars.EnemyType_Dumb));
+                int rolls = dice.DeathRollSizes.Count;
+                yield return strike(run, action, input(), eachFrame: () => checkClips(run, mismatches));
+                Assert.Equal(rolls + 1, dice.DeathRollSizes.Count);
+                IList deaths = deathAnis(run);
+                seen[action] = (dice.DeathRollSizes.Last(), field<int>(deaths[deaths.Count - 1], "aniType"));
+            }
+        }
+
+        /// <summary>
+        /// Plays the input and, while the hero is in the given attack with a hit area, stands an
+        /// enemy (by default any but a blocker) in it facing him, until one is killed.
+        /// </summary>
+        static IEnumerable strike(GameRun run, int action, IEnumerable input, Func<Enemy, bool> which = null, Action eachFrame = null)
+        {
+            which = which ?? (e => e.enemyType != CommonVars.EnemyType_Dumb);
+            int kills = run.Get<int>("killsCount");
+            IEnumerator steps = flatten(input).GetEnumerator();
+            bool playing = true;
+            for (int f = 0; run.Get<int>("killsCount") == kills; f++)
+            {
+                Assert.True(f < 900, "no kill by attack " + action + " (hero Action " + run.Hero.Action + ")");
+                if (playing)
+                    playing = steps.MoveNext();
+                eachFrame?.Invoke();
+                Hero hero = run.Hero;
+                Enemy foe = run.Enemies.FirstOrDefault(which);
+                if (hero.Action == action && hero.L_attackingTris.Count > 0 && foe != null)
+                {
+                    Tri t = hero.L_attackingTris[0];
+                    Vector3 c = (t.vectorA + t.vectorB + t.vectorC) / 3;
+                    foe.POS = foe.POS_possible = new Vector3(c.X, hero.POS.Y, c.Z);
+                    foe.ROT = (float)Math.Atan2(foe.POS.X - hero.POS.X, foe.POS.Z - hero.POS.Z);
+                }
+                yield return null;
+            }
+            run.Pad.Held = 0;
+            run.Pad.LeftStick = Vector2.Zero;
+        }
+
+        /// <summary>A script's frames one by one, its sub-scripts run in place.</summary>
+        static IEnumerable flatten(IEnumerable script)
+        {
+            foreach (object step in script)
+            {
+                if (step is IEnumerable inner)
+                    foreach (object s in flatten(inner))
+                        yield return s;
+                else
+                    yield return step;
+            }
+        }
+
+        static IEnumerable chain(GameRun run, params IEnumerable[] parts) { return parts; }
+
+        /// <summary>
+        /// Holds the buttons and the left stick until the game has read them. A busy machine passes
+        /// the pad on only once per drawn frame, so a fixed count of frames may not reach it.
+        /// </summary>
+        static IEnumerable hold(GameRun run, Buttons buttons, Vector2 stick, Func<bool> read)
+        {
+            run.Pad.Held = buttons;
+            run.Pad.LeftStick = stick;
+            yield return run.Until(read, 600);
+        }
+
+        /// <summary>Presses the button until the game reads it down, then lets go until it reads it up.</summary>
+        static IEnumerable press(GameRun run, Buttons button, Func<int> counter)
+        {
+            run.Pad.Held |= button;
+            yield return run.Until(() => counter() != 0, 600);
+            run.Pad.Held &= ~button;
+            yield return run.Until(() => counter() == 0, 600);
+        }
+
+        static readonly Dictionary<string, int[]> clipActions = new Dictionary<string, int[]>
+        {
+            { "ap_char_idle", new[] { 0 } },
+            { "ap_char_run", new[] { 1 } },
+            { "ap_char_jumpTakeOff", new[] { 2 } },
+            { "ap_char_jumpInAir", new[] { 3, 4 } },
+            { "ap_char_jumpLanded", new[] { 5 } },
+            { "ap_char_blockFromIdle", new[] { 12 } },
+            { "ap_char_blockToIdle", new[] { 13 } },
+            { "ap_char_blockBroken", new[] { 200 } },
+            { "ap_char_attack01", new[] { 101 } },
+            { "ap_char_attack02", new[] { 102 } },
+            { "ap_char_attack03", new[] { 103 } },
+            { "ap_char_attackLunge", new[] { 104 } },
+            { "ap_char_attackAirLanding", new[] { 105 } },
+            { "ap_char_attackSpin", new[] { 106 } },
+            { "ap_char_attackChargeHold", new[] { 107 } },
+            { "ap_char_attackChargeRelease", new[] { 108 } },
+        };
+
+        /// <summary>Notes every enemy whose Action is not a code its clip stands for.</summary>
+        static void checkClips(GameRun run, List<string> mismatches)
+        {
+            foreach (Enemy e in run.Enemies)
+            {
+                object data = typeof(AnimationPlayer).GetField("skinningData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(e.ap);
+                string clip = clipActions.Keys.FirstOrDefault(name => run.Game.Content.Load<Model>("Models/Characters/Animations/" + name).Tag == data);
+                if (clip == null || !clipActions[clip].Contains(e.Action))
+                    mismatches.Add("Action " + e.Action + " playing " + (clip ?? "another clip"));
+            }
+        }
+
+        /// <summary>Dice for the game: calc_deathType's rolls come out as their last outcome and are noted; all others roll as usual.</summary>
+        class LastOutcome : Random
+        {
+            public List<int> DeathRollSizes = new List<int>();
+
+            public override int Next(int maxValue)
+            {
+                if (new StackTrace().GetFrames().Any(f => f.GetMethod()?.Name == "calc_deathType"))
+                {
+                    DeathRollSizes.Add(maxValue);
+                    return maxValue - 1;
+                }
+                return base.Next(maxValue);
+            }
+        }
+
+        /// <summary>
+        /// The steps of run.StartPlaying, with each A held until the game has taken it: on a busy
+        /// machine the welcome comes late and the pad reaches the game only once per drawn frame.
+        /// </summary>
+        static IEnumerable startPlaying(GameRun run)
+        {
+            yield return run.Until(() => run.Get<int>("talkingIdx_oldMan") == 2, 9000);
+            yield return confirm(run);
+            yield return run.Until(() => run.Hero.Action == 0 && run.Get<int>("talkingIdx_oldMan") == 3, 3000);
+            for (int i = 0; i < 4; i++)
+                yield return confirm(run);
+            yield return run.Until(() => run.Get<bool>("gameStarted"), 600);
+            // The controls come free once the last line's counter has run out.
+            yield return run.Until(() => !run.Hero.IsOverridingControls, 600);
+        }
+
+        static IEnumerable confirm(GameRun run)
+        {
+            yield return run.Until(() => run.Get<int>("talkingCounter") == 0, 600);
+            run.Pad.Held = Buttons.A;
+            yield return run.Until(() => run.Get<int>("talkingCounter") != 0, 600);
+            run.Pad.Held = 0;
+            yield return run.Until(() => run.Controller.buttonA == 0, 600);
+        }
+
+        /// <summary>Puts the enemy on the hero's ground the given distance away along heading rot.</summary>
+        static void place(GameRun run, Enemy enemy, float rot, float distance)
+        {
+            Hero hero = run.Hero;
+            enemy.POS = enemy.POS_possible = hero.POS + distance * new Vector3(-(float)Math.Sin(rot), 0, -(float)Math.Cos(rot));
+        }
+
+        static IList stars(GameRun run) { return run.Get<IList>("NinjaStars"); }
+        static IList deathAnis(GameRun run) { return run.Get<IList>("DeathAnis"); }
+        static T field<T>(object o, string name) { return (T)o.GetType().GetField(name).GetValue(o); }
+    }
+}
