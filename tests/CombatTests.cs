@@ -26,7 +26,7 @@ namespace Hypotenuse.Tests
 
         static IEnumerable throwAhead(GameRun run)
         {
-            yield return startPlaying(run);
+            yield return run.StartPlaying();
             run.Pad.Held = Buttons.Y;
             yield return run.Until(() => run.Controller.buttonY != 0, 600);
             Assert.Equal(6, run.Get<int>("ninjaStarsCount"));
@@ -48,7 +48,7 @@ namespace Hypotenuse.Tests
 
         static IEnumerable lockOnAndTurn(GameRun run)
         {
-            yield return startPlaying(run);
+            yield return run.StartPlaying();
             // Off to the hero's right, so a star thrown straight ahead would miss it.
             Enemy foe = run.Enemies.First(e => e.enemyType != CommonVars.EnemyType_Dumb);
             place(run, foe, run.Hero.ROT - MathHelper.PiOver2, 180f);
@@ -89,7 +89,7 @@ namespace Hypotenuse.Tests
 
         static IEnumerable enemyBlows(GameRun run)
         {
-            yield return startPlaying(run);
+            yield return run.StartPlaying();
             // The trial's level asks for ten at a time.
             yield return run.Until(() => run.Enemies.Count == 10, 60);
             yield return run.Wait(30);
@@ -129,7 +129,7 @@ namespace Hypotenuse.Tests
         static IEnumerable clearFirstWave(GameRun run)
         {
             Guide.SimulateTrialMode = false; // waves by level are the full version's
-            yield return startPlaying(run);
+            yield return run.StartPlaying();
             yield return run.Until(() => run.Enemies.Count == 3, 60);
             yield return run.Wait(30);
             Assert.Equal(3, run.Enemies.Count);
@@ -185,7 +185,7 @@ namespace Hypotenuse.Tests
 
         static IEnumerable everyAttack(GameRun run, LastOutcome dice, Dictionary<int, (int, int)> seen, List<string> mismatches)
         {
-            yield return startPlaying(run);
+            yield return run.StartPlaying();
             run.Set("rand", dice);
             Hero hero = run.Hero;
             ControlReader pad = run.Controller;
@@ -338,31 +338,6 @@ namespace Hypotenuse.Tests
                 }
                 return base.Next(maxValue);
             }
-        }
-
-        /// <summary>
-        /// The steps of run.StartPlaying, with each A held until the game has taken it: on a busy
-        /// machine the welcome comes late and the pad reaches the game only once per drawn frame.
-        /// </summary>
-        static IEnumerable startPlaying(GameRun run)
-        {
-            yield return run.Until(() => run.Get<int>("talkingIdx_oldMan") == 2, 9000);
-            yield return confirm(run);
-            yield return run.Until(() => run.Hero.Action == 0 && run.Get<int>("talkingIdx_oldMan") == 3, 3000);
-            for (int i = 0; i < 4; i++)
-                yield return confirm(run);
-            yield return run.Until(() => run.Get<bool>("gameStarted"), 600);
-            // The controls come free once the last line's counter has run out.
-            yield return run.Until(() => !run.Hero.IsOverridingControls, 600);
-        }
-
-        static IEnumerable confirm(GameRun run)
-        {
-            yield return run.Until(() => run.Get<int>("talkingCounter") == 0, 600);
-            run.Pad.Held = Buttons.A;
-            yield return run.Until(() => run.Get<int>("talkingCounter") != 0, 600);
-            run.Pad.Held = 0;
-            yield return run.Until(() => run.Controller.buttonA == 0, 600);
         }
 
         /// <summary>Puts the enemy on the hero's ground the given distance away along heading rot.</summary>
