@@ -21,89 +21,6 @@ namespace Hypotenuse.Tests
     {
         static readonly Vector2 Up = new Vector2(0, 1), Down = new Vector2(0, -1), Left = new Vector2(-1, 0), Right = new Vector2(1, 0);
 
-        /// <summary>Waits until the condition holds; fails naming what it waited for.</summary>
-        static IEnumerable until(GameRun run, string what, Func<bool> condition, int frames = 1500)
-        {
-            for (int i = 0; !condition(); i++)
-            {
-                Assert.True(i < frames, "timed out after " + frames + " frames waiting for " + what);
-                yield return null;
-            }
-        }
-
-        // On a busy machine the loop runs slowly and takes several updates between two reads of
-        // the pad, so a press held for a fixed count of frames can be missed. These hold a button
-        // or the stick until the game's ControlReader has read it pressed, and let go until it
-        // has read it released.
-        static Func<int> counter(GameRun run, Buttons button)
-        {
-            switch (button)
-            {
-                case Buttons.A: return () => run.Controller.buttonA;
-                case Buttons.B: return () => run.Controller.buttonB;
-                case Buttons.Start: return () => run.Controller.buttonStart;
-            }
-            throw new ArgumentException(button.ToString());
-        }
-
-        static Func<int> counter(GameRun run, Vector2 stick)
-        {
-            if (stick == Up) return () => run.Controller.thumbLeftAsButtonUp;
-            if (stick == Down) return () => run.Controller.thumbLeftAsButtonDown;
-            if (stick == Left) return () => run.Controller.thumbLeftAsButtonLeft;
-            return () => run.Controller.thumbLeftAsButtonRight;
-        }
-
-        /// <summary>Presses the button once the dialogue takes input.</summary>
-        static IEnumerable press(GameRun run, Buttons button)
-        {
-            return press(run, button, () => run.Get<int>("talkingCounter") == 0);
-        }
-
-        static IEnumerable press(GameRun run, Buttons button, Func<bool> takesInput)
-        {
-            Func<int> read = counter(run, button);
-            yield return until(run, "the game to take input", () => takesInput() && read() == 0);
-            run.Pad.Held |= button;
-            yield return until(run, button + " read pressed", () => read() == 1, 300);
-            run.Pad.Held &= ~button;
-            yield return until(run, button + " read released", () => read() == 0, 300);
-        }
-
-        static IEnumerable confirm(GameRun run) { return press(run, Buttons.A); }
-
-        /// <summary>Pushes the left stick that way until the game reads it, and lets it go.</summary>
-        static IEnumerable flick(GameRun run, Vector2 stick)
-        {
-            Func<int> read = counter(run, stick);
-            yield return until(run, "the menu to take input", () => run.Get<int>("talkingCounter") == 0 && read() == 0);
-            run.Pad.LeftStick = stick;
-            yield return until(run, "stick " + stick + " read pushed", () => read() == 1, 300);
-            run.Pad.LeftStick = Vector2.Zero;
-            yield return until(run, "stick " + stick + " read back", () => read() == 0, 300);
-        }
-
-        /// <summary>From the start through the old man's welcome to the first menu.</summary>
-        static IEnumerable toMainMenu(GameRun run)
-        {
-            // The intro fades in Draw, which a slow loop skips, so it can take many updates.
-            yield return until(run, "the first prompt", () => run.Get<int>("talkingIdx_oldMan") == 2, 6000);
-            yield return confirm(run);
-            yield return until(run, "the welcome", () => run.Hero.Action == 0 && run.Get<int>("talkingIdx_oldMan") == 3, 6000);
-            yield return confirm(run);
-            yield return confirm(run);
-            yield return until(run, "the main menu", () => run.Get<int>("talkingIdx_hero") == 0 && run.Get<int>("talkingCounter") == 0);
-        }
-
-        /// <summary>As GameRun.StartPlaying, through the pad helpers above.</summary>
-        static IEnumerable startPlaying(GameRun run)
-        {
-            yield return toMainMenu(run);
-            yield return confirm(run);
-            yield return confirm(run);
-            yield return until(run, "play", () => run.Get<bool>("gameStarted"));
-        }
-
         static float volume(GameRun run, string category)
         {
             AudioCategory c = run.Get<AudioCategory>(category);
@@ -143,25 +60,25 @@ namespace Hypotenuse.Tests
 
         static IEnumerable rules(GameRun run)
         {
-            yield return toMainMenu(run);
-            yield return flick(run, Down);
-            yield return confirm(run);
+            yield return run.ToMainMenu();
+            yield return run.Choose(Down);
+            yield return run.Confirm();
             Assert.Equal(11, run.Get<int>("talkingIdx_oldMan"));
             Assert.Equal(-1, run.Get<int>("talkingIdx_hero"));
             for (int page = 12; page <= 16; page++)
             {
-                yield return confirm(run);
+                yield return run.Confirm();
                 Assert.Equal(page, run.Get<int>("talkingIdx_oldMan"));
             }
-            yield return press(run, Buttons.B);
+            yield return run.Answer(Buttons.B);
             Assert.Equal(-1, run.Get<int>("talkingIdx_oldMan"));
             Assert.Equal(0, run.Get<int>("talkingIdx_hero"));
             // And from a middle page, B goes back too.
-            yield return flick(run, Down);
-            yield return confirm(run);
-            yield return confirm(run);
+            yield return run.Choose(Down);
+            yield return run.Confirm();
+            yield return run.Confirm();
             Assert.Equal(12, run.Get<int>("talkingIdx_oldMan"));
-            yield return press(run, Buttons.B);
+            yield return run.Answer(Buttons.B);
             Assert.Equal(-1, run.Get<int>("talkingIdx_oldMan"));
             Assert.Equal(0, run.Get<int>("talkingIdx_hero"));
         }
@@ -175,14 +92,14 @@ namespace Hypotenuse.Tests
 
         static IEnumerable howToPlay(GameRun run)
         {
-            yield return toMainMenu(run);
-            yield return flick(run, Down);
-            yield return flick(run, Down);
+            yield return run.ToMainMenu();
+            yield return run.Choose(Down);
+            yield return run.Choose(Down);
             Assert.Equal(2, run.Get<int>("talkingSelectionIdx"));
-            yield return confirm(run);
+            yield return run.Confirm();
             Assert.Equal(10, run.Get<int>("talkingIdx_oldMan"));
             Assert.Equal(-1, run.Get<int>("talkingIdx_hero"));
-            yield return confirm(run);
+            yield return run.Confirm();
             Assert.Equal(-1, run.Get<int>("talkingIdx_oldMan"));
             Assert.Equal(0, run.Get<int>("talkingIdx_hero"));
         }
@@ -196,29 +113,29 @@ namespace Hypotenuse.Tests
 
         static IEnumerable options(GameRun run)
         {
-            yield return toMainMenu(run);
+            yield return run.ToMainMenu();
             for (int i = 0; i < 3; i++)
-                yield return flick(run, Down);
-            yield return confirm(run);
+                yield return run.Choose(Down);
+            yield return run.Confirm();
             Assert.Equal(23, run.Get<int>("talkingIdx_hero"));
             Assert.Equal(0, run.Get<int>("talkingSelectionIdx"));
 
             // Effects: 1 down a step, then up past the top.
-            yield return flick(run, Left);
+            yield return run.Choose(Left);
             Assert.Equal(0.95f, run.Get<float>("optionVolumeEffects"), 3);
             Assert.Equal(0.95f, volume(run, "audioCategory_foley"), 3);
-            yield return flick(run, Right);
-            yield return flick(run, Right);
+            yield return run.Choose(Right);
+            yield return run.Choose(Right);
             Assert.Equal(1f, run.Get<float>("optionVolumeEffects"));
             Assert.Equal(1f, volume(run, "audioCategory_foley"));
 
             // Ambient: 0.4 up a step, then down past the bottom.
-            yield return flick(run, Down);
-            yield return flick(run, Right);
+            yield return run.Choose(Down);
+            yield return run.Choose(Right);
             Assert.Equal(0.45f, run.Get<float>("optionVolumeAmbient"), 3);
             Assert.Equal(0.45f, volume(run, "audioCategory_ambient"), 3);
             for (int i = 0; i < 10; i++)
-                yield return flick(run, Left);
+                yield return run.Choose(Left);
             Assert.Equal(0f, run.Get<float>("optionVolumeAmbient"));
             Assert.Equal(0f, volume(run, "audioCategory_ambient"));
             Assert.Equal(1f, run.Get<float>("optionVolumeEffects"));
@@ -226,13 +143,13 @@ namespace Hypotenuse.Tests
             // The three toggles.
             foreach (string flag in new[] { "optionBool_gore", "optionBool_vibration", "optionBool_screenFX" })
             {
-                yield return flick(run, Down);
+                yield return run.Choose(Down);
                 Assert.True(run.Get<bool>(flag));
-                yield return confirm(run);
+                yield return run.Confirm();
                 Assert.False(run.Get<bool>(flag), flag);
             }
 
-            yield return press(run, Buttons.B);
+            yield return run.Answer(Buttons.B);
             Assert.Equal(0, run.Get<int>("talkingIdx_hero"));
             Assert.Equal(0, run.Get<int>("talkingSelectionIdx"));
         }
@@ -250,38 +167,38 @@ namespace Hypotenuse.Tests
 
         static IEnumerable askToQuit(GameRun run)
         {
-            yield return flick(run, Up);
+            yield return run.Choose(Up);
             Assert.Equal(5, run.Get<int>("talkingSelectionIdx"));
-            yield return confirm(run);
+            yield return run.Confirm();
             Assert.Equal(19, run.Get<int>("talkingIdx_oldMan"));
-            yield return confirm(run);
+            yield return run.Confirm();
             Assert.Equal(21, run.Get<int>("talkingIdx_hero"));
             Assert.Equal(0, run.Get<int>("talkingSelectionIdx"));
         }
 
         static IEnumerable quitInTrial(GameRun run)
         {
-            yield return toMainMenu(run);
+            yield return run.ToMainMenu();
             yield return askToQuit(run);
-            yield return confirm(run);
+            yield return run.Confirm();
             Assert.Equal(0, run.Get<int>("talkingIdx_hero"));
             Assert.Equal(-1, run.Get<int>("talkingIdx_oldMan"));
 
             yield return askToQuit(run);
-            yield return press(run, Buttons.B);
+            yield return run.Answer(Buttons.B);
             Assert.Equal(0, run.Get<int>("talkingIdx_hero"));
 
             yield return askToQuit(run);
-            yield return flick(run, Down);
-            yield return confirm(run);
+            yield return run.Choose(Down);
+            yield return run.Confirm();
             Assert.True(run.Get<bool>("isShowingFullVersionBanner"));
             // The banner reads A and B itself, with the dialogue stopped.
-            yield return press(run, Buttons.A, () => true);
+            yield return run.Press(Buttons.A);
             yield return run.Wait(10);
             Assert.True(run.Get<bool>("isShowingFullVersionBanner"));
             Assert.True(Guide.IsTrialMode);
             Assert.True(run.Get<bool>("TrialMode"));
-            yield return press(run, Buttons.B, () => true);
+            yield return run.Press(Buttons.B);
             yield return run.Wait(60);
             Assert.Fail("the game did not exit");
         }
@@ -289,10 +206,10 @@ namespace Hypotenuse.Tests
         static IEnumerable quitInFullVersion(GameRun run)
         {
             Guide.SimulateTrialMode = false;
-            yield return toMainMenu(run);
+            yield return run.ToMainMenu();
             yield return askToQuit(run);
-            yield return flick(run, Down);
-            yield return confirm(run);
+            yield return run.Choose(Down);
+            yield return run.Confirm();
             yield return run.Wait(60);
             Assert.Fail("the game did not exit");
         }
@@ -311,20 +228,20 @@ namespace Hypotenuse.Tests
 
         static IEnumerable gameOver(GameRun run)
         {
-            yield return startPlaying(run);
+            yield return run.StartPlaying();
             // No scrolls left and some kills made: the next hit kills him. The enemies do it.
             run.Set("scrollsCount", 0);
             run.Set("killsCount", 12);
-            yield return until(run, "the enemies to kill the hero", () => run.Hero.isDead, 3600);
+            yield return run.Until(() => run.Hero.isDead, 3600);
             Assert.True(run.Get<bool>("gameStarted"));
-            yield return until(run, "the end of the death animation", () => !run.Get<bool>("gameStarted"), 600);
+            yield return run.Until(() => !run.Get<bool>("gameStarted"), 600);
             Assert.Equal(7, run.Get<int>("talkingIdx_oldMan"));
-            yield return confirm(run);
+            yield return run.Confirm();
             Assert.Equal(6, run.Get<int>("talkingIdx_hero"));
             Assert.Equal(0, run.Get<int>("talkingSelectionIdx"));
-            yield return confirm(run);
+            yield return run.Confirm();
             Assert.Equal(8, run.Get<int>("talkingIdx_oldMan"));
-            yield return confirm(run);
+            yield return run.Confirm();
         }
 
         // 6. Leaving the arena
@@ -336,13 +253,13 @@ namespace Hypotenuse.Tests
 
         static IEnumerable leaveArena(GameRun run)
         {
-            yield return startPlaying(run);
+            yield return run.StartPlaying();
             place(run, 8050f);
-            yield return until(run, "the warning pause", () => run.Get<bool>("PauseState_isPaused"), 300);
+            yield return run.Until(() => run.Get<bool>("PauseState_isPaused"), 300);
             Assert.Equal(18, run.Get<int>("talkingIdx_oldMan"));
             Assert.True(run.Get<bool>("hasBeenBoundaryWarned"));
-            yield return until(run, "the camera on the old man", () => run.Get<int>("filmCameraIdx") == 0, 600);
-            yield return confirm(run);
+            yield return run.Until(() => run.Get<int>("filmCameraIdx") == 0, 600);
+            yield return run.Confirm();
             Assert.False(run.Get<bool>("PauseState_isPaused"));
             Assert.Equal(-1, run.Get<int>("talkingIdx_oldMan"));
 
@@ -352,13 +269,13 @@ namespace Hypotenuse.Tests
             Assert.False(run.Hero.isDead);
             // Past 11000 he is out.
             place(run, 11050f);
-            yield return until(run, "the disqualification", () => run.Hero.isDead, 300);
+            yield return run.Until(() => run.Hero.isDead, 300);
             // Death by type 10 rolls death animations 6 to 10, which trial plays as 2, 3 or 9 (11).
             object heroDeath = run.Get<IList>("DeathAnis").Cast<object>().Single(d => (bool)field(d, "isHero"));
             Assert.Contains((int)field(heroDeath, "aniType"), new[] { 2, 3, 9, 11 });
             Assert.False(run.Get<bool>("PauseState_isPaused"));
             Assert.Equal(-1, run.Get<int>("talkingIdx_oldMan"));
-            yield return until(run, "the end of the death animation", () => !run.Get<bool>("gameStarted"), 600);
+            yield return run.Until(() => !run.Get<bool>("gameStarted"), 600);
             Assert.Equal(7, run.Get<int>("talkingIdx_oldMan"));
         }
 
@@ -371,9 +288,9 @@ namespace Hypotenuse.Tests
 
         static IEnumerable unplug(GameRun run)
         {
-            yield return startPlaying(run);
+            yield return run.StartPlaying();
             run.Pad.Detach();
-            yield return until(run, "the pause for the lost pad", () => run.Get<bool>("PauseState_isPaused"), 120);
+            yield return run.Until(() => run.Get<bool>("PauseState_isPaused"), 120);
             Assert.Equal(17, run.Get<int>("talkingIdx_oldMan"));
             Assert.Equal(-1, run.Get<int>("talkingIdx_hero"));
             Assert.False(run.Controller.foundPlayerIdx);
@@ -381,7 +298,7 @@ namespace Hypotenuse.Tests
             Assert.Equal(17, run.Get<int>("talkingIdx_oldMan"));
             run.Pad.Attach();
             yield return run.Wait(10);
-            yield return confirm(run);
+            yield return run.Confirm();
             Assert.True(run.Controller.foundPlayerIdx);
             Assert.True(run.Get<bool>("PauseState_isPaused"));
             Assert.Equal(18, run.Get<int>("talkingIdx_hero"));
@@ -398,8 +315,8 @@ namespace Hypotenuse.Tests
 
         static IEnumerable trialThenFull(GameRun run)
         {
-            yield return startPlaying(run);
-            yield return until(run, "ten enemies", () => run.Enemies.Count >= 10, 600);
+            yield return run.StartPlaying();
+            yield return run.Until(() => run.Enemies.Count >= 10, 600);
             Assert.All(run.Enemies, e => Assert.Contains(e.enemyType, new[] { 2, 4, 6 }));
             // Ten kills made: in trial no box comes.
             run.Set("killsCount", 10);
@@ -417,11 +334,11 @@ namespace Hypotenuse.Tests
             Assert.Equal(20, run.Get<int>("talkingIdx_oldMan"));
             Assert.Equal(-1, run.Get<int>("talkingIdx_hero"));
             // The box is offered at the middle of the arena; the hero is put there and takes it.
-            yield return until(run, "an item box", () => run.Get<int>("itemBox_lastKillCount") == 10, 60);
+            yield return run.Until(() => run.Get<int>("itemBox_lastKillCount") == 10, 60);
             Assert.InRange(run.Get<int>("itemBoxObtainableCountdown"), 1, 600);
             int stars = run.Get<int>("ninjaStarsCount"), scrolls = run.Get<int>("scrollsCount");
             place(run, 0f);
-            yield return until(run, "the box taken", () => run.Get<int>("itemBoxObtainableCountdown") == 0, 120);
+            yield return run.Until(() => run.Get<int>("itemBoxObtainableCountdown") == 0, 120);
             int starsGot = run.Get<int>("ninjaStarsCount") - stars, scrollsGot = run.Get<int>("scrollsCount") - scrolls;
             Assert.True(starsGot == 3 && scrollsGot == 0 || starsGot == 0 && scrollsGot == 1, starsGot + " stars, " + scrollsGot + " scrolls");
         }

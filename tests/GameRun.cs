@@ -124,24 +124,43 @@ namespace Hypotenuse.Tests
             yield return null;
         }
 
-        /// <summary>Presses A once the dialogue takes input again, and waits until it has moved on.</summary>
-        public IEnumerable Confirm()
+        /// <summary>Presses the button once the dialogue takes input again.</summary>
+        public IEnumerable Answer(Buttons buttons)
         {
             yield return Until(() => Get<int>("talkingCounter") == 0);
-            yield return Press(Buttons.A);
+            yield return Press(buttons);
         }
 
-        /// <summary>
-        /// From the start through the old man's welcome and the first menu into play, until the
-        /// hero takes the pad (the last line of talk still holds the controls).
-        /// </summary>
-        public IEnumerable StartPlaying()
+        public IEnumerable Confirm()
+        {
+            return Answer(Buttons.A);
+        }
+
+        /// <summary>Moves a menu's choice with the left stick once the dialogue takes input again.</summary>
+        public IEnumerable Choose(Vector2 left)
+        {
+            yield return Until(() => Get<int>("talkingCounter") == 0);
+            yield return Flick(left);
+        }
+
+        /// <summary>From the start through the old man's welcome to the first menu.</summary>
+        public IEnumerable ToMainMenu()
         {
             yield return Until(() => Get<int>("talkingIdx_oldMan") == 2);
             yield return Confirm();
             yield return Until(() => Hero.Action == 0 && Get<int>("talkingIdx_oldMan") == 3);
             yield return Confirm();
             yield return Confirm();
+            yield return Until(() => Get<int>("talkingIdx_hero") == 0 && Get<int>("talkingCounter") == 0);
+        }
+
+        /// <summary>
+        /// From the first menu's first entry into play, until the hero takes the pad (the last
+        /// line of talk still holds the controls).
+        /// </summary>
+        public IEnumerable StartPlaying()
+        {
+            yield return ToMainMenu();
             yield return Confirm();
             yield return Confirm();
             yield return Until(() => Get<bool>("gameStarted"));

@@ -44,13 +44,8 @@ namespace Hypotenuse.Tests
 
         static IEnumerable chooseSecondEntry(GameRun run)
         {
-            yield return run.Until(() => run.Get<int>("talkingIdx_oldMan") == 2);
-            yield return run.Confirm();
-            yield return run.Until(() => run.Hero.Action == 0 && run.Get<int>("talkingIdx_oldMan") == 3);
-            yield return run.Confirm();
-            yield return run.Confirm();
-            yield return run.Until(() => run.Get<int>("talkingIdx_hero") == 0 && run.Get<int>("talkingCounter") == 0);
-            yield return run.Flick(new Vector2(0, -1));
+            yield return run.ToMainMenu();
+            yield return run.Choose(new Vector2(0, -1));
             Assert.Equal(1, run.Get<int>("talkingSelectionIdx"));
             yield return run.Confirm();
         }
