@@ -10,18 +10,6 @@ namespace Hypotenuse.Tests
     /// <summary>The hero's spin, charge and air-landing attacks and his block, played through the stand-in pad.</summary>
     public class HeroAttacksTests
     {
-        /// <summary>
-        /// run.StartPlaying, then until the hero takes the pad (the last line is still being
-        /// spoken when the game starts). The intro's fade runs in Draw, which a busy machine skips,
-        /// so it is waited for first with more frames than StartPlaying allows.
-        /// </summary>
-        static IEnumerable startPlaying(GameRun run)
-        {
-            yield return run.Until(() => run.Get<int>("talkingIdx_oldMan") == 2, 10000);
-            yield return run.StartPlaying();
-            yield return run.Until(() => !run.Hero.IsOverridingControls, 300);
-        }
-
         /// <summary>Holds the buttons until the game has read them, then lets go.</summary>
         static IEnumerable press(GameRun run, Buttons buttons, Func<bool> read)
         {
@@ -43,7 +31,7 @@ namespace Hypotenuse.Tests
 
         static IEnumerable spin(GameRun run)
         {
-            yield return startPlaying(run);
+            yield return run.StartPlaying();
             ControlReader c = run.Controller;
             // Each corner is held only until the game has read it, a frame or two.
             run.Pad.LeftStick = new Vector2(0, 1);
@@ -72,7 +60,7 @@ namespace Hypotenuse.Tests
 
         static IEnumerable charge(GameRun run)
         {
-            yield return startPlaying(run);
+            yield return run.StartPlaying();
             Hero hero = run.Hero;
             run.Pad.Held |= Buttons.X;
             yield return run.Until(() => hero.Action == 101, 60);
@@ -102,7 +90,7 @@ namespace Hypotenuse.Tests
 
         static IEnumerable airLanding(GameRun run)
         {
-            yield return startPlaying(run);
+            yield return run.StartPlaying();
             Hero hero = run.Hero;
             float ground = hero.POS.Y;
             yield return press(run, Buttons.A, () => hero.Action == 2);
@@ -126,7 +114,7 @@ namespace Hypotenuse.Tests
 
         static IEnumerable block(GameRun run)
         {
-            yield return startPlaying(run);
+            yield return run.StartPlaying();
             Hero hero = run.Hero;
             run.Pad.Held |= Buttons.B;
             yield return run.Until(() => hero.Action == 12, 60);
@@ -150,7 +138,7 @@ namespace Hypotenuse.Tests
 
         static IEnumerable blockBroken(GameRun run)
         {
-            yield return startPlaying(run);
+            yield return run.StartPlaying();
             Hero hero = run.Hero;
             // The first enemies drop in far away and then run at the hero.
             yield return run.Until(() => run.Enemies.Any(e => e.enemyType == 6 && e.Action == CommonVars.Action_run), 1500);
