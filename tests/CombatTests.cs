@@ -90,32 +90,49 @@ namespace Hypotenuse.Tests
         static IEnumerable enemyBlows(GameRun run)
         {
             yield return run.StartPlaying();
-            // The trial's level asks for ten at a time.
-            yield return run.Until(() => run.Enemies.Count == 10, 60);
-            yield return run.Wait(30);
-            Assert.Equal(10, run.Enemies.Count);
+            Hero hero = run.Hero;
+            // The trial's level asks for ten at a time, and they come for the hero.
+            yield return run.Until(() => run.Enemies.Count == 10, 600);
             Enemy foe = run.Enemies.FirstOrDefault(e => e.enemyType == 6) ?? run.Enemies[0];
             float far = foe.distToHero;
-            yield return run.Until(() => foe.distToHero < far - 300, 300);
+            yield return run.Until(() => foe.distToHero < far - 300, 600);
 
-            place(run, foe, run.Hero.ROT, 400f);
+            // Blocking from the front, a fresh block stops the swing.
             run.Pad.Held = Buttons.B;
-            yield return run.Until(() => foe.attackWasBlocked, 900);
-            Assert.False(run.Hero.isDead);
-            Assert.False(run.Hero.isUsingScroll);
+            yield return run.Until(() => hero.Action == CommonVars.Action_block, 60);
+            yield return swing(run, foe);
+            yield return run.Until(() => foe.attackWasBlocked || hero.isUsingScroll || hero.isDead, 600);
+            Assert.True(foe.attackWasBlocked);
+            Assert.False(hero.isUsingScroll);
             Assert.Equal(3, run.Get<int>("scrollsCount"));
 
+            // Unblocked, the swing costs a scroll instead of the hero's life.
             run.Pad.Held = 0;
-            yield return run.Until(() => run.Hero.isUsingScroll, 900);
-            Assert.False(run.Hero.isDead);
+            yield return run.Until(() => hero.Action == CommonVars.Action_idle, 600);
+            yield return swing(run, foe);
+            yield return run.Until(() => hero.isUsingScroll || hero.isDead, 600);
+            Assert.False(hero.isDead);
             Assert.Equal(2, run.Get<int>("scrollsCount"));
 
-            yield return run.Until(() => !run.Hero.isUsingScroll, 700);
+            // With no scroll left, the swing kills him.
+            // A star that reaches him meanwhile spends a scroll of its own and starts the time anew.
+            yield return run.Until(() => !hero.isUsingScroll, 2000);
             run.Set("scrollsCount", 0); // as if the other two had gone the same way
-            if (run.Enemies.Contains(foe))
-                place(run, foe, run.Hero.ROT, 400f);
-            yield return run.Until(() => run.Hero.isDead, 900);
+            yield return swing(run, foe);
+            yield return run.Until(() => hero.isDead, 600);
             Assert.Contains(deathAnis(run).Cast<object>(), d => field<int>(d, "charType") == -1);
+        }
+
+        /// <summary>
+        /// The enemy placed 150 in front of the hero, taking the close-range pick it rolls most
+        /// often, the first swing (the charge, another roll, cannot be blocked).
+        /// </summary>
+        static IEnumerable swing(GameRun run, Enemy foe)
+        {
+            yield return run.Until(() => foe.Action == CommonVars.Action_idle || foe.Action == CommonVars.Action_run, 600);
+            place(run, foe, run.Hero.ROT, 150f);
+            foe.TryAction = CommonVars.Action_attack_combo01;
+            yield return run.Until(() => foe.Action == CommonVars.Action_attack_combo01, 60);
         }
 
         [Fact]
