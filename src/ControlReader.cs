@@ -2182,7 +2182,7 @@ namespace Hypotenuse
                     {
                         buttonX++;
                     }
-                    else if (buttonX > 0 && buttonX < button_holdingCap)
+                    else if (buttonX < button_holdingCap)
                     {
                         buttonX++;
                     }

@@ -678,23 +678,21 @@ public partial class Game1 : Microsoft.Xna.Framework.Game {
 						} else if (distToObject < 75.0f) {
 							Enemies[i].help_getForceFromPOS(ref Enemies[j].POS, distToObject);
 						}
-
-
-						// The post checks run inside the j loop, so they repeat once per other
-						// enemy. An enemy alone in the arena gets no push from the posts.
-						Microsoft.Xna.Framework.Vector3.Distance(ref Enemies[i].POS, ref toriiPostLPOS, out distToObject);
-						if (distToObject < 2.0f) {
-							Enemies[i].help_getForceFromPOS(toriiPostLPOS + new Microsoft.Xna.Framework.Vector3(rand.Next(10), 0.0f, rand.Next(10)), distToObject);
-						} else if (distToObject < 125.0f) {
-							Enemies[i].help_getForceFromPOS(ref toriiPostLPOS, distToObject);
-						}
-						Microsoft.Xna.Framework.Vector3.Distance(ref Enemies[i].POS, ref toriiPostRPOS, out distToObject);
-						if (distToObject < 2.0f) {
-							Enemies[i].help_getForceFromPOS(toriiPostRPOS + new Microsoft.Xna.Framework.Vector3(rand.Next(10), 0.0f, rand.Next(10)), distToObject);
-						} else if (distToObject < 125.0f) {
-							Enemies[i].help_getForceFromPOS(ref toriiPostRPOS, distToObject);
-						}
 					}
+				}
+
+				// The post checks run once per enemy, after the pushes between enemies.
+				Microsoft.Xna.Framework.Vector3.Distance(ref Enemies[i].POS, ref toriiPostLPOS, out distToObject);
+				if (distToObject < 2.0f) {
+					Enemies[i].help_getForceFromPOS(toriiPostLPOS + new Microsoft.Xna.Framework.Vector3(rand.Next(10), 0.0f, rand.Next(10)), distToObject);
+				} else if (distToObject < 125.0f) {
+					Enemies[i].help_getForceFromPOS(ref toriiPostLPOS, distToObject);
+				}
+				Microsoft.Xna.Framework.Vector3.Distance(ref Enemies[i].POS, ref toriiPostRPOS, out distToObject);
+				if (distToObject < 2.0f) {
+					Enemies[i].help_getForceFromPOS(toriiPostRPOS + new Microsoft.Xna.Framework.Vector3(rand.Next(10), 0.0f, rand.Next(10)), distToObject);
+				} else if (distToObject < 125.0f) {
+					Enemies[i].help_getForceFromPOS(ref toriiPostRPOS, distToObject);
 				}
 			}
 		}

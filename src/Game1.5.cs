@@ -52,7 +52,7 @@ namespace Hypotenuse
 				// check it diff
 				//
 
-				if (MathHelper.Distance(_atReturn, _heroROT) > (float)MathHelper.TwoPi)
+				if (MathHelper.Distance(_atReturn, _heroROT) > (float)MathHelper.Pi)
 				{
 					if (_atReturn > _heroROT)
 					{
@@ -252,7 +252,7 @@ namespace Hypotenuse
 				// check it diff
 				//
 
-				if (MathHelper.Distance(_atReturn, _heroROT) > (float)MathHelper.TwoPi)
+				if (MathHelper.Distance(_atReturn, _heroROT) > (float)MathHelper.Pi)
 				{
 					if (_atReturn > _heroROT)
 					{
@@ -514,9 +514,9 @@ namespace Hypotenuse
 			_atHeroROT = defenderROT;
 			_angleToReturn = (float)Math.Atan2((double)reusingV3.X, (double)reusingV3.Z);
 
-			// This is the same one-off unwrap as in calc_deathType. Angles less than a full turn
+			// This is the same one-off unwrap as in calc_deathType. Angles less than a half turn
 			// apart are compared as they are.
-			if (MathHelper.Distance(_angleToReturn, _atHeroROT) > (float)MathHelper.TwoPi)
+			if (MathHelper.Distance(_angleToReturn, _atHeroROT) > (float)MathHelper.Pi)
 			{
 				if (_angleToReturn > _atHeroROT)
 				{

@@ -232,7 +232,7 @@ namespace Hypotenuse
 
                             //
                             // over defense count - debuff - Make ninja star speed slow down
-                            if (Enemies[eIdx].blockHoldCounter < 10)
+                            if (Enemies[eIdx].Action != 200)
                             {
                                 NinjaStars[nIdx].speed = 15;
                             }
@@ -570,12 +570,12 @@ namespace Hypotenuse
                 // filmCameraIdx 1 eases cameraROT toward a fixed angle, then snaps to it and ends
                 // the move.
                 float tarAngle = 0.7414607f;
-                // MathHelper.Distance is an absolute difference, so this branch only ever adds to
-                // cameraROT.
+                // MathHelper.Distance is an absolute difference, so the sign of the turn comes
+                // from comparing the two angles.
                 var d = (float)Microsoft.Xna.Framework.MathHelper.Distance(cameraROT, tarAngle);
                 // Each frame closes 9.7% of the remaining gap. For example, a gap of 1.0 shrinks
                 // by 0.097 to 0.903.
-                cameraROT += d * 0.097f;
+                cameraROT += (cameraROT < tarAngle ? d : -d) * 0.097f;
                 // The move ends once the gap is under 0.001. The angle then snaps to the target
                 // and the film mode returns to 0.
                 if (d < 0.001f)

@@ -397,7 +397,7 @@ namespace Hypotenuse
                         spriteBatch.Draw(t_menu_volTick, new Vector2((screenPOS.X - windowOffset.X - 640) + 476 + (float)(20f * (j * 10)), 229), Color.White);
                     }//effects
 
-                    spriteBatch.Draw(t_menu_volBG, new Vector2((screenPOS.X - windowOffset.X - 640) + 456, 263), Color.White);
+                    spriteBatch.Draw(t_menu_volBG, new Vector2((screenPOS.X - windowOffset.X - 640) + 456, 266), Color.White);
                     // The ambient bar uses the same tick rule as the effects bar, with its own
                     // loop variable.
                     for (k = 0; k < optionVolumeAmbient; k += 0.05f)

@@ -632,9 +632,9 @@ namespace Hypotenuse
 
                 // While locked on, the lunge thrust depends on the distance to the target. Under
                 // 400 units it scales by distance minus 200, for example 300 away gives 100
-                // forward and 150 away gives -50, which moves the hero back. From 400 up it is a
-                // fixed 300.
-                if (distToMax < 400f) { this.velocityFront *= distToMax - 200f; }
+                // forward and 150 away gives -50, which moves the hero back. From 400 up, or with
+                // no lock, it is a fixed 300.
+                if (this.isLockedOn && distToMax < 400f) { this.velocityFront *= distToMax - 200f; }
                 else { this.velocityFront *= 300f; }
 
                 this.forcedMomentum = this.velocityFront;

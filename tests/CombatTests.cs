@@ -20,7 +20,7 @@ namespace Hypotenuse.Tests
         public void YThrowsAStarThatKillsTheEnemyItHits()
         {
             GameRun run = GameRun.Play(throwAhead);
-            Assert.Equal(6, run.Get<int>("ninjaStarsCount"));
+            Assert.Equal(5, run.Get<int>("ninjaStarsCount"));
             Assert.Equal(1, run.Get<int>("killsCount"));
         }
 
@@ -38,6 +38,40 @@ namespace Hypotenuse.Tests
             place(run, foe, run.Hero.ROT, Vector2.Distance(new Vector2(star.X, star.Z), new Vector2(run.Hero.POS.X, run.Hero.POS.Z)) + 30f);
             yield return run.Until(() => !run.Enemies.Contains(foe), 60);
             Assert.Empty(stars(run)); // spent on the hit
+
+            // A blocker that has held its block a while sends the star back slowed, at 5. One
+            // spawn in five is a blocker; room is made for new spawns until one comes.
+            while (!run.Enemies.Any(e => e.enemyType == CommonVars.EnemyType_Dumb))
+            {
+                run.Enemies.RemoveAt(0);
+                yield return null;
+            }
+            Enemy blocker = run.Enemies.First(e => e.enemyType == CommonVars.EnemyType_Dumb);
+            place(run, blocker, run.Hero.ROT, 900f);
+            // Then in the star's way, it must keep its block and not turn to flee.
+            FieldInfo willRun = typeof(Enemy).GetField("dumb_runStay_willRun", BindingFlags.NonPublic | BindingFlags.Instance);
+            yield return run.Until(() => blocker.Action == CommonVars.Action_block && blocker.blockHoldCounter >= 10 &&
+                (blocker.block_keepHoldingCounter == 0 || blocker.block_keepHoldingCounter > 15) && !(bool)willRun.GetValue(blocker), 2000);
+            yield return press(run, Buttons.Y, () => run.Controller.buttonY);
+            star = field<Vector3>(stars(run)[0], "POS");
+            place(run, blocker, run.Hero.ROT, Vector2.Distance(new Vector2(star.X, star.Z), new Vector2(run.Hero.POS.X, run.Hero.POS.Z)) + 30f);
+            yield return run.Until(() => field<bool>(stars(run)[0], "hasBeenBlocked"), 30);
+            Assert.Equal(200, blocker.Action);
+            Assert.Equal(5f, field<float>(stars(run)[0], "speed"));
+            stars(run).Clear(); // picked up before it comes back
+
+            // A star at the hero from just off straight ahead kills him as from the front (a roll
+            // of 3), his ROT near +PI and the star's heading near -PI.
+            LastOutcome dice = new LastOutcome();
+            run.Set("rand", dice);
+            run.Set("scrollsCount", 0);
+            Hero hero = run.Hero;
+            hero.ROT = MathHelper.Pi - 0.05f;
+            float heading = 0.05f; // it flies along (-sin, -cos) and starts 100 along it
+            Vector3 from = hero.POS + new Vector3(0, 70, 0) + 160f * new Vector3((float)Math.Sin(heading), 0, (float)Math.Cos(heading));
+            stars(run).Add(typeof(Game1).GetNestedType("NinjaStar", BindingFlags.NonPublic).GetConstructors()[0].Invoke(new object[] { from, heading }));
+            yield return run.Until(() => hero.isDead, 60);
+            Assert.Equal(3, dice.DeathRollSizes[0]);
         }
 
         [Fact]
@@ -100,37 +134,44 @@ namespace Hypotenuse.Tests
             // Blocking from the front, a fresh block stops the swing.
             run.Pad.Held = Buttons.B;
             yield return run.Until(() => hero.Action == CommonVars.Action_block, 60);
-            yield return swing(run, foe);
+            yield return swing(run, foe, hero.ROT);
             yield return run.Until(() => foe.attackWasBlocked || hero.isUsingScroll || hero.isDead, 600);
             Assert.True(foe.attackWasBlocked);
             Assert.False(hero.isUsingScroll);
             Assert.Equal(3, run.Get<int>("scrollsCount"));
 
-            // Unblocked, the swing costs a scroll instead of the hero's life.
-            run.Pad.Held = 0;
-            yield return run.Until(() => hero.Action == CommonVars.Action_idle, 600);
-            yield return swing(run, foe);
-            yield return run.Until(() => hero.isUsingScroll || hero.isDead, 600);
+            // Blocking, but struck from behind (his ROT near +PI, the enemy's bearing past -PI),
+            // the swing is not stopped and costs a scroll instead of the hero's life. The others
+            // are taken away first, so that no star spends it meanwhile.
+            yield return run.Until(() => !hero.isUsingScroll && hero.Action == CommonVars.Action_block, 2000);
+            run.Enemies.RemoveAll(e => e != foe);
+            stars(run).Clear();
+            int scrolls = run.Get<int>("scrollsCount");
+            hero.ROT = MathHelper.Pi - 0.05f;
+            yield return swing(run, foe, 0.3f);
+            yield return run.Until(() => foe.attackWasBlocked || hero.isUsingScroll || hero.isDead, 600);
+            Assert.False(foe.attackWasBlocked);
             Assert.False(hero.isDead);
-            Assert.Equal(2, run.Get<int>("scrollsCount"));
+            Assert.Equal(scrolls - 1, run.Get<int>("scrollsCount"));
 
             // With no scroll left, the swing kills him.
             // A star that reaches him meanwhile spends a scroll of its own and starts the time anew.
+            run.Pad.Held = 0;
             yield return run.Until(() => !hero.isUsingScroll, 2000);
             run.Set("scrollsCount", 0); // as if the other two had gone the same way
-            yield return swing(run, foe);
+            yield return swing(run, foe, hero.ROT);
             yield return run.Until(() => hero.isDead, 600);
             Assert.Contains(deathAnis(run).Cast<object>(), d => field<int>(d, "charType") == -1);
         }
 
         /// <summary>
-        /// The enemy placed 150 in front of the hero, taking the close-range pick it rolls most
-        /// often, the first swing (the charge, another roll, cannot be blocked).
+        /// The enemy placed 150 from the hero along heading rot, taking the close-range pick it
+        /// rolls most often, the first swing (the charge, another roll, cannot be blocked).
         /// </summary>
-        static IEnumerable swing(GameRun run, Enemy foe)
+        static IEnumerable swing(GameRun run, Enemy foe, float rot)
         {
             yield return run.Until(() => foe.Action == CommonVars.Action_idle || foe.Action == CommonVars.Action_run, 600);
-            place(run, foe, run.Hero.ROT, 150f);
+            place(run, foe, rot, 150f);
             foe.TryAction = CommonVars.Action_attack_combo01;
             yield return run.Until(() => foe.Action == CommonVars.Action_attack_combo01, 60);
         }
@@ -268,7 +309,10 @@ namespace Hypotenuse.Tests
                     Tri t = hero.L_attackingTris[0];
                     Vector3 c = (t.vectorA + t.vectorB + t.vectorC) / 3;
                     foe.POS = foe.POS_possible = new Vector3(c.X, hero.POS.Y, c.Z);
-                    foe.ROT = (float)Math.Atan2(foe.POS.X - hero.POS.X, foe.POS.Z - hero.POS.Z);
+                    // Facing him but for a tenth, written across the turn's seam: the game keeps an
+                    // enemy's ROT within two turns either way, so both writings come up.
+                    float facing = (float)Math.Atan2(foe.POS.X - hero.POS.X, foe.POS.Z - hero.POS.Z);
+                    foe.ROT = facing + (facing < 0 ? MathHelper.TwoPi - 0.1f : 0.1f - MathHelper.TwoPi);
                 }
                 yield return null;
             }

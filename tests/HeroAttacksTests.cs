@@ -79,6 +79,9 @@ namespace Hypotenuse.Tests
             Assert.Equal(7, hero.L_attackingTris.Count);
             float moved = Vector3.Dot(hero.POS - before, forward(hero));
             Assert.True(moved > 1000f, "moved " + moved);
+            // Rebuilt as the release's clip runs, it goes along with him (its cap is 330 out).
+            Tri cap = hero.L_attackingTris[6];
+            Assert.InRange(Vector3.Distance((cap.vectorA + cap.vectorB + cap.vectorC) / 3, hero.POS), 0f, 550f);
             yield return run.Until(() => hero.Action == 0, 1500);
         }
 

@@ -148,6 +148,11 @@ namespace Hypotenuse.Tests
         {
             yield return run.StartPlaying();
             Hero hero = run.Hero;
+            // 150 short of the middle on the way he will face, where the lock point rests while
+            // nothing was ever locked on.
+            float facing = run.Get<float>("cameraROT") - MathHelper.Pi;
+            hero.POS = hero.POS_possible = new Vector3(150f * (float)Math.Sin(facing), hero.POS.Y, 150f * (float)Math.Cos(facing));
+            yield return null;
             Vector3 start = hero.POS;
             var actions = new List<int>();
             var hitFrames = new List<int>();
@@ -173,7 +178,7 @@ namespace Hypotenuse.Tests
             // The lunge's table strikes on key frames 1 to 5 and again on 16 to 18.
             Assert.Contains(hitFrames, k => k >= 1 && k <= 5);
             Assert.All(hitFrames, k => Assert.True((k >= 1 && k <= 5) || (k >= 16 && k <= 18), "hit area on key frame " + k));
-            // Far (999) from where a lock would aim, the lunge thrusts 300 the way the hero faces.
+            // With no lock, the lunge thrusts 300 the way the hero faces.
             Assert.InRange(forward, 250f, 330f);
         }
     }
