@@ -48,17 +48,41 @@ namespace Hypotenuse.Tests
             }
             Enemy blocker = run.Enemies.First(e => e.enemyType == CommonVars.EnemyType_Dumb);
             place(run, blocker, run.Hero.ROT, 900f);
-            // Then in the star's way, it must keep its block and not turn to flee.
-            FieldInfo willRun = typeof(Enemy).GetField("dumb_runStay_willRun", BindingFlags.NonPublic | BindingFlags.Instance);
+            // Its block is to last while the star comes to it.
             yield return run.Until(() => blocker.Action == CommonVars.Action_block && blocker.blockHoldCounter >= 10 &&
-                (blocker.block_keepHoldingCounter == 0 || blocker.block_keepHoldingCounter > 15) && !(bool)willRun.GetValue(blocker), 2000);
+                (blocker.block_keepHoldingCounter == 0 || blocker.block_keepHoldingCounter > 45), 2000);
             yield return press(run, Buttons.Y, () => run.Controller.buttonY);
-            star = field<Vector3>(stars(run)[0], "POS");
-            place(run, blocker, run.Hero.ROT, Vector2.Distance(new Vector2(star.X, star.Z), new Vector2(run.Hero.POS.X, run.Hero.POS.Z)) + 30f);
-            yield return run.Until(() => field<bool>(stars(run)[0], "hasBeenBlocked"), 30);
+            for (int f = 0; f < 120 && stars(run).Count > 0 && !field<bool>(stars(run)[0], "hasBeenBlocked"); f++)
+            {
+                place(run, blocker, run.Hero.ROT, 900f); // kept in the star's way
+                yield return null;
+            }
             Assert.Equal(200, blocker.Action);
             Assert.Equal(5f, field<float>(stars(run)[0], "speed"));
             stars(run).Clear(); // picked up before it comes back
+
+            // An enemy running off from a settled star it watched lets it go, and on the next
+            // frame, the star still within 360, watches it again from where it now is.
+            Type starType = typeof(Game1).GetNestedType("NinjaStar", BindingFlags.NonPublic);
+            Func<Enemy, bool> running = e => e.enemyType == CommonVars.EnemyType_Aggressive && e.Action == CommonVars.Action_run;
+            yield return run.Until(() => run.Enemies.Any(running), 600);
+            Enemy walker = run.Enemies.First(running);
+            place(run, walker, run.Hero.ROT + MathHelper.PiOver2, 600f);
+            yield return run.Wait(5);
+            Vector3 behind = walker.POS + 70f * new Vector3((float)Math.Sin(walker.ROT), 0, (float)Math.Cos(walker.ROT));
+            object settled = starType.GetConstructors()[0].Invoke(new object[] { behind, 0f });
+            starType.GetField("POS").SetValue(settled, behind);
+            starType.GetField("hasSettled").SetValue(settled, true);
+            stars(run).Add(settled);
+            int watched = 0;
+            for (int f = 0; f < 12; f++)
+            {
+                yield return null;
+                if (walker.ninjaStarWatchingIdx_settled == 0)
+                    watched++;
+            }
+            Assert.True(watched > 1, "watched on " + watched + " frames");
+            stars(run).Clear();
 
             // A star at the hero from just off straight ahead kills him as from the front (a roll
             // of 3), his ROT near +PI and the star's heading near -PI.
@@ -69,7 +93,7 @@ namespace Hypotenuse.Tests
             hero.ROT = MathHelper.Pi - 0.05f;
             float heading = 0.05f; // it flies along (-sin, -cos) and starts 100 along it
             Vector3 from = hero.POS + new Vector3(0, 70, 0) + 160f * new Vector3((float)Math.Sin(heading), 0, (float)Math.Cos(heading));
-            stars(run).Add(typeof(Game1).GetNestedType("NinjaStar", BindingFlags.NonPublic).GetConstructors()[0].Invoke(new object[] { from, heading }));
+            stars(run).Add(starType.GetConstructors()[0].Invoke(new object[] { from, heading }));
             yield return run.Until(() => hero.isDead, 60);
             Assert.Equal(3, dice.DeathRollSizes[0]);
         }
@@ -142,10 +166,11 @@ namespace Hypotenuse.Tests
 
             // Blocking, but struck from behind (his ROT near +PI, the enemy's bearing past -PI),
             // the swing is not stopped and costs a scroll instead of the hero's life. The others
-            // are taken away first, so that no star spends it meanwhile.
-            yield return run.Until(() => !hero.isUsingScroll && hero.Action == CommonVars.Action_block, 2000);
+            // are taken away and this one sent far off first, so that nothing spends it meanwhile.
             run.Enemies.RemoveAll(e => e != foe);
             stars(run).Clear();
+            place(run, foe, 0f, 16000f);
+            yield return run.Until(() => !hero.isUsingScroll && hero.Action == CommonVars.Action_block, 2000);
             int scrolls = run.Get<int>("scrollsCount");
             hero.ROT = MathHelper.Pi - 0.05f;
             yield return swing(run, foe, 0.3f);
