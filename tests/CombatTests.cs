@@ -255,7 +255,7 @@ namespace Hypotenuse.Tests
             GameRun.Play(run => everyAttack(run, dice, seen, mismatches));
 
             // The enemy faces the hero, so the codes' first half-circle lists apply; the trial
-            // shows types 5 to 8 as 2 or 3 (Game1.5.cs create_deathAni).
+            // shows types 5 to 8 as 2 or 3 (Game1_Deaths_NinjaStars.cs create_deathAni).
             Assert.Equal((3, 3), seen[101]);  // code 3: 3, 4, 7 -> 7, shown as 3
             Assert.Equal((4, 2), seen[102]);  // code 4: 3, 4, 7, 8 -> 8, shown as 2
             Assert.Equal((5, 3), seen[103]);  // code 5: 3, 4, 7, 8, 6 -> 6, shown as 3
