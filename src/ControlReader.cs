@@ -716,34 +716,34 @@ namespace Hypotenuse
         // only checks the player idx, does not update controller
         private void checkPlayerIdx( )
         {
-            GamePadState temp;
+            GamePadState padState;
 
-            temp = GamePad.GetState(PlayerIndex.One);
-            if (temp.IsConnected == true)
+            padState = GamePad.GetState(PlayerIndex.One);
+            if (padState.IsConnected == true)
             {
                 playerIndex = PlayerIndex.One;
                 playerIdx = 1;
                 return;
             }
 
-            temp = GamePad.GetState(PlayerIndex.Two);
-            if (temp.IsConnected == true)
+            padState = GamePad.GetState(PlayerIndex.Two);
+            if (padState.IsConnected == true)
             {
                 playerIndex = PlayerIndex.Two;
                 playerIdx = 2;
                 return;
             }
 
-            temp = GamePad.GetState(PlayerIndex.Three);
-            if (temp.IsConnected == true)
+            padState = GamePad.GetState(PlayerIndex.Three);
+            if (padState.IsConnected == true)
             {
                 playerIndex = PlayerIndex.Three;
                 playerIdx = 3;
                 return;
             }
 
-            temp = GamePad.GetState(PlayerIndex.Four);
-            if (temp.IsConnected == true)
+            padState = GamePad.GetState(PlayerIndex.Four);
+            if (padState.IsConnected == true)
             {
                 playerIndex = PlayerIndex.Four;
                 playerIdx = 4;
