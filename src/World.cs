@@ -132,8 +132,8 @@ namespace Hypotenuse
                         // The ray points up, so a hit exists only when the item is at or below the
                         // plane; a positive distance means the item has sunk that far below the
                         // surface, and adding it to the Y lifts the item back onto the plane.
-                        float? x = ray_collisionChecker.Intersects(thisPlane);
-                        if (x.HasValue)
+                        float? hitDistance = ray_collisionChecker.Intersects(thisPlane);
+                        if (hitDistance.HasValue)
                         {
                             viewDistanceNeeded = (float)ray_collisionChecker.Intersects(thisPlane);
                             viewPOSDistanceNeeded = (float)ray_collisionChecker.Position.Y;
