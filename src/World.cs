@@ -136,14 +136,14 @@ namespace Hypotenuse
                         if (hitDistance.HasValue)
                         {
                             viewDistanceNeeded = (float)ray_collisionChecker.Intersects(thisPlane);
-                            viewPOSDistanceNeeded = (float)ray_collisionChecker.Position.Y;
+                            viewPOSDistanceNeeded = ray_collisionChecker.Position.Y;
                             // Tolerance: the item snaps only if it sits no more than its height
                             // plus 9.342 below the surface. For example, with a height of 20 it
                             // snaps while at most 29.342 below.
                             if (viewDistanceNeeded <= thisHeight_primary + 9.342f)
                             {
                                 itemWasDetected = true;
-                                thisPOS.Y = (float)(viewPOSDistanceNeeded + viewDistanceNeeded);
+                                thisPOS.Y = viewPOSDistanceNeeded + viewDistanceNeeded;
                                 // Stops at the first matching triangle, so where triangles
                                 // overlap, the one with the lower index wins.
                                 break;
