@@ -169,13 +169,11 @@ namespace Hypotenuse
                         // and a max corner, and the two positions can come in either order.
                         if ((collissionPlane.Intersects(new BoundingBox(position_A, position_B)) == PlaneIntersectionType.Intersecting) || (collissionPlane.Intersects(new BoundingBox(position_B, position_A)) == PlaneIntersectionType.Intersecting))
                         { 
-                            float planeX = collissionPlane.Normal.X / 1;
-                            float planeZ = collissionPlane.Normal.Z / 1;
                             wallColissionDetect = true;
                             // Gives a yaw facing off the wall from the normal's X, with the Z sign
                             // picking the half-turn. For example, a normal of (0, 0, 1) gives π,
                             // and (0, 0, -1) gives 0.
-                            if (planeZ >= 0)
+                            if (collissionPlane.Normal.Z >= 0)
                                 wallVectorRotation = (float)(Math.Asin(collissionPlane.Normal.X) + Math.PI);
                             else
                                 wallVectorRotation = (float)(-Math.Asin(collissionPlane.Normal.X));
