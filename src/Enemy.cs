@@ -879,7 +879,7 @@ namespace Hypotenuse
             // ROT is brought back within one turn either way. Only a single turn is removed per
             // frame, which is enough because ROT is set from Atan2 plus at most a half turn here.
             if (ROT > (float)Math.PI * 2f) ROT -= (float)Math.PI * 2f;
-            else if (ROT < -(float)(float)Math.PI * 2f) ROT += (float)Math.PI * 2f;
+            else if (ROT < -(float)Math.PI * 2f) ROT += (float)Math.PI * 2f;
         }
 
         /// <summary>
@@ -2393,20 +2393,20 @@ namespace Hypotenuse
             {
                 if (movementMomentum.X > 0f)
                 {
-                    movementMomentum.X -= (float)(Math.Abs(movementMomentum.X) * 0.13f);
+                    movementMomentum.X -= Math.Abs(movementMomentum.X) * 0.13f;
                 }
                 else if (movementMomentum.X < 0f)
                 {
-                    movementMomentum.X += (float)(Math.Abs(movementMomentum.X) * 0.13f);
+                    movementMomentum.X += Math.Abs(movementMomentum.X) * 0.13f;
                 }
 
                 if (movementMomentum.Z > 0f)
                 {
-                    movementMomentum.Z -= (float)(Math.Abs(movementMomentum.Z) * 0.13f);
+                    movementMomentum.Z -= Math.Abs(movementMomentum.Z) * 0.13f;
                 }
                 else if (movementMomentum.Z < 0f)
                 {
-                    movementMomentum.Z += (float)(Math.Abs(movementMomentum.Z) * 0.13f);
+                    movementMomentum.Z += Math.Abs(movementMomentum.Z) * 0.13f;
                 }
 
                 if (Math.Abs(movementMomentum.X) < 1f && Math.Abs(movementMomentum.Z) < 1f)
@@ -2421,20 +2421,20 @@ namespace Hypotenuse
                 // on. The gap never quite closes; it only shrinks each frame.
                 if (fullVelocity.X > movementMomentum.X) // positive
                 {
-                    movementMomentum.X += (float)(MathHelper.Distance(fullVelocity.X, movementMomentum.X) * 0.13f);
+                    movementMomentum.X += MathHelper.Distance(fullVelocity.X, movementMomentum.X) * 0.13f;
                 }
                 else if (fullVelocity.X < movementMomentum.X)
                 {
-                    movementMomentum.X -= (float)(MathHelper.Distance(fullVelocity.X, movementMomentum.X) * 0.13f);
+                    movementMomentum.X -= MathHelper.Distance(fullVelocity.X, movementMomentum.X) * 0.13f;
                 }
 
                 if (fullVelocity.Z > movementMomentum.Z) // positive
                 {
-                    movementMomentum.Z += (float)(MathHelper.Distance(fullVelocity.Z, movementMomentum.Z) * 0.13f);
+                    movementMomentum.Z += MathHelper.Distance(fullVelocity.Z, movementMomentum.Z) * 0.13f;
                 }
                 else if (fullVelocity.Z < movementMomentum.Z)
                 {
-                    movementMomentum.Z -= (float)(MathHelper.Distance(fullVelocity.Z, movementMomentum.Z) * 0.13f);
+                    movementMomentum.Z -= MathHelper.Distance(fullVelocity.Z, movementMomentum.Z) * 0.13f;
                 }
             }
 
@@ -2446,8 +2446,8 @@ namespace Hypotenuse
             if (Math.Abs(forcedMomentum.X) >= 1f || Math.Abs(forcedMomentum.Z) >= 1f)
             {
                 float release_rate = 0.13f;
-                POS_possible.X += (float)(forcedMomentum.X * release_rate);
-                POS_possible.Z += (float)(forcedMomentum.Z * release_rate);
+                POS_possible.X += forcedMomentum.X * release_rate;
+                POS_possible.Z += forcedMomentum.Z * release_rate;
                 forcedMomentum.X -= forcedMomentum.X * release_rate;
                 forcedMomentum.Z -= forcedMomentum.Z * release_rate;
             }
@@ -2471,11 +2471,11 @@ namespace Hypotenuse
                 float dist = 5.2f;
                 float rateJump = 0.37f; // This is what needs to be adjusted for jumping
 
-                float multipler_fromDist = (float)MathHelper.Distance(jumpToPoint, POS.Y);
+                float multipler_fromDist = MathHelper.Distance(jumpToPoint, POS.Y);
 
                 if (POS.Y < jumpToPoint && multipler_fromDist >= dist)
                 {
-                    POS_possible.Y += (float)(multipler_fromDist * rateJump);
+                    POS_possible.Y += multipler_fromDist * rateJump;
                 }
                 else
                 {
