@@ -283,11 +283,11 @@ namespace Hypotenuse
             }
 
             POS_possible.Y -= fallingRate;
-            fallingRate *= 1.2f;
+            fallingRate *= CommonVars.gravityIncreasingRate;
 
-            if (fallingRate > 9.342f)
+            if (fallingRate > CommonVars.gravityForce)
             {
-                fallingRate = 9.342f;
+                fallingRate = CommonVars.gravityForce;
             }
         }
 
