@@ -446,11 +446,11 @@ namespace Hypotenuse
         {
             if (blockHoldCounter < 30)
             {
-                TryAction = 0;
+                TryAction = CommonVars.Action_idle;
             }
             else
             {
-                TryAction = 200; // recoil
+                TryAction = CommonVars.Action_blockBroken; // recoil
             }
         }
 
@@ -462,7 +462,7 @@ namespace Hypotenuse
 
         public void Check_platformGround(ref Platform_ReturnVal thisPlatformReturn)
         {
-            if (thisPlatformReturn.didDetectColission && Action != 3)
+            if (thisPlatformReturn.didDetectColission && Action != CommonVars.Action_jump_fromRun_inAirUp)
             {
                 POS.Y = thisPlatformReturn.snapPOS_Y;
                 POS_possible.Y = thisPlatformReturn.snapPOS_Y;
@@ -482,11 +482,11 @@ namespace Hypotenuse
                     {
                         if (!hasTriggeredAttackAirLanding)
                         {
-                            TryAction = 5;
+                            TryAction = CommonVars.Action_jump_fromRun_landing;
                         }
                         else if (hasTriggeredAttackAirLanding)
                         {
-                            TryAction = 105;
+                            TryAction = CommonVars.Action_attack_airLanding;
                         }
                     }
                     else if (dist_fell >= 500f)
@@ -512,9 +512,9 @@ namespace Hypotenuse
                 // more than 28. Small steps down do not break a run.
                 if (dist_fell > 0f + 28f)
                 {
-                    if (Action == 0 || Action == 1 || Action == 2)
+                    if (Action == CommonVars.Action_idle || Action == CommonVars.Action_run || Action == CommonVars.Action_jump_fromRun_takeOff)
                     {
-                        TryAction = 4; // jump_down
+                        TryAction = CommonVars.Action_jump_fromRun_inAirDown; // jump_down
                     }
                 }
 
@@ -568,7 +568,7 @@ namespace Hypotenuse
 
         private bool check_ifIgnoringGravity()
         {
-            if (Action == 3) return true;
+            if (Action == CommonVars.Action_jump_fromRun_inAirUp) return true;
 
             return false;
         }
@@ -578,9 +578,9 @@ namespace Hypotenuse
         /// </summary>
         private bool check_ifAble_toRotate()
         {
-            if (Action == 0
-                || Action == 1
-                || Action == 2)
+            if (Action == CommonVars.Action_idle
+                || Action == CommonVars.Action_run
+                || Action == CommonVars.Action_jump_fromRun_takeOff)
             {
                 return true;
             }
@@ -593,7 +593,7 @@ namespace Hypotenuse
         /// </summary>
         private bool check_ifAbleOrIs_toSprint()
         {
-            if (Action == 1) return true;
+            if (Action == CommonVars.Action_run) return true;
 
             return false;
         }
@@ -916,7 +916,7 @@ namespace Hypotenuse
 
                     if (TryAction == -1)
                     {
-                        TryAction = 0;
+                        TryAction = CommonVars.Action_idle;
                     }
                 }
             }
@@ -938,7 +938,7 @@ namespace Hypotenuse
 
                     if (TryAction == -1)
                     {
-                        TryAction = 0;
+                        TryAction = CommonVars.Action_idle;
                     }
                 }
             }
@@ -984,7 +984,7 @@ namespace Hypotenuse
 
                     if (TryAction == -1)
                     {
-                        TryAction = 0;
+                        TryAction = CommonVars.Action_idle;
                     }
                 }
             }
@@ -1010,7 +1010,7 @@ namespace Hypotenuse
 
                     if (TryAction == -1)
                     {
-                        TryAction = 0;
+                        TryAction = CommonVars.Action_idle;
                     }
                 }
             }
@@ -1051,7 +1051,7 @@ namespace Hypotenuse
                     // this comes out as zero, the countdown never starts and no release is sent.
                     // If it comes out negative, the next countdown sends the release (13) at once.
                     block_keepHoldingCounter = (thinkingCountMAX_closeRange - thinkingCounter) - 10;
-                    TryAction = 12;
+                    TryAction = CommonVars.Action_block;
                 }
             }
         }
@@ -1080,11 +1080,11 @@ namespace Hypotenuse
                 if (block_keepHoldingCounter <= 0)
                 {
                     block_keepHoldingCounter = 0;
-                    TryAction = 13;
+                    TryAction = CommonVars.Action_blockToIdle;
                 }
             }
 
-            if (Action == 12)
+            if (Action == CommonVars.Action_block)
             {
                 blockHoldCounter += 1;
             }
@@ -1139,10 +1139,10 @@ namespace Hypotenuse
 
                 // Throws only from idle, run, jump_idle or jump_down, never from jump_up or an
                 // attack. The wait is reset whether or not the throw happens.
-                if (Action == 0
-                    || Action == 1
-                    || Action == 3
-                    || Action == 4)
+                if (Action == CommonVars.Action_idle
+                    || Action == CommonVars.Action_run
+                    || Action == CommonVars.Action_jump_fromRun_inAirUp
+                    || Action == CommonVars.Action_jump_fromRun_inAirDown)
                 {
                     if (distToHero < 2000f)
                     {
@@ -1190,10 +1190,10 @@ namespace Hypotenuse
                     thinkingCountMAX_farRange = 50 + x_rand.Next(150);
                 }
 
-                if (Action == 0
-                    || Action == 1
-                    || Action == 3
-                    || Action == 4)
+                if (Action == CommonVars.Action_idle
+                    || Action == CommonVars.Action_run
+                    || Action == CommonVars.Action_jump_fromRun_inAirUp
+                    || Action == CommonVars.Action_jump_fromRun_inAirDown)
                 {
                     if (enemyType == 6 || enemyType == 5)
                     {
@@ -1230,7 +1230,7 @@ namespace Hypotenuse
         /// </summary>
         private void update_AI_closeRange()
         {
-            if (Action == 4 || Action == 3 || Action == 2 || Action == 5 || Action == 105 || Action == 12) return;
+            if (Action == CommonVars.Action_jump_fromRun_inAirDown || Action == CommonVars.Action_jump_fromRun_inAirUp || Action == CommonVars.Action_jump_fromRun_takeOff || Action == CommonVars.Action_jump_fromRun_landing || Action == CommonVars.Action_attack_airLanding || Action == CommonVars.Action_block) return;
 
             if (thinkingCounter >= thinkingCountMAX_closeRange)
             {
@@ -1251,7 +1251,7 @@ namespace Hypotenuse
                 if (enemyType == 7 && x_rand.Next(3) == 0)
                 {
                     block_keepHoldingCounter = 20;
-                    TryAction = 12;
+                    TryAction = CommonVars.Action_block;
                 }
                 else
                 {
@@ -1269,36 +1269,36 @@ namespace Hypotenuse
                             {
                                 if (enemyType == 7)
                                 {
-                                    TryAction = 104; // Try attack; think about attacking through conditions logic
+                                    TryAction = CommonVars.Action_attack_lunge; // Try attack; think about attacking through conditions logic
                                 }
                                 else
                                 {
-                                    TryAction = 101;
+                                    TryAction = CommonVars.Action_attack_combo01;
                                 }
                             }
                             else
                             {
-                                TryAction = 101;
+                                TryAction = CommonVars.Action_attack_combo01;
                             }
                         }
                         else if (intRoll_action == 1)
                         {
                             if (x_rand.Next(actionRatio_oneIn) == 0)
                             {
-                                TryAction = 104;
+                                TryAction = CommonVars.Action_attack_lunge;
                             }
                             else if (x_rand.Next(actionRatio_oneIn) == 0)
                             {
-                                TryAction = 106;
+                                TryAction = CommonVars.Action_attack_spin;
                             }
                             else
                             {
-                                TryAction = 101;
+                                TryAction = CommonVars.Action_attack_combo01;
                             }
                         }
                         else if (intRoll_action == 2)
                         {
-                            TryAction = 101;
+                            TryAction = CommonVars.Action_attack_combo01;
                         }
                         else if (intRoll_action == 3)
                         {
@@ -1306,24 +1306,24 @@ namespace Hypotenuse
                             {
                                 if (enemyType == 7 || enemyType == 8)
                                 {
-                                    TryAction = 104;
+                                    TryAction = CommonVars.Action_attack_lunge;
                                 }
                                 else
                                 {
-                                    TryAction = 107;
+                                    TryAction = CommonVars.Action_attack_chargeHold;
                                 }
                             }
                             else if (x_rand.Next(actionRatio_oneIn) == 0)
                             {
-                                TryAction = 104;
+                                TryAction = CommonVars.Action_attack_lunge;
                             }
                             else if (x_rand.Next(actionRatio_oneIn) == 0)
                             {
-                                TryAction = 106;
+                                TryAction = CommonVars.Action_attack_spin;
                             }
                             else
                             {
-                                TryAction = 101;
+                                TryAction = CommonVars.Action_attack_combo01;
                             }
                         }
                         else if (intRoll_action == 4)
@@ -1339,24 +1339,24 @@ namespace Hypotenuse
                                 }
                                 else
                                 {
-                                    TryAction = 104;
+                                    TryAction = CommonVars.Action_attack_lunge;
                                 }
                             }
                             else
                             {
-                                TryAction = 101;
+                                TryAction = CommonVars.Action_attack_combo01;
                             }
                         }
                         else if (enemyType == 6 || enemyType == 7 || enemyType == 8)
                         {
-                            TryAction = 101;
+                            TryAction = CommonVars.Action_attack_combo01;
                         }
                         else
                         {
                             // Marks the jump so that its landing becomes the 105 strike instead of
                             // a plain landing.
                             hasTriggeredAttackAirLanding = true;
-                            TryAction = 2; // Jump
+                            TryAction = CommonVars.Action_jump_fromRun_takeOff; // Jump
                         }
                     }
                 }
@@ -2266,11 +2266,11 @@ namespace Hypotenuse
             // enemy is already running, blocking (12), or in Action 107.
             if (TryAction == -1)
             {
-                if (Action != 1 && Action != 12 && Action != 107)
+                if (Action != CommonVars.Action_run && Action != CommonVars.Action_block && Action != CommonVars.Action_attack_chargeHold)
                 {
                     if (PositionThinkingAction == 1 || PositionThinkingAction == 2)
                     {
-                        TryAction = 1;
+                        TryAction = CommonVars.Action_run;
                     }
                 }
             }
@@ -2347,12 +2347,12 @@ namespace Hypotenuse
                 velocityFront_X = velocityFront_Z = velocitySide_X = velocitySide_Z = 0f;
             }
 
-            if (Action == 1 || Action == 2 || Action == 3 || Action == 4)
+            if (Action == CommonVars.Action_run || Action == CommonVars.Action_jump_fromRun_takeOff || Action == CommonVars.Action_jump_fromRun_inAirUp || Action == CommonVars.Action_jump_fromRun_inAirDown)
             {
                 // In the air (jump_idle or jump_down), the enemy always steers toward the desired
                 // position at half speed. Example: speed 14 gives 7 per frame. This applies
                 // regardless of the position action.
-                if (Action == 3 || Action == 4)
+                if (Action == CommonVars.Action_jump_fromRun_inAirUp || Action == CommonVars.Action_jump_fromRun_inAirDown)
                 {
                     velocityFront_X = POS.X;
                     velocityFront_Z = POS.Z;
@@ -2466,7 +2466,7 @@ namespace Hypotenuse
         /// </summary>
         private void update_jumping()
         {
-            if (Action == 3)
+            if (Action == CommonVars.Action_jump_fromRun_inAirUp)
             {
                 float dist = 5.2f;
                 float rateJump = 0.37f; // This is what needs to be adjusted for jumping
@@ -2479,7 +2479,7 @@ namespace Hypotenuse
                 }
                 else
                 {
-                    TryAction = 4;
+                    TryAction = CommonVars.Action_jump_fromRun_inAirDown;
                 }
             }
         }
