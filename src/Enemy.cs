@@ -904,12 +904,12 @@ namespace Hypotenuse
 
                 if (distToHero > 200)
                 {
-                    PositionThinkingAction = 1;
+                    PositionThinkingAction = CommonVars.Thought_moveCloser;
                     update_AI_farRange();
                 }
                 else
                 {
-                    PositionThinkingAction = 0;
+                    PositionThinkingAction = CommonVars.Thought_wait;
 
                     update_AI_farRange();
                     update_AI_closeRange();
@@ -926,12 +926,12 @@ namespace Hypotenuse
 
                 if (distToHero > 400)
                 {
-                    PositionThinkingAction = 1;
+                    PositionThinkingAction = CommonVars.Thought_moveCloser;
                     update_AI_farRange();
                 }
                 else
                 {
-                    PositionThinkingAction = 0;
+                    PositionThinkingAction = CommonVars.Thought_wait;
 
                     update_AI_farRange();
                     update_AI_closeRange();
@@ -953,7 +953,7 @@ namespace Hypotenuse
         {
             // While fleeing, the think counter runs three times as fast, so decisions come three
             // times as often.
-            if (PositionThinkingAction != 2)
+            if (PositionThinkingAction != CommonVars.Thought_moveAway)
             {
                 thinkingCounter += 1;
             }
@@ -966,18 +966,18 @@ namespace Hypotenuse
             {
                 if (distToHero > 2000)
                 {
-                    PositionThinkingAction = 1;
+                    PositionThinkingAction = CommonVars.Thought_moveCloser;
                     update_AI_farRange_timid();
                 }
                 else if (distToHero < 1200)
                 {
-                    PositionThinkingAction = 2;
+                    PositionThinkingAction = CommonVars.Thought_moveAway;
                     update_AI_farRange_timid();
                     update_AI_closeRange();
                 }
                 else
                 {
-                    PositionThinkingAction = 0;
+                    PositionThinkingAction = CommonVars.Thought_wait;
 
                     update_AI_farRange_timid();
                     update_AI_closeRange();
@@ -992,18 +992,18 @@ namespace Hypotenuse
             {
                 if (distToHero > 1200)
                 {
-                    PositionThinkingAction = 1;
+                    PositionThinkingAction = CommonVars.Thought_moveCloser;
                     update_AI_farRange_timid();
                 }
                 else if (distToHero < 700)
                 {
-                    PositionThinkingAction = 2;
+                    PositionThinkingAction = CommonVars.Thought_moveAway;
                     update_AI_farRange_timid();
                     update_AI_closeRange();
                 }
                 else
                 {
-                    PositionThinkingAction = 0;
+                    PositionThinkingAction = CommonVars.Thought_wait;
 
                     update_AI_farRange_timid();
                     update_AI_closeRange();
@@ -1026,20 +1026,20 @@ namespace Hypotenuse
 
             if (distToHero > 1200)
             {
-                PositionThinkingAction = 1;
+                PositionThinkingAction = CommonVars.Thought_moveCloser;
                 block_keepHoldingCounter = 0;
                 update_AI_farRange();
             }
             else if (dumb_runStay_willRun && distToHero < 700)
             {
-                PositionThinkingAction = 2;
+                PositionThinkingAction = CommonVars.Thought_moveAway;
                 block_keepHoldingCounter = 0;
                 update_AI_farRange_timid();
                 update_AI_closeRange();
             }
             else
             {
-                PositionThinkingAction = 0;
+                PositionThinkingAction = CommonVars.Thought_wait;
 
                 update_AI_farRange();
                 update_AI_closeRange();
@@ -2268,7 +2268,7 @@ namespace Hypotenuse
             {
                 if (Action != CommonVars.Action_run && Action != CommonVars.Action_block && Action != CommonVars.Action_attack_chargeHold)
                 {
-                    if (PositionThinkingAction == 1 || PositionThinkingAction == 2)
+                    if (PositionThinkingAction == CommonVars.Thought_moveCloser || PositionThinkingAction == CommonVars.Thought_moveAway)
                     {
                         TryAction = CommonVars.Action_run;
                     }
@@ -2279,7 +2279,7 @@ namespace Hypotenuse
 
             if (check_ifAble_toRotate())
             {
-                if (PositionThinkingAction == 1 || PositionThinkingAction == 2)
+                if (PositionThinkingAction == CommonVars.Thought_moveCloser || PositionThinkingAction == CommonVars.Thought_moveAway)
                 {
                     
                     if (!shouldQuickEvade)
@@ -2312,7 +2312,7 @@ namespace Hypotenuse
 
                     // Fleeing (position action 2) turns the heading half a turn, so the same step
                     // moves directly away from the target.
-                    if (PositionThinkingAction == 2)
+                    if (PositionThinkingAction == CommonVars.Thought_moveAway)
                     {
                         ROT += (float)Math.PI;
                     }
@@ -2372,7 +2372,7 @@ namespace Hypotenuse
                     velocitySide_X *= speed / 2f;
                     velocitySide_Z *= speed / 2f;
                 }
-                else if (PositionThinkingAction == 1 || PositionThinkingAction == 2)
+                else if (PositionThinkingAction == CommonVars.Thought_moveCloser || PositionThinkingAction == CommonVars.Thought_moveAway)
                 {
                     velocityFront_X *= speed;
                     velocityFront_Z *= speed;
