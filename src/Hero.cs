@@ -821,8 +821,8 @@ namespace Hypotenuse
 
             private void update_movement()
             {
-                float thumbLeftControllerY = (float)this.controller.thumbLeftY;
-                float thumbLeftControllerX = (float)this.controller.thumbLeftX;
+                float thumbLeftControllerY = this.controller.thumbLeftY;
+                float thumbLeftControllerX = this.controller.thumbLeftX;
 
                 if ((this.IsOverridingControls) || (this.check_ifAble_toMove() == false))
                 {
@@ -863,10 +863,10 @@ namespace Hypotenuse
                     if ((Math.Abs(fullVelocity.X) < 0.1f) && (Math.Abs(fullVelocity.Z) < 0.1f))
                     {
                         // Release momentum buildup
-                        if (movementMomentum.X > 0f) { this.movementMomentum.X -= (float)(Math.Abs(movementMomentum.X) * 0.13f); }
+                        if (movementMomentum.X > 0f) { this.movementMomentum.X -= Math.Abs(movementMomentum.X) * 0.13f; }
                         else if (movementMomentum.X < 0f) { this.movementMomentum.X += Math.Abs(movementMomentum.X) * 0.13f; }
 
-                        if (movementMomentum.Z > 0f) { this.movementMomentum.Z -= (float)(Math.Abs(movementMomentum.Z) * 0.13f); }
+                        if (movementMomentum.Z > 0f) { this.movementMomentum.Z -= Math.Abs(movementMomentum.Z) * 0.13f; }
                         else if (movementMomentum.Z < 0f) { this.movementMomentum.Z += Math.Abs(movementMomentum.Z) * 0.13f; }
 
                         if ((Math.Abs(this.movementMomentum.X) < 1f) && (Math.Abs(this.movementMomentum.Z) < 1f)) { this.movementMomentum = Vector3.Zero; }
@@ -876,11 +876,11 @@ namespace Hypotenuse
                         // With input, momentum moves 13% of the way toward the target velocity
                         // each frame. This gives a smooth speed-up and turn rather than an instant
                         // change.
-                        if (fullVelocity.X > movementMomentum.X) { this.movementMomentum.X += (float)(MathHelper.Distance(fullVelocity.X, movementMomentum.X) * 0.13f); }
-                        else if (fullVelocity.X < movementMomentum.X) { this.movementMomentum.X -= (float)(MathHelper.Distance(fullVelocity.X, movementMomentum.X) * 0.13f); }
+                        if (fullVelocity.X > movementMomentum.X) { this.movementMomentum.X += MathHelper.Distance(fullVelocity.X, movementMomentum.X) * 0.13f; }
+                        else if (fullVelocity.X < movementMomentum.X) { this.movementMomentum.X -= MathHelper.Distance(fullVelocity.X, movementMomentum.X) * 0.13f; }
 
-                        if (fullVelocity.Z > movementMomentum.Z) { this.movementMomentum.Z += (float)(MathHelper.Distance(fullVelocity.Z, movementMomentum.Z) * 0.13f); }
-                        else if (fullVelocity.Z < movementMomentum.Z) { this.movementMomentum.Z -= (float)(MathHelper.Distance(fullVelocity.Z, movementMomentum.Z) * 0.13f); }
+                        if (fullVelocity.Z > movementMomentum.Z) { this.movementMomentum.Z += MathHelper.Distance(fullVelocity.Z, movementMomentum.Z) * 0.13f; }
+                        else if (fullVelocity.Z < movementMomentum.Z) { this.movementMomentum.Z -= MathHelper.Distance(fullVelocity.Z, movementMomentum.Z) * 0.13f; }
                     }
 
                     float forceMomt = 0f;
@@ -891,8 +891,8 @@ namespace Hypotenuse
                     if ((Math.Abs(this.forcedMomentum.X) >= 1f) || (Math.Abs(this.forcedMomentum.Z) >= 1f))
                     {
                         forceMomt = 0.13f;
-                        this.POS_possible.X += (float)(this.forcedMomentum.X * forceMomt);
-                        this.POS_possible.Z += (float)(this.forcedMomentum.Z * forceMomt);
+                        this.POS_possible.X += this.forcedMomentum.X * forceMomt;
+                        this.POS_possible.Z += this.forcedMomentum.Z * forceMomt;
                         this.forcedMomentum.X -= this.forcedMomentum.X * forceMomt;
                         this.forcedMomentum.Z -= this.forcedMomentum.Z * forceMomt;
                     }
@@ -933,12 +933,12 @@ namespace Hypotenuse
 
                         if (attackROT > this.ROT)
                         {
-                            this.ROT += (float)(MathHelper.Distance(this.ROT, attackROT) * 0.037f);
+                            this.ROT += MathHelper.Distance(this.ROT, attackROT) * 0.037f;
                             return;
                         }
                         else if (attackROT < this.ROT)
                         {
-                            this.ROT -= (float)(MathHelper.Distance(this.ROT, attackROT) * 0.037f);
+                            this.ROT -= MathHelper.Distance(this.ROT, attackROT) * 0.037f;
                             return;
                         }
                     }
@@ -958,13 +958,13 @@ namespace Hypotenuse
                         // added to complete it.
                         if (this.momentumDir_X < 0f)
                         {
-                            this.ROT = (float)(Math.Atan((double)(this.momentumDir_Y / this.momentumDir_X)) - (Math.PI / 2));
+                            this.ROT = (float)(Math.Atan(this.momentumDir_Y / this.momentumDir_X) - (Math.PI / 2));
                             this.ROT += this.lastChecked_cameraROT;
                             return;
                         }
                         if (this.momentumDir_X > 0f)
                         {
-                            this.ROT = (float)(Math.Atan((double)(this.momentumDir_Y / this.momentumDir_X)) + (Math.PI / 2));
+                            this.ROT = (float)(Math.Atan(this.momentumDir_Y / this.momentumDir_X) + (Math.PI / 2));
                             this.ROT += this.lastChecked_cameraROT;
                             return;
                         }
@@ -994,13 +994,13 @@ namespace Hypotenuse
                         // the live stick, added to the current camera angle.
                         if (this.controller.thumbLeftX < 0f)
                         {
-                            this.ROT = (float)(Math.Atan((double)(this.controller.thumbLeftY / this.controller.thumbLeftX)) - (Math.PI / 2));
+                            this.ROT = (float)(Math.Atan(this.controller.thumbLeftY / this.controller.thumbLeftX) - (Math.PI / 2));
                             this.ROT += this.x_cameraROT;
                             return;
                         }
                         if (this.controller.thumbLeftX > 0f)
                         {
-                            this.ROT = (float)(Math.Atan((double)(this.controller.thumbLeftY / this.controller.thumbLeftX)) + (Math.PI / 2));
+                            this.ROT = (float)(Math.Atan(this.controller.thumbLeftY / this.controller.thumbLeftX) + (Math.PI / 2));
                             this.ROT += this.x_cameraROT;
                             return;
                         }
@@ -1033,14 +1033,14 @@ namespace Hypotenuse
                 {
                     float buildUpLimit = 5.2f;
                     float riseSpeedMult = 0.37f;
-                    float distToJumpToPoint = (float)MathHelper.Distance(this.jumpToPoint, this.POS.Y);
+                    float distToJumpToPoint = MathHelper.Distance(this.jumpToPoint, this.POS.Y);
 
                     // While rising, the hero climbs 37% of the remaining height each frame. From
                     // the full 150, that is 55.5 on the first frame. The rise ends and falling
                     // starts once the hero is within 5.2 units of the peak, or above it.
                     if ((this.POS.Y < this.jumpToPoint) && (distToJumpToPoint >= buildUpLimit))
                     {
-                        this.POS_possible.Y += (float)(distToJumpToPoint * riseSpeedMult);
+                        this.POS_possible.Y += distToJumpToPoint * riseSpeedMult;
                         return;
                     }
                     else
