@@ -601,11 +601,11 @@ namespace Hypotenuse
             private void help_attackThrust_lunge()
             {
                 float attackROT = 0f;
-                float distToMax = 0f;
+                float distToTarget = 0f;
 
                 // The distance is measured in full 3D, including Y, even though the thrust
                 // direction uses only X and Z.
-                Vector3.Distance(ref this.POS, ref this.lockedOntoPOS, out distToMax);
+                Vector3.Distance(ref this.POS, ref this.lockedOntoPOS, out distToTarget);
 
                 if (this.isLockedOn)
                 {
@@ -634,7 +634,7 @@ namespace Hypotenuse
                 // 400 units it scales by distance minus 200, for example 300 away gives 100
                 // forward and 150 away gives -50, which moves the hero back. From 400 up, or with
                 // no lock, it is a fixed 300.
-                if (this.isLockedOn && distToMax < 400f) { this.velocityFront *= distToMax - 200f; }
+                if (this.isLockedOn && distToTarget < 400f) { this.velocityFront *= distToTarget - 200f; }
                 else { this.velocityFront *= 300f; }
 
                 this.forcedMomentum = this.velocityFront;
@@ -918,9 +918,9 @@ namespace Hypotenuse
                 if (this.hasTriggeredAttackAirLanding && this.isLockedOn)
                 {
                     float attackROT = 0f;
-                    float distToMax = 0f;
+                    float distToTarget = 0f;
 
-                    Vector3.Distance(ref this.POS, ref this.lockedOntoPOS, out distToMax);
+                    Vector3.Distance(ref this.POS, ref this.lockedOntoPOS, out distToTarget);
 
                     if (this.isLockedOn)
                     {
