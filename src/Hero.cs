@@ -369,8 +369,8 @@ namespace Hypotenuse
                 // the cap is reached after about 33 calls. The rate is reset only when a rise
                 // turns into a fall in tryAction(4).
                 this.POS_possible.Y -= this.fallingRate;
-                this.fallingRate *= 1.2f;
-                if (this.fallingRate > 9.342f) { this.fallingRate = 9.342f; }
+                this.fallingRate *= CommonVars.gravityIncreasingRate;
+                if (this.fallingRate > CommonVars.gravityForce) { this.fallingRate = CommonVars.gravityForce; }
             }
 
             public void Override_allowMovement()
@@ -854,8 +854,8 @@ namespace Hypotenuse
                     }
                     else
                     {
-                        this.velocityFront *= -thumbLeftControllerY * 18f * heroSpeed;
-                        this.velocitySide *= thumbLeftControllerX * 18f * heroSpeed;
+                        this.velocityFront *= -thumbLeftControllerY * CommonVars.hero_stat_runSpeed * heroSpeed;
+                        this.velocitySide *= thumbLeftControllerX * CommonVars.hero_stat_runSpeed * heroSpeed;
                     }
                     this.fullVelocity = this.velocityFront + this.velocitySide;
 
@@ -876,11 +876,11 @@ namespace Hypotenuse
                         // With input, momentum moves 13% of the way toward the target velocity
                         // each frame. This gives a smooth speed-up and turn rather than an instant
                         // change.
-                        if (fullVelocity.X > movementMomentum.X) { this.movementMomentum.X += MathHelper.Distance(fullVelocity.X, movementMomentum.X) * 0.13f; }
-                        else if (fullVelocity.X < movementMomentum.X) { this.movementMomentum.X -= MathHelper.Distance(fullVelocity.X, movementMomentum.X) * 0.13f; }
+                        if (fullVelocity.X > movementMomentum.X) { this.movementMomentum.X += MathHelper.Distance(fullVelocity.X, movementMomentum.X) * CommonVars.speedAccelerationRate; }
+                        else if (fullVelocity.X < movementMomentum.X) { this.movementMomentum.X -= MathHelper.Distance(fullVelocity.X, movementMomentum.X) * CommonVars.speedAccelerationRate; }
 
-                        if (fullVelocity.Z > movementMomentum.Z) { this.movementMomentum.Z += MathHelper.Distance(fullVelocity.Z, movementMomentum.Z) * 0.13f; }
-                        else if (fullVelocity.Z < movementMomentum.Z) { this.movementMomentum.Z -= MathHelper.Distance(fullVelocity.Z, movementMomentum.Z) * 0.13f; }
+                        if (fullVelocity.Z > movementMomentum.Z) { this.movementMomentum.Z += MathHelper.Distance(fullVelocity.Z, movementMomentum.Z) * CommonVars.speedAccelerationRate; }
+                        else if (fullVelocity.Z < movementMomentum.Z) { this.movementMomentum.Z -= MathHelper.Distance(fullVelocity.Z, movementMomentum.Z) * CommonVars.speedAccelerationRate; }
                     }
 
                     float forceMomt = 0f;
@@ -1825,7 +1825,7 @@ namespace Hypotenuse
                         {
                             // The jump peak is fixed at 150 above the take-off height at the
                             // moment of the press.
-                            this.jumpToPoint = this.POS.Y + 150f;
+                            this.jumpToPoint = this.POS.Y + CommonVars.hero_stat_jumpHeight;
                             this.apF_jump_fromRun_takeOff.ResetClip();
                             this.Action = 2;
                         }
