@@ -214,7 +214,7 @@ namespace Hypotenuse
             // idle without clearing momentum or attacks. Reset does the full clear.
             this.POS = this.POS_possible = this.debug_POS_reset;
             this.apF_idle.ResetClip();
-            this.Action = 0;
+            this.Action = CommonVars.Action_idle;
         }
 
         public void Reset()
@@ -234,14 +234,14 @@ namespace Hypotenuse
             this.wantsToThrowNinjaStar = false;
             this.isDead = false;
             this.apF_idle.ResetClip();
-            this.Action = 0;
+            this.Action = CommonVars.Action_idle;
         }
 
         public void ConfirmController()
         {
             this.apF_attack_chargeHold.ResetClip();
             // This enters the charge hold directly, whatever the current action.
-            this.Action = 107;
+            this.Action = CommonVars.Action_attack_chargeHold;
         }
 
         // External Functions
@@ -419,7 +419,7 @@ namespace Hypotenuse
             {
                 // While rising (Action 3), ground hits are ignored, so a jump that starts on a
                 // platform is not snapped back onto it.
-                if ((thisPlatformReturn.didDetectColission) && this.Action != 3)
+                if ((thisPlatformReturn.didDetectColission) && this.Action != CommonVars.Action_jump_fromRun_inAirUp)
                 {
                     this.POS.Y = thisPlatformReturn.snapPOS_Y;
                     this.POS_possible.Y = thisPlatformReturn.snapPOS_Y;
@@ -475,7 +475,7 @@ namespace Hypotenuse
                 // jump take-off. Other states keep their animation while they drop.
                 if (this.dist_fell > 28f)
                 {
-                    if ((this.Action == 0) || (this.Action == 1) || (this.Action == 2))
+                    if ((this.Action == CommonVars.Action_idle) || (this.Action == CommonVars.Action_run) || (this.Action == CommonVars.Action_jump_fromRun_takeOff))
                     {
                         this.hasTriggeredAttackAirLanding = false;
 
@@ -492,7 +492,7 @@ namespace Hypotenuse
             {
                 // Only an active block counts; the release (Action 13) and the block-broken state
                 // do not.
-                if (this.Action == 12) { return true; }
+                if (this.Action == CommonVars.Action_block) { return true; }
                 return false;
             }
 
@@ -501,7 +501,7 @@ namespace Hypotenuse
             {
                 // These are all the attack, charge, block and block-broken states plus death. In
                 // any of them, stick input is zeroed and the hero does not turn with the stick.
-                if ((this.isDead) || (this.Action == 101) || (this.Action == 102) || (this.Action == 103) || (this.Action == 104) || (this.Action == 105) || (this.Action == 106) || (this.Action == 107) || (this.Action == 108) || (this.Action == 12) || (this.Action == 13) || (this.Action == 200)) { return false; }
+                if ((this.isDead) || (this.Action == CommonVars.Action_attack_combo01) || (this.Action == CommonVars.Action_attack_combo02) || (this.Action == CommonVars.Action_attack_combo03) || (this.Action == CommonVars.Action_attack_lunge) || (this.Action == CommonVars.Action_attack_airLanding) || (this.Action == CommonVars.Action_attack_spin) || (this.Action == CommonVars.Action_attack_chargeHold) || (this.Action == CommonVars.Action_attack_chargeRelease) || (this.Action == CommonVars.Action_block) || (this.Action == CommonVars.Action_blockToIdle) || (this.Action == CommonVars.Action_blockBroken)) { return false; }
                 return true;
             }
 
@@ -509,13 +509,13 @@ namespace Hypotenuse
             {
                 // Sprinting requires running (Action 1), a positive sprint value and the left
                 // shoulder pressed past 0.1.
-                if ((this.Action == 1) && (this.sprint > 0f) && (this.controller.buttonShoulderLeft > 0.1f)) { return true; }
+                if ((this.Action == CommonVars.Action_run) && (this.sprint > 0f) && (this.controller.buttonShoulderLeft > 0.1f)) { return true; }
                 return false;
             }
 
             private Boolean check_ifAble_toJump()
             {
-                if((this.Action == 0) || (this.Action == 1)) { return true; }
+                if((this.Action == CommonVars.Action_idle) || (this.Action == CommonVars.Action_run)) { return true; }
                 return false;
             }
 
@@ -523,7 +523,7 @@ namespace Hypotenuse
             {
                 // Only the rising phase skips gravity. Take-off, falling and landing all fall
                 // normally.
-                if (this.Action == 3) { return true; }
+                if (this.Action == CommonVars.Action_jump_fromRun_inAirUp) { return true; }
                 return false;
             }
 
@@ -847,7 +847,7 @@ namespace Hypotenuse
 
                     // In the air, rising (3) or falling (4), the stick moves the hero at half the
                     // ground speed, 9 instead of 18.
-                    if ((this.Action == 3) || (this.Action == 4))
+                    if ((this.Action == CommonVars.Action_jump_fromRun_inAirUp) || (this.Action == CommonVars.Action_jump_fromRun_inAirDown))
                     {
                         this.velocityFront *= -thumbLeftControllerY * 9f * heroSpeed;
                         this.velocitySide *= thumbLeftControllerX * 9f * heroSpeed;
@@ -950,7 +950,7 @@ namespace Hypotenuse
 
                 if (!this.controller.thumbLeftIsDead)
                 {
-                    if ((this.Action == 3) || (this.Action == 4))
+                    if ((this.Action == CommonVars.Action_jump_fromRun_inAirUp) || (this.Action == CommonVars.Action_jump_fromRun_inAirDown))
                     {
                         // In the air, facing follows the stick direction captured at take-off and
                         // the camera angle from that moment, not the live stick. Atan of Y over X
@@ -1029,7 +1029,7 @@ namespace Hypotenuse
                 // Jump is requested only on the first frame of the A press. tryAction ignores it
                 // unless the hero is idle or running.
                 if (this.controller.buttonA == 1) { this.tryAction(2); }
-                if (this.Action == 3)
+                if (this.Action == CommonVars.Action_jump_fromRun_inAirUp)
                 {
                     float buildUpLimit = 5.2f;
                     float riseSpeedMult = 0.37f;
@@ -1074,7 +1074,7 @@ namespace Hypotenuse
                 {
                     // attack combo
 
-                    if ((this.Action == 0) || (this.Action == 1))
+                    if ((this.Action == CommonVars.Action_idle) || (this.Action == CommonVars.Action_run))
                     {
                         // The spin fires on X only while the window is open and at least three
                         // corners in a row have been matched, for example right, down, left after
@@ -1095,11 +1095,11 @@ namespace Hypotenuse
                             }
                         }
                     }
-                    else if (((this.Action == 104) && (this.apF_attack_lunge.actualKeyframe > 5)))
+                    else if (((this.Action == CommonVars.Action_attack_lunge) && (this.apF_attack_lunge.actualKeyframe > 5)))
                     {
                         this.tryAction(101);
                     }
-                    else if (((this.Action == 101) && (this.apF_attack_combo01.actualKeyframe > 5)) || this.Action == 107)
+                    else if (((this.Action == CommonVars.Action_attack_combo01) && (this.apF_attack_combo01.actualKeyframe > 5)) || this.Action == CommonVars.Action_attack_chargeHold)
                     {
                         if (this.lunge_forwardControllerCount == 0)
                         {
@@ -1110,7 +1110,7 @@ namespace Hypotenuse
                             this.tryAction(104); // Attack_lunge
                         }
                     }
-                    else if ((this.Action == 102) && (this.apF_attack_combo02.actualKeyframe > 5))
+                    else if ((this.Action == CommonVars.Action_attack_combo02) && (this.apF_attack_combo02.actualKeyframe > 5))
                     {
                         if (this.lunge_forwardControllerCount == 0)
                         {
@@ -1121,7 +1121,7 @@ namespace Hypotenuse
                             this.tryAction(104); // Attack_lunge
                         }
                     }
-                    else if ((this.hasTriggeredAttackAirLanding == false) && ((this.Action == 2) || (this.Action == 3) || (this.Action == 4)))
+                    else if ((this.hasTriggeredAttackAirLanding == false) && ((this.Action == CommonVars.Action_jump_fromRun_takeOff) || (this.Action == CommonVars.Action_jump_fromRun_inAirUp) || (this.Action == CommonVars.Action_jump_fromRun_inAirDown)))
                     {
                         this.hasTriggeredAttackAirLanding = true;
                     }
@@ -1129,7 +1129,7 @@ namespace Hypotenuse
                 else if (this.controller.buttonX > 1)
                 {
                     // 1st attack intro
-                    if ((this.Action == 101) && (this.apF_attack_combo01.actualKeyframe >= 5))
+                    if ((this.Action == CommonVars.Action_attack_combo01) && (this.apF_attack_combo01.actualKeyframe >= 5))
                     {
                         this.tryAction(107);
                     }
@@ -1751,7 +1751,7 @@ namespace Hypotenuse
 
                 if (this.controller.buttonB > 0)
                 {
-                    if (this.Action == 12)
+                    if (this.Action == CommonVars.Action_block)
                     {
                         // The hold count decides what happens on release and when the block is
                         // hit. Fewer than 10 updates lets the hero drop straight to idle. From 20
@@ -1765,7 +1765,7 @@ namespace Hypotenuse
                 }
                 else
                 {
-                    if (this.Action == 12)
+                    if (this.Action == CommonVars.Action_block)
                     {
                         this.tryAction(13);
                     }
@@ -1799,23 +1799,23 @@ namespace Hypotenuse
                         // under 10 frames, or from a block release that has ended or was short.
                         // Any other state ignores the request, which is why the per-frame idle
                         // calls from update_movement do not cut attacks short.
-                        if ((this.Action == 1) || ((this.Action == 5) && this.apF_jump_fromRun_landing.hasFinishedAnimating) || ((this.Action == 101) && this.apF_attack_combo01.hasFinishedAnimating) || ((this.Action == 102) && this.apF_attack_combo02.hasFinishedAnimating) || ((this.Action == 103) && this.apF_attack_combo03.hasFinishedAnimating) || ((this.Action == 104) && this.apF_attack_lunge.hasFinishedAnimating) || ((this.Action == 105) && this.apF_attack_airLanding.hasFinishedAnimating) || ((this.Action == 106) && this.apF_attack_spin.hasFinishedAnimating) || ((this.Action == 107) && (this.apF_attack_chargeHold.hasFinishedAnimating == false) && (this.controller.buttonX == 0) && !this.IsOverridingControls) || ((this.Action == 108) && this.apF_attack_chargeRelease.hasFinishedAnimating) || ((this.Action == 12) && (this.controller.buttonB == 0) && (this.blockHoldCounter < 10)) || ((this.Action == 200) && this.apF_blockBroken.hasFinishedAnimating) || ((this.Action == 13) && (this.apF_blockToIdle.hasFinishedAnimating || this.blockHoldCounter < 10)))
+                        if ((this.Action == CommonVars.Action_run) || ((this.Action == CommonVars.Action_jump_fromRun_landing) && this.apF_jump_fromRun_landing.hasFinishedAnimating) || ((this.Action == CommonVars.Action_attack_combo01) && this.apF_attack_combo01.hasFinishedAnimating) || ((this.Action == CommonVars.Action_attack_combo02) && this.apF_attack_combo02.hasFinishedAnimating) || ((this.Action == CommonVars.Action_attack_combo03) && this.apF_attack_combo03.hasFinishedAnimating) || ((this.Action == CommonVars.Action_attack_lunge) && this.apF_attack_lunge.hasFinishedAnimating) || ((this.Action == CommonVars.Action_attack_airLanding) && this.apF_attack_airLanding.hasFinishedAnimating) || ((this.Action == CommonVars.Action_attack_spin) && this.apF_attack_spin.hasFinishedAnimating) || ((this.Action == CommonVars.Action_attack_chargeHold) && (this.apF_attack_chargeHold.hasFinishedAnimating == false) && (this.controller.buttonX == 0) && !this.IsOverridingControls) || ((this.Action == CommonVars.Action_attack_chargeRelease) && this.apF_attack_chargeRelease.hasFinishedAnimating) || ((this.Action == CommonVars.Action_block) && (this.controller.buttonB == 0) && (this.blockHoldCounter < 10)) || ((this.Action == CommonVars.Action_blockBroken) && this.apF_blockBroken.hasFinishedAnimating) || ((this.Action == CommonVars.Action_blockToIdle) && (this.apF_blockToIdle.hasFinishedAnimating || this.blockHoldCounter < 10)))
                         {
                             this.blockHoldCounter = 0;
                             this.apF_idle.ResetClip();
-                            this.Action = 0;
+                            this.Action = CommonVars.Action_idle;
                         }
                         break;
 
                     case 1: // run
-                        if ((this.Action == 0) || ((this.Action == 107) && (this.apF_attack_chargeHold.hasFinishedAnimating == false) && (this.controller.buttonX == 0)))
+                        if ((this.Action == CommonVars.Action_idle) || ((this.Action == CommonVars.Action_attack_chargeHold) && (this.apF_attack_chargeHold.hasFinishedAnimating == false) && (this.controller.buttonX == 0)))
                         {
                             // Running cannot start while a forced push is still active, so the
                             // hero stays in the current state until a thrust has faded.
                             if ((Math.Abs(this.forcedMomentum.X) < 1f) && (Math.Abs(this.forcedMomentum.Z) < 1f))
                             {
                                 this.apF_run.ResetClip();
-                                this.Action = 1;
+                                this.Action = CommonVars.Action_run;
                             }
                         }
                         break;
@@ -1827,20 +1827,20 @@ namespace Hypotenuse
                             // moment of the press.
                             this.jumpToPoint = this.POS.Y + CommonVars.hero_stat_jumpHeight;
                             this.apF_jump_fromRun_takeOff.ResetClip();
-                            this.Action = 2;
+                            this.Action = CommonVars.Action_jump_fromRun_takeOff;
                         }
                         break;
 
                     case 3: // in air
                         // Leaving the ground saves the stick and camera angle, which keep steering
                         // the facing until landing.
-                        if (this.Action == 2)
+                        if (this.Action == CommonVars.Action_jump_fromRun_takeOff)
                         {
                             this.apF_jump_fromRun_inAir.ResetClip();
                             this.momentumDir_X = this.controller.thumbLeftX;
                             this.momentumDir_Y = this.controller.thumbLeftY;
                             this.lastChecked_cameraROT = this.x_cameraROT;
-                            this.Action = 3;
+                            this.Action = CommonVars.Action_jump_fromRun_inAirUp;
                         }
                         break;
 
@@ -1848,11 +1848,11 @@ namespace Hypotenuse
                         // Moving from rising to falling resets the fall speed and distance.
                         // Starting a fall from any other state, such as walking off a ledge, keeps
                         // the current fall rate and adds to the distance already counted.
-                        if (this.Action == 3)
+                        if (this.Action == CommonVars.Action_jump_fromRun_inAirUp)
                         {
                             this.fallingRate = 0.025f;// reset
                             this.dist_fell = 0f;
-                            this.Action = 4;
+                            this.Action = CommonVars.Action_jump_fromRun_inAirDown;
                         }
                         else
                         {
@@ -1860,15 +1860,15 @@ namespace Hypotenuse
                             this.momentumDir_X = this.controller.thumbLeftX;
                             this.momentumDir_Y = this.controller.thumbLeftY;
                             this.lastChecked_cameraROT = this.x_cameraROT;
-                            this.Action = 4;
+                            this.Action = CommonVars.Action_jump_fromRun_inAirDown;
                         }
                         break;
 
                     case 5: // jump landing
-                        if ((this.Action == 4) || (this.Action == 3))
+                        if ((this.Action == CommonVars.Action_jump_fromRun_inAirDown) || (this.Action == CommonVars.Action_jump_fromRun_inAirUp))
                         {
                             this.apF_jump_fromRun_landing.ResetClip();
-                            this.Action = 5;
+                            this.Action = CommonVars.Action_jump_fromRun_landing;
                         }
                         break;
 
@@ -1880,7 +1880,7 @@ namespace Hypotenuse
                         this.help_attackThrust_lunge();
                         
                         this.apF_attack_lunge.ResetClip();
-                        this.Action = 104;
+                        this.Action = CommonVars.Action_attack_lunge;
                         break;
 
                     case 105: // Attack_AirLanding
@@ -1895,7 +1895,7 @@ namespace Hypotenuse
                             this.help_cancelAllMomentum();
 
                             this.apF_attack_airLanding.ResetClip();
-                            this.Action = 105;
+                            this.Action = CommonVars.Action_attack_airLanding;
                         }
                         break;
 
@@ -1905,7 +1905,7 @@ namespace Hypotenuse
                         this.help_cancelAllMomentum();
 
                         this.apF_attack_spin.ResetClip();
-                        this.Action = 106;
+                        this.Action = CommonVars.Action_attack_spin;
                         break;
 
                     case 101: // Attack_combo01
@@ -1914,7 +1914,7 @@ namespace Hypotenuse
                         this.help_attackThrust(100f);
                         
                         this.apF_attack_combo01.ResetClip();
-                        this.Action = 101;
+                        this.Action = CommonVars.Action_attack_combo01;
                         break;
                     
                     case 102: // Attack_combo02
@@ -1923,7 +1923,7 @@ namespace Hypotenuse
                         this.help_attackThrust(100f);
 
                         this.apF_attack_combo02.ResetClip();
-                        this.Action = 102;
+                        this.Action = CommonVars.Action_attack_combo02;
                         break;
                     
                     case 103: // Attack_combo03
@@ -1932,18 +1932,18 @@ namespace Hypotenuse
                         this.help_attackThrust(100f);
 
                         this.apF_attack_combo03.ResetClip();
-                        this.Action = 103;
+                        this.Action = CommonVars.Action_attack_combo03;
                         break;
 
 
                     case 107: // Attack_ChargeHold
                         
                         this.apF_attack_chargeHold.ResetClip();
-                        this.Action = 107;
+                        this.Action = CommonVars.Action_attack_chargeHold;
                         break;
 
                     case 108: // Attack_ChargeRelease
-                        if (this.Action == 107)
+                        if (this.Action == CommonVars.Action_attack_chargeHold)
                         {
                             this.help_createNewAttackID();
                             // A player-triggered charge release thrusts 2000. The scripted release
@@ -1951,7 +1951,7 @@ namespace Hypotenuse
                             this.help_attackThrust(2000f);
 
                             this.apF_attack_chargeRelease.ResetClip();
-                            this.Action = 108;
+                            this.Action = CommonVars.Action_attack_chargeRelease;
                         }
                         break;
 
@@ -1959,30 +1959,30 @@ namespace Hypotenuse
                     case 12: // Block
                         // Blocking can only start from idle. The counter starts at 1 and rises
                         // once per update while B is held.
-                        if (this.Action == 0)
+                        if (this.Action == CommonVars.Action_idle)
                         {
                             this.help_blockROT();
 
                             this.blockHoldCounter = 1;
 
                             this.apF_block.ResetClip();
-                            this.Action = 12;
+                            this.Action = CommonVars.Action_block;
                         }
                         break;
 
                     case 13: // Block to idle
                         // Letting go of B only leaves the block after the raise animation has
                         // finished. Until then the hero stays in Action 12.
-                        if ((this.Action == 12) && this.apF_block.hasFinishedAnimating)
+                        if ((this.Action == CommonVars.Action_block) && this.apF_block.hasFinishedAnimating)
                         {
                             this.apF_blockToIdle.ResetClip();
-                            this.Action = 13;
+                            this.Action = CommonVars.Action_blockToIdle;
                         }
                         break;
 
                     case 200: // blockBroken
                         this.apF_blockBroken.ResetClip();
-                        this.Action = 200;
+                        this.Action = CommonVars.Action_blockBroken;
                         break;
 
 
@@ -2155,7 +2155,7 @@ namespace Hypotenuse
                             this.initialAttackWindPlayed = false;
 
                             this.apF_attack_chargeRelease.ResetClip();
-                            this.Action = 108;
+                            this.Action = CommonVars.Action_attack_chargeRelease;
                         }
                         
                         break;
