@@ -294,11 +294,11 @@ namespace Hypotenuse
                 // return to idle, which tryAction only allows for blocks held under 10 updates.
                 if (this.blockHoldCounter < 20)
                 {
-                    this.tryAction(0);
+                    this.tryAction(CommonVars.Action_idle);
                     return;
                 }
 
-                this.tryAction(200);
+                this.tryAction(CommonVars.Action_blockBroken);
             }
 
             public void ExtAction_blockHit() { ; } // none currently
@@ -432,18 +432,18 @@ namespace Hypotenuse
                     {
                         if ((this.dist_fell > 0f) && (this.dist_fell < 28f))
                         {
-                            this.tryAction(0);
+                            this.tryAction(CommonVars.Action_idle);
                         }
                         else if (this.dist_fell < 500f)
                         {
                             if (this.hasTriggeredAttackAirLanding == false)
                             {
-                                this.tryAction(5);
+                                this.tryAction(CommonVars.Action_jump_fromRun_landing);
                             }
                             else if (this.hasTriggeredAttackAirLanding == true)
                             {
                                 // AttackAirLanding
-                                this.tryAction(105);
+                                this.tryAction(CommonVars.Action_attack_airLanding);
                             }
                             
                         }
@@ -479,7 +479,7 @@ namespace Hypotenuse
                     {
                         this.hasTriggeredAttackAirLanding = false;
 
-                        this.tryAction(4); // start falling
+                        this.tryAction(CommonVars.Action_jump_fromRun_inAirDown); // start falling
                     }
                 }
 
@@ -901,12 +901,12 @@ namespace Hypotenuse
                 // Update Actions
                     if (this.IsOverridingControls || this.controller.thumbLeftIsDead)
                     {
-                        this.tryAction(0);
+                        this.tryAction(CommonVars.Action_idle);
                         return;
                     }
                     if (!this.controller.thumbLeftIsDead)
                     {
-                        this.tryAction(1);
+                        this.tryAction(CommonVars.Action_run);
                         return;
                     }
             }
@@ -1028,7 +1028,7 @@ namespace Hypotenuse
             {
                 // Jump is requested only on the first frame of the A press. tryAction ignores it
                 // unless the hero is idle or running.
-                if (this.controller.buttonA == 1) { this.tryAction(2); }
+                if (this.controller.buttonA == 1) { this.tryAction(CommonVars.Action_jump_fromRun_takeOff); }
                 if (this.Action == CommonVars.Action_jump_fromRun_inAirUp)
                 {
                     float buildUpLimit = 5.2f;
@@ -1045,7 +1045,7 @@ namespace Hypotenuse
                     }
                     else
                     {
-                        this.tryAction(4);
+                        this.tryAction(CommonVars.Action_jump_fromRun_inAirDown);
                     }
                 }
             }
@@ -1081,44 +1081,44 @@ namespace Hypotenuse
                         // a starting up.
                         if ((this.spinAttackCount > 0) && (this.spinAttackControllerCorners >= 3))
                         {
-                            this.tryAction(106);
+                            this.tryAction(CommonVars.Action_attack_spin);
                         }
                         else
                         {
                             if (this.lunge_forwardControllerCount == 0)
                             {
-                                this.tryAction(101);
+                                this.tryAction(CommonVars.Action_attack_combo01);
                             }
                             else
                             {
-                                this.tryAction(104); // Attack_lunge
+                                this.tryAction(CommonVars.Action_attack_lunge); // Attack_lunge
                             }
                         }
                     }
                     else if (((this.Action == CommonVars.Action_attack_lunge) && (this.apF_attack_lunge.actualKeyframe > 5)))
                     {
-                        this.tryAction(101);
+                        this.tryAction(CommonVars.Action_attack_combo01);
                     }
                     else if (((this.Action == CommonVars.Action_attack_combo01) && (this.apF_attack_combo01.actualKeyframe > 5)) || this.Action == CommonVars.Action_attack_chargeHold)
                     {
                         if (this.lunge_forwardControllerCount == 0)
                         {
-                            this.tryAction(102);
+                            this.tryAction(CommonVars.Action_attack_combo02);
                         }
                         else
                         {
-                            this.tryAction(104); // Attack_lunge
+                            this.tryAction(CommonVars.Action_attack_lunge); // Attack_lunge
                         }
                     }
                     else if ((this.Action == CommonVars.Action_attack_combo02) && (this.apF_attack_combo02.actualKeyframe > 5))
                     {
                         if (this.lunge_forwardControllerCount == 0)
                         {
-                            this.tryAction(103);
+                            this.tryAction(CommonVars.Action_attack_combo03);
                         }
                         else
                         {
-                            this.tryAction(104); // Attack_lunge
+                            this.tryAction(CommonVars.Action_attack_lunge); // Attack_lunge
                         }
                     }
                     else if ((this.hasTriggeredAttackAirLanding == false) && ((this.Action == CommonVars.Action_jump_fromRun_takeOff) || (this.Action == CommonVars.Action_jump_fromRun_inAirUp) || (this.Action == CommonVars.Action_jump_fromRun_inAirDown)))
@@ -1131,7 +1131,7 @@ namespace Hypotenuse
                     // 1st attack intro
                     if ((this.Action == CommonVars.Action_attack_combo01) && (this.apF_attack_combo01.actualKeyframe >= 5))
                     {
-                        this.tryAction(107);
+                        this.tryAction(CommonVars.Action_attack_chargeHold);
                     }
                 }
                 else if (this.controller.buttonX == 0)
@@ -1139,7 +1139,7 @@ namespace Hypotenuse
                     // When the charge-hold clip has finished and X is up, the charged release is
                     // tried. tryAction(108) only takes effect from Action 107, so this is harmless
                     // in any other state.
-                    if (this.apF_attack_chargeHold.hasFinishedAnimating) { this.tryAction(108); }
+                    if (this.apF_attack_chargeHold.hasFinishedAnimating) { this.tryAction(CommonVars.Action_attack_chargeRelease); }
                 }
 
                 // throw ninja star
@@ -1760,14 +1760,14 @@ namespace Hypotenuse
                     }
                     else
                     {
-                        this.tryAction(12);
+                        this.tryAction(CommonVars.Action_block);
                     }
                 }
                 else
                 {
                     if (this.Action == CommonVars.Action_block)
                     {
-                        this.tryAction(13);
+                        this.tryAction(CommonVars.Action_blockToIdle);
                     }
                 }
             }
@@ -2036,7 +2036,7 @@ namespace Hypotenuse
 
                         if (this.apF_jump_fromRun_takeOff.hasFinishedAnimating)
                         {
-                            this.tryAction(3);
+                            this.tryAction(CommonVars.Action_jump_fromRun_inAirUp);
                         }
                         break;
 
@@ -2054,7 +2054,7 @@ namespace Hypotenuse
                         this.refreshAnimationData(ref this.apF_jump_fromRun_landing, ref gameTime);
                         this.drawModel_hero(ref this.apF_jump_fromRun_landing, ref thisShader_animated);
 
-                        if (this.apF_jump_fromRun_landing.hasFinishedAnimating) { this.tryAction(0); }
+                        if (this.apF_jump_fromRun_landing.hasFinishedAnimating) { this.tryAction(CommonVars.Action_idle); }
                         break;
 
                     case 104: // Attack_Lunge
@@ -2068,7 +2068,7 @@ namespace Hypotenuse
                             // attacks just drop their hit area.
                             this.help_cancelAllMomentum();
                             this.help_stopAttack();
-                            this.tryAction(0);
+                            this.tryAction(CommonVars.Action_idle);
                         }
 
                         break;
@@ -2081,7 +2081,7 @@ namespace Hypotenuse
                         if (this.apF_attack_airLanding.hasFinishedAnimating)
                         {
                             this.help_stopAttack();
-                            this.tryAction(0);
+                            this.tryAction(CommonVars.Action_idle);
                         }
 
                         break;
@@ -2094,7 +2094,7 @@ namespace Hypotenuse
                         if (this.apF_attack_spin.hasFinishedAnimating)
                         {
                             this.help_stopAttack();
-                            this.tryAction(0);
+                            this.tryAction(CommonVars.Action_idle);
                         }
 
                         break;
@@ -2107,7 +2107,7 @@ namespace Hypotenuse
                         if (this.apF_attack_combo01.hasFinishedAnimating)
                         {
                             this.help_stopAttack();
-                            this.tryAction(0);
+                            this.tryAction(CommonVars.Action_idle);
                         }
 
                         break;
@@ -2120,7 +2120,7 @@ namespace Hypotenuse
                         if (this.apF_attack_combo02.hasFinishedAnimating)
                         {
                             this.help_stopAttack();
-                            this.tryAction(0);
+                            this.tryAction(CommonVars.Action_idle);
                         }
 
                         break;
@@ -2133,7 +2133,7 @@ namespace Hypotenuse
                         if (this.apF_attack_combo03.hasFinishedAnimating)
                         {
                             this.help_stopAttack();
-                            this.tryAction(0);
+                            this.tryAction(CommonVars.Action_idle);
                         }
 
                         break;
@@ -2167,7 +2167,7 @@ namespace Hypotenuse
                         if (this.apF_attack_chargeRelease.hasFinishedAnimating)
                         {
                             this.help_stopAttack();
-                            this.tryAction(0);
+                            this.tryAction(CommonVars.Action_idle);
                         }
 
                         break;
@@ -2187,7 +2187,7 @@ namespace Hypotenuse
                         
                         if (this.apF_blockToIdle.hasFinishedAnimating)
                         {
-                            this.tryAction(0);
+                            this.tryAction(CommonVars.Action_idle);
                         }
                         break;
 
@@ -2197,7 +2197,7 @@ namespace Hypotenuse
 
                         if (this.apF_blockBroken.hasFinishedAnimating)
                         {
-                            this.tryAction(0);
+                            this.tryAction(CommonVars.Action_idle);
                         }
                         break;
 
