@@ -46,21 +46,21 @@ namespace Hypotenuse
 
 				// Atan2(X, Z) gives the heading of the vector from the star (or attacker) to this
 				// character, in the same convention as ROT, range -PI..PI.
-				_atReturn = (float)Math.Atan2((double)reusingV3.X, (double)reusingV3.Z);
+				_atReturn = (float)Math.Atan2(reusingV3.X, reusingV3.Z);
 
 				//
 				// check it diff
 				//
 
-				if (MathHelper.Distance(_atReturn, _heroROT) > (float)MathHelper.Pi)
+				if (MathHelper.Distance(_atReturn, _heroROT) > MathHelper.Pi)
 				{
 					if (_atReturn > _heroROT)
 					{
-						_atReturn -= (float)MathHelper.TwoPi;
+						_atReturn -= MathHelper.TwoPi;
 					}
 					else
 					{
-						_heroROT -= (float)MathHelper.TwoPi;
+						_heroROT -= MathHelper.TwoPi;
 					}
 				}
 
@@ -246,21 +246,21 @@ namespace Hypotenuse
 					_heroROT = this.Enemies[enemyIdx].ROT;
 				}
 
-				_atReturn = (float)Math.Atan2((double)reusingV3.X, (double)reusingV3.Z);
+				_atReturn = (float)Math.Atan2(reusingV3.X, reusingV3.Z);
 
 				//
 				// check it diff
 				//
 
-				if (MathHelper.Distance(_atReturn, _heroROT) > (float)MathHelper.Pi)
+				if (MathHelper.Distance(_atReturn, _heroROT) > MathHelper.Pi)
 				{
 					if (_atReturn > _heroROT)
 					{
-						_atReturn -= (float)MathHelper.TwoPi;
+						_atReturn -= MathHelper.TwoPi;
 					}
 					else
 					{
-						_heroROT -= (float)MathHelper.TwoPi;
+						_heroROT -= MathHelper.TwoPi;
 					}
 				}
 
@@ -512,19 +512,19 @@ namespace Hypotenuse
 			reusingV3.Z -= defenderPOS.Z;
 			//
 			_atHeroROT = defenderROT;
-			_angleToReturn = (float)Math.Atan2((double)reusingV3.X, (double)reusingV3.Z);
+			_angleToReturn = (float)Math.Atan2(reusingV3.X, reusingV3.Z);
 
 			// This is the same one-off unwrap as in calc_deathType. Angles less than a half turn
 			// apart are compared as they are.
-			if (MathHelper.Distance(_angleToReturn, _atHeroROT) > (float)MathHelper.Pi)
+			if (MathHelper.Distance(_angleToReturn, _atHeroROT) > MathHelper.Pi)
 			{
 				if (_angleToReturn > _atHeroROT)
 				{
-					_angleToReturn -= (float)MathHelper.TwoPi;
+					_angleToReturn -= MathHelper.TwoPi;
 				}
 				else
 				{
-					_atHeroROT -= (float)MathHelper.TwoPi;
+					_atHeroROT -= MathHelper.TwoPi;
 				}
 			}
 
@@ -804,7 +804,7 @@ namespace Hypotenuse
 					_atX -= Enemies[enemyLockedOnIdx].POS.X;
 					_atZ -= Enemies[enemyLockedOnIdx].POS.Z;
 
-					float rotToEnemy = (float)Math.Atan2((double)_atX, (double)_atZ);
+					float rotToEnemy = (float)Math.Atan2(_atX, _atZ);
 
 					// Stars start 70 units above the character's feet.
 					this.NinjaStars.Add(new NinjaStar(new Vector3(hero.POS.X, hero.POS.Y + 70.0f, hero.POS.Z), ref rotToEnemy));
@@ -824,7 +824,7 @@ namespace Hypotenuse
 						// The Y prediction is the height gap divided by (distToHero minus the
 						// gap). Example: gap 100 and distToHero 500 give 100/400 = 0.25. If
 						// distToHero equals the gap, this divides by zero.
-						_predictY = (float)MathHelper.Distance(Enemies[this.enemyLockedOnIdx].POS.Y, this.hero.POS.Y);
+						_predictY = MathHelper.Distance(Enemies[this.enemyLockedOnIdx].POS.Y, this.hero.POS.Y);
 
 						_predictY = _predictY / (Enemies[this.enemyLockedOnIdx].distToHero - _predictY);
 
@@ -888,8 +888,8 @@ namespace Hypotenuse
 						this.NinjaStars[a].ROT_spin -= 0.7f;
 						//calculate rotation
 
-						float _atDirX = (float)-Math.Sin((double)this.NinjaStars[a].ROT);
-						float _atDirZ = (float)-Math.Cos((double)this.NinjaStars[a].ROT);
+						float _atDirX = (float)-Math.Sin(this.NinjaStars[a].ROT);
+						float _atDirZ = (float)-Math.Cos(this.NinjaStars[a].ROT);
 
 						if (!this.NinjaStars[a].hasBeenBlocked)
 						{
@@ -944,7 +944,7 @@ namespace Hypotenuse
 								float _speedControl = 0.22f;
 
 								float _distanceToTarget ;
-								_distanceToTarget = (float)MathHelper.Distance(this.NinjaStars[a].bounceUpToY, this.NinjaStars[a].POS.Y);
+								_distanceToTarget = MathHelper.Distance(this.NinjaStars[a].bounceUpToY, this.NinjaStars[a].POS.Y);
 
 								// With speedY at zero, the star closes 22% of the remaining gap to
 								// bounceUpToY each frame until it is within 5.2 units; then it
@@ -957,7 +957,7 @@ namespace Hypotenuse
 										_distanceToTarget >= _maxToSpeedDiff
 									)
 									{
-										this.NinjaStars[a].POS.Y += (float)(_distanceToTarget * _speedControl);
+										this.NinjaStars[a].POS.Y += _distanceToTarget * _speedControl;
 									}
 									else
 									{

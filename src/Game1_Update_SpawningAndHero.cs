@@ -847,7 +847,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game {
 					if (Enemies[i].Check_CollisionDetect_AttackList(ref hero.L_attackingTris)) {
 						// An enemy holding BLOCK stops the hit only when the hero is in front of
 						// it. FINISH_POISON bypasses blocking entirely.
-						if (hero.Action != (int)CommonVars.Action_attack_chargeRelease && Enemies[i].Action == (int)CommonVars.Action_block && !calc_isAttackFromBehind(ref hero.POS, ref Enemies[i].POS, ref Enemies[i].ROT)) {
+						if (hero.Action != CommonVars.Action_attack_chargeRelease && Enemies[i].Action == CommonVars.Action_block && !calc_isAttackFromBehind(ref hero.POS, ref Enemies[i].POS, ref Enemies[i].ROT)) {
 
 							// =================
 							// hero got blocked
@@ -897,7 +897,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game {
 								skinningData = (SkinnedModelXbox.SkinningData)Content.Load<Model>("Models/Characters/Animations/ap_char_blockBroken").Tag;
 								load_setupAnimationPlayer(ref Enemies[i].ap, false);
 
-								Enemies[i].Action = (int)CommonVars.Action_blockBroken;
+								Enemies[i].Action = CommonVars.Action_blockBroken;
 								Enemies[i].TryAction = -1;
 
 								hero.help_getForceFromPOS(ref Enemies[i].POS, hero.attackStrength * 0.50f);
@@ -908,12 +908,12 @@ public partial class Game1 : Microsoft.Xna.Framework.Game {
 								hero.attackWasBlocked = true;
 								hero.L_attackingTris.Clear();
 							}
-						} else if (hero.Action == (int)CommonVars.Action_attack_chargeRelease) {
+						} else if (hero.Action == CommonVars.Action_attack_chargeRelease) {
 							calc_deathType(false, 8, i, 0);
 
 
 							Enemies.RemoveAt(i);
-						} else if (hero.Action != (int)CommonVars.Action_attack_chargeRelease && Enemies[i].L_attackingTris.Count > 0) {
+						} else if (hero.Action != CommonVars.Action_attack_chargeRelease && Enemies[i].L_attackingTris.Count > 0) {
 							if (hero.Check_CollisionDetect_AttackList(ref Enemies[i].L_attackingTris)) {
 								screenFlash_swordsClashed = true;
 
@@ -941,17 +941,17 @@ public partial class Game1 : Microsoft.Xna.Framework.Game {
 								// by hero action, and any other action uses 3.
 								shakeScreen(15); // force screenshake, as these attacks removes the hero.attackStrength-shakescreen
 
-								if (hero.Action == (int)CommonVars.Action_attack_combo01) {
+								if (hero.Action == CommonVars.Action_attack_combo01) {
 									calc_deathType(false, 3, i, 0);
-								} else if (hero.Action == (int)CommonVars.Action_attack_combo02) {
+								} else if (hero.Action == CommonVars.Action_attack_combo02) {
 									calc_deathType(false, 4, i, 0);
-								} else if (hero.Action == (int)CommonVars.Action_attack_combo03) {
+								} else if (hero.Action == CommonVars.Action_attack_combo03) {
 									calc_deathType(false, 5, i, 0);
-								} else if (hero.Action == (int)CommonVars.Action_attack_lunge) {
+								} else if (hero.Action == CommonVars.Action_attack_lunge) {
 									calc_deathType(false, 6, i, 0);
-								} else if (hero.Action == (int)CommonVars.Action_attack_spin) {
+								} else if (hero.Action == CommonVars.Action_attack_spin) {
 									calc_deathType(false, 7, i, 0);
-								} else if (hero.Action == (int)CommonVars.Action_attack_airLanding) {
+								} else if (hero.Action == CommonVars.Action_attack_airLanding) {
 									calc_deathType(false, 9, i, 0);
 								} else {
 									calc_deathType(false, 3, i, 0);
@@ -962,8 +962,8 @@ public partial class Game1 : Microsoft.Xna.Framework.Game {
 						} else {
 							// A DEMON_Blocker that is running or about to strike turns to face the
 							// hero and blocks as if it were holding BLOCK.
-							if (Enemies[i].enemyType == (int)CommonVars.EnemyType_Dumb &&
-								(Enemies[i].Action == (int)CommonVars.Action_run || Enemies[i].Action == (int)CommonVars.Action_attack_chargeHold)) {
+							if (Enemies[i].enemyType == CommonVars.EnemyType_Dumb &&
+								(Enemies[i].Action == CommonVars.Action_run || Enemies[i].Action == CommonVars.Action_attack_chargeHold)) {
 								// almost strike it is..
 								Enemies[i].ROT = -hero.ROT;
 								screenFlash_swordsClashed = true;
@@ -992,17 +992,17 @@ public partial class Game1 : Microsoft.Xna.Framework.Game {
 							} else {
 								shakeScreen(15); // force screenshake, as these attacks removes the hero.attackStrength-shakescreen
 
-								if (hero.Action == (int)CommonVars.Action_attack_combo01) {
+								if (hero.Action == CommonVars.Action_attack_combo01) {
 									calc_deathType(false, 3, i, 0);
-								} else if (hero.Action == (int)CommonVars.Action_attack_combo02) {
+								} else if (hero.Action == CommonVars.Action_attack_combo02) {
 									calc_deathType(false, 4, i, 0);
-								} else if (hero.Action == (int)CommonVars.Action_attack_combo03) {
+								} else if (hero.Action == CommonVars.Action_attack_combo03) {
 									calc_deathType(false, 5, i, 0);
-								} else if (hero.Action == (int)CommonVars.Action_attack_lunge) {
+								} else if (hero.Action == CommonVars.Action_attack_lunge) {
 									calc_deathType(false, 6, i, 0);
-								} else if (hero.Action == (int)CommonVars.Action_attack_spin) {
+								} else if (hero.Action == CommonVars.Action_attack_spin) {
 									calc_deathType(false, 7, i, 0);
-								} else if (hero.Action == (int)CommonVars.Action_attack_airLanding) {
+								} else if (hero.Action == CommonVars.Action_attack_airLanding) {
 									calc_deathType(false, 9, i, 0);
 								} else {
 									calc_deathType(false, 3, i, 0);
@@ -1036,7 +1036,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game {
 						// Adding half a turn sends the star back opposite the hero's facing.
 						// DARK_WORLD returns it faster, at 150 against 50, on a flatter bounce.
 						NinjaStars[i].ROT = hero.ROT + 0.5f * MathHelper.TwoPi;
-						if (hero.Action == (int)CommonVars.Action_attack_lunge) {
+						if (hero.Action == CommonVars.Action_attack_lunge) {
 							NinjaStars[i].bounceUpToY = NinjaStars[i].POS.Y + 8.0f;
 							NinjaStars[i].speed = 150.0f; // stars bounce back very fast at the enemy...
 							NinjaStars[i].speedY = 0.0f;
