@@ -61,11 +61,10 @@ namespace Hypotenuse
                         dst_x = dst_x - hero.POS.X;
                         dst_z = dst_z - hero.POS.Z;
                         //Get the angle between enemy and hero
-                        double ROT = Math.Atan2(dst_x, dst_z);
-                        float _TempROT = (float)ROT;
+                        float rotToHero = (float)Math.Atan2(dst_x, dst_z);
                         // The star spawns 70 units above the enemy's feet, which is the same
                         // offset used for bounceUpToY below.
-                        NinjaStars.Add(new NinjaStar(new Vector3(Enemies[i].POS.X, Enemies[i].POS.Y + 70, Enemies[i].POS.Z), ref _TempROT));
+                        NinjaStars.Add(new NinjaStar(new Vector3(Enemies[i].POS.X, Enemies[i].POS.Y + 70, Enemies[i].POS.Z), ref rotToHero));
 
                         // A vertical speed is given only when the hero or this enemy is airborne.
                         // Otherwise the star flies level.
