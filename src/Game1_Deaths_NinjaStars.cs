@@ -17,12 +17,12 @@ namespace Hypotenuse
 	{
 		private void calc_deathType(bool isHero, int deathByType, int enemyIdx, int ninjaStarIdx)
 		{
-			float _heroROT;
-			float _atReturn;
+			float _victimROT;
+			float _attackAngle;
 			int _deathROLL;
 
-			_atReturn = 0.0f;
-			_heroROT = 0.0f;
+			_attackAngle = 0.0f;
+			_victimROT = 0.0f;
 			_deathROLL = 0;
 
 			if (deathByType == 1)
@@ -33,7 +33,7 @@ namespace Hypotenuse
 					reusingV3.Z = hero.POS.Z;
 					reusingV3.X -= this.NinjaStars[ninjaStarIdx].POS.X;
 					reusingV3.Z -= this.NinjaStars[ninjaStarIdx].POS.Z;
-					_heroROT = hero.ROT;
+					_victimROT = hero.ROT;
 				}
 				else if (!isHero)
 				{
@@ -41,26 +41,26 @@ namespace Hypotenuse
 					reusingV3.Z = this.Enemies[enemyIdx].POS.Z;
 					reusingV3.X -= this.NinjaStars[ninjaStarIdx].POS.X;
 					reusingV3.Z -= this.NinjaStars[ninjaStarIdx].POS.Z;
-					_heroROT = this.Enemies[enemyIdx].ROT;
+					_victimROT = this.Enemies[enemyIdx].ROT;
 				}
 
 				// Atan2(X, Z) gives the heading of the vector from the star (or attacker) to this
 				// character, in the same convention as ROT, range -PI..PI.
-				_atReturn = (float)Math.Atan2(reusingV3.X, reusingV3.Z);
+				_attackAngle = (float)Math.Atan2(reusingV3.X, reusingV3.Z);
 
 				//
 				// check it diff
 				//
 
-				if (MathHelper.Distance(_atReturn, _heroROT) > MathHelper.Pi)
+				if (MathHelper.Distance(_attackAngle, _victimROT) > MathHelper.Pi)
 				{
-					if (_atReturn > _heroROT)
+					if (_attackAngle > _victimROT)
 					{
-						_atReturn -= MathHelper.TwoPi;
+						_attackAngle -= MathHelper.TwoPi;
 					}
 					else
 					{
-						_heroROT -= MathHelper.TwoPi;
+						_victimROT -= MathHelper.TwoPi;
 					}
 				}
 
@@ -70,8 +70,8 @@ namespace Hypotenuse
 				// taken.
 				if
 				(
-					_atReturn > _heroROT - (Math.PI / 2.0f) &&
-					_atReturn < _heroROT + (Math.PI / 2.0f)
+					_attackAngle > _victimROT - (Math.PI / 2.0f) &&
+					_attackAngle < _victimROT + (Math.PI / 2.0f)
 				)
 				{
 					// rand.Next(3) returns 0..2, so types 4, 3 and 5 each come up one time in
@@ -235,7 +235,7 @@ namespace Hypotenuse
 					reusingV3.Z = hero.POS.Z;
 					reusingV3.X -= this.Enemies[enemyIdx].POS.X;
 					reusingV3.Z -= this.Enemies[enemyIdx].POS.Z;
-					_heroROT = hero.ROT;
+					_victimROT = hero.ROT;
 				}
 				else if (!isHero)
 				{
@@ -243,24 +243,24 @@ namespace Hypotenuse
 					reusingV3.Z = this.Enemies[enemyIdx].POS.Z;
 					reusingV3.X -= hero.POS.X;
 					reusingV3.Z -= hero.POS.Z;
-					_heroROT = this.Enemies[enemyIdx].ROT;
+					_victimROT = this.Enemies[enemyIdx].ROT;
 				}
 
-				_atReturn = (float)Math.Atan2(reusingV3.X, reusingV3.Z);
+				_attackAngle = (float)Math.Atan2(reusingV3.X, reusingV3.Z);
 
 				//
 				// check it diff
 				//
 
-				if (MathHelper.Distance(_atReturn, _heroROT) > MathHelper.Pi)
+				if (MathHelper.Distance(_attackAngle, _victimROT) > MathHelper.Pi)
 				{
-					if (_atReturn > _heroROT)
+					if (_attackAngle > _victimROT)
 					{
-						_atReturn -= MathHelper.TwoPi;
+						_attackAngle -= MathHelper.TwoPi;
 					}
 					else
 					{
-						_heroROT -= MathHelper.TwoPi;
+						_victimROT -= MathHelper.TwoPi;
 					}
 				}
 
@@ -269,8 +269,8 @@ namespace Hypotenuse
 				// position.
 				if
 				(
-					_atReturn > _heroROT - (Math.PI / 2.0f) &&
-					_atReturn < _heroROT + (Math.PI / 2.0f)
+					_attackAngle > _victimROT - (Math.PI / 2.0f) &&
+					_attackAngle < _victimROT + (Math.PI / 2.0f)
 				)
 				{
 					//they are attacking the hero from behind
@@ -497,12 +497,12 @@ namespace Hypotenuse
 		bool calc_isAttackFromBehind(ref Vector3 attackerPOS, ref Vector3 defenderPOS, ref float defenderROT)
 		{
 			bool _atReturn;
-			float _atHeroROT;
-			float _angleToReturn;
+			float _defenderROT;
+			float _angleToAttacker;
 
 			_atReturn = false;
-			_atHeroROT = 0.0f;
-			_angleToReturn = 0.0f;
+			_defenderROT = 0.0f;
+			_angleToAttacker = 0.0f;
 
 			// This uses the shared reusingV3 field, so it overwrites any value a caller was
 			// holding in it. Only X and Z are set, so height plays no part.
@@ -511,20 +511,20 @@ namespace Hypotenuse
 			reusingV3.X -= defenderPOS.X;
 			reusingV3.Z -= defenderPOS.Z;
 			//
-			_atHeroROT = defenderROT;
-			_angleToReturn = (float)Math.Atan2(reusingV3.X, reusingV3.Z);
+			_defenderROT = defenderROT;
+			_angleToAttacker = (float)Math.Atan2(reusingV3.X, reusingV3.Z);
 
 			// This is the same one-off unwrap as in calc_deathType. Angles less than a half turn
 			// apart are compared as they are.
-			if (MathHelper.Distance(_angleToReturn, _atHeroROT) > MathHelper.Pi)
+			if (MathHelper.Distance(_angleToAttacker, _defenderROT) > MathHelper.Pi)
 			{
-				if (_angleToReturn > _atHeroROT)
+				if (_angleToAttacker > _defenderROT)
 				{
-					_angleToReturn -= MathHelper.TwoPi;
+					_angleToAttacker -= MathHelper.TwoPi;
 				}
 				else
 				{
-					_atHeroROT -= MathHelper.TwoPi;
+					_defenderROT -= MathHelper.TwoPi;
 				}
 			}
 
@@ -535,8 +535,8 @@ namespace Hypotenuse
 
 			if
 			(
-				_angleToReturn > _atHeroROT - (Math.PI / 4.0f) &&
-				_angleToReturn < _atHeroROT + (Math.PI / 4.0f)
+				_angleToAttacker > _defenderROT - (Math.PI / 4.0f) &&
+				_angleToAttacker < _defenderROT + (Math.PI / 4.0f)
 			)
 			{
 				_atReturn = true; //was a back attack
