@@ -544,7 +544,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game {
 	/// random and the value is passed to Enemy 100 units above the hero's height.
 	/// </summary>
 	private void create_enemy(int enemyType) {
-		const float initialForceZ = 16000.0f;
+		const float spawnRadius = 16000.0f;
 
 		float rotV1 = hero.spawnRangeCenter.X;
 		float rotV2 = hero.spawnRangeCenter.Y;
@@ -617,13 +617,13 @@ public partial class Game1 : Microsoft.Xna.Framework.Game {
 
 		// The radius of 16000 is beyond the 11000 disqualify border in check_gameBoundary, so
 		// enemies start outside the area the hero may occupy.
-		rotV1 *= initialForceZ;
-		rotV2 *= initialForceZ;
+		rotV1 *= spawnRadius;
+		rotV2 *= spawnRadius;
 
 		create_enemy_ofType(ref enemyType, ref rotV1, ref rotV2);
 	}
 
-	void create_enemy_ofType(ref int enemyType, ref float velX, ref float velZ) {
+	void create_enemy_ofType(ref int enemyType, ref float spawnX, ref float spawnZ) {
 		// skinningData is a shared field that load_setupAnimationPlayer reads. It has to be set to
 		// the idle clip before thisNewAP is built.
 		skinningData = (SkinnedModelXbox.SkinningData)Content.Load<Model>("Models/Characters/Animations/ap_char_idle").Tag;
@@ -631,7 +631,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game {
 
 		load_setupAnimationPlayer(ref thisNewAP, true);
 		// The same thisNewAP field is passed to every new enemy.
-		Enemies.Add(new Enemy(enemyType, new Microsoft.Xna.Framework.Vector3(velX, hero.POS.Y + 100.0f, velZ), thisNewAP, ref rand));
+		Enemies.Add(new Enemy(enemyType, new Microsoft.Xna.Framework.Vector3(spawnX, hero.POS.Y + 100.0f, spawnZ), thisNewAP, ref rand));
 	}
 
 
