@@ -434,7 +434,7 @@ namespace Hypotenuse
         void update_audio()
         {
             audioEngine.Update();
-            if (GameState == 2)
+            if (GameState == GameState_ingame)
             {
                 if (hero.needToPlayAudioFootstepCue)
                 {
@@ -489,7 +489,7 @@ namespace Hypotenuse
         }
         void update_loading()
         {
-            GameState = 1;
+            GameState = GameState_welcome;
         }
         void update_welcome()
         {

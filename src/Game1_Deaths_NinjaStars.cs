@@ -814,10 +814,10 @@ namespace Hypotenuse
 					//     just so when it inevitable dies it wont be dead...
 					if
 					(
-						this.hero.Action == 3 ||
-						this.hero.Action == 4 ||
-						Enemies[this.enemyLockedOnIdx].Action == 3 ||
-						Enemies[this.enemyLockedOnIdx].Action == 4
+						this.hero.Action == CommonVars.Action_jump_fromRun_inAirUp ||
+						this.hero.Action == CommonVars.Action_jump_fromRun_inAirDown ||
+						Enemies[this.enemyLockedOnIdx].Action == CommonVars.Action_jump_fromRun_inAirUp ||
+						Enemies[this.enemyLockedOnIdx].Action == CommonVars.Action_jump_fromRun_inAirDown
 					)
 					{
 						float _predictY;
