@@ -986,11 +986,11 @@ namespace Hypotenuse
 								// The fall speeds up by 20% each frame and is capped at 9.342
 								// units per frame. If fallingRate starts at zero, the star never
 								// drops.
-								this.NinjaStars[a].fallingRate = this.NinjaStars[a].fallingRate * 1.2f;
+								this.NinjaStars[a].fallingRate = this.NinjaStars[a].fallingRate * CommonVars.gravityIncreasingRate;
 
-								if (this.NinjaStars[a].fallingRate > 9.342f)
+								if (this.NinjaStars[a].fallingRate > CommonVars.gravityForce)
 								{
-									this.NinjaStars[a].fallingRate = 9.342f;
+									this.NinjaStars[a].fallingRate = CommonVars.gravityForce;
 								}
 
 								this.world.CollisionDetect_PositionToPlatformGround(ref this.NinjaStars[a].POS, 10.0f, 20.0f);

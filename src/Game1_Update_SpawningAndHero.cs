@@ -816,7 +816,7 @@ public partial class Game1 : Microsoft.Xna.Framework.Game {
 
 	private void update_ingame_hero_collisionGround() {
 		hero.Implement_gravity();
-		world.CollisionDetect_PositionToPlatformGround(ref hero.POS_possible, 67.3483f, 87.9046f);
+		world.CollisionDetect_PositionToPlatformGround(ref hero.POS_possible, CommonVars.hero_stat_jumpClearedHeight, CommonVars.hero_stat_ledgeGrabHeight);
 		// hero.Implement_gravity() moves POS_possible first, so the ground test uses the
 		// post-gravity position.
 		hero.Check_platformGround(ref world.platformReturn); // must do AFTER hero.Implement_gravity();
