@@ -807,7 +807,7 @@ namespace Hypotenuse
 					float rotToEnemy = (float)Math.Atan2(_atX, _atZ);
 
 					// Stars start 70 units above the character's feet.
-					this.NinjaStars.Add(new NinjaStar(new Vector3(hero.POS.X, hero.POS.Y + 70.0f, hero.POS.Z), ref rotToEnemy));
+					this.NinjaStars.Add(new NinjaStar(new Vector3(hero.POS.X, hero.POS.Y + CommonVars.ninjaStar_height, hero.POS.Z), ref rotToEnemy));
 
 
 					// [-] we also have to predict where this bastard is going to move into!!!
@@ -846,14 +846,14 @@ namespace Hypotenuse
 							NinjaStars[NinjaStars.Count - 1].speed = NinjaStars[NinjaStars.Count - 1].speed * -1;
 							NinjaStars[NinjaStars.Count - 1].hasBeenBlocked = true;
 
-							NinjaStars[NinjaStars.Count - 1].bounceUpToY = this.hero.POS.Y + 70.0f + 600.0f; //i forget where the matched height is, just give a ballpark for this!!! was 1200
+							NinjaStars[NinjaStars.Count - 1].bounceUpToY = this.hero.POS.Y + CommonVars.ninjaStar_height + 600.0f; //i forget where the matched height is, just give a ballpark for this!!! was 1200
 						}
 					}
 
 				}
 				else
 				{
-					this.NinjaStars.Add(new NinjaStar(new Vector3(hero.POS.X, hero.POS.Y + 70.0f, hero.POS.Z), ref hero.ROT));
+					this.NinjaStars.Add(new NinjaStar(new Vector3(hero.POS.X, hero.POS.Y + CommonVars.ninjaStar_height, hero.POS.Z), ref hero.ROT));
 				}
 			}
 

@@ -64,7 +64,7 @@ namespace Hypotenuse
                         float rotToHero = (float)Math.Atan2(dst_x, dst_z);
                         // The star spawns 70 units above the enemy's feet, which is the same
                         // offset used for bounceUpToY below.
-                        NinjaStars.Add(new NinjaStar(new Vector3(Enemies[i].POS.X, Enemies[i].POS.Y + 70, Enemies[i].POS.Z), ref rotToHero));
+                        NinjaStars.Add(new NinjaStar(new Vector3(Enemies[i].POS.X, Enemies[i].POS.Y + CommonVars.ninjaStar_height, Enemies[i].POS.Z), ref rotToHero));
 
                         // A vertical speed is given only when the hero or this enemy is airborne.
                         // Otherwise the star flies level.
@@ -95,7 +95,7 @@ namespace Hypotenuse
                                 // up to 670 above the enemy's feet instead of chasing the hero.
                                 NinjaStars[NinjaStars.Count - 1].speed = NinjaStars[NinjaStars.Count - 1].speed * -1;
                                 NinjaStars[NinjaStars.Count - 1].hasBeenBlocked = true;
-                                NinjaStars[NinjaStars.Count - 1].bounceUpToY = Enemies[i].POS.Y + 70 + 600;
+                                NinjaStars[NinjaStars.Count - 1].bounceUpToY = Enemies[i].POS.Y + CommonVars.ninjaStar_height + 600;
                             }
                         }
                     }
