@@ -39,26 +39,26 @@ namespace Hypotenuse
             }
             else
             {
-                float num = cameraPOS.X;
-                float num2 = cameraPOS.Z;
-                num -= infoManPOS.X;
-                num2 -= infoManPOS.Z;
+                float toCameraX = cameraPOS.X;
+                float toCameraZ = cameraPOS.Z;
+                toCameraX -= infoManPOS.X;
+                toCameraZ -= infoManPOS.Z;
                 // Angle from the old man to the camera on the ground plane, in radians from -PI to
                 // PI, measured from +Z toward +X.
-                float num3 = (float) Math.Atan2((double) num, (double) num2);
-                num = cameraPOS.X;
-                num2 = cameraPOS.Z;
-                num -= hero.POS.X;
-                num2 -= hero.POS.Z;
+                float oldManBearing = (float) Math.Atan2(toCameraX, toCameraZ);
+                toCameraX = cameraPOS.X;
+                toCameraZ = cameraPOS.Z;
+                toCameraX -= hero.POS.X;
+                toCameraZ -= hero.POS.Z;
                 // Same bearing for the hero. The old man counts as on the camera's side when his
                 // bearing lies within 90 degrees of the hero's, so the rule holds while the hero
                 // stands near him even if the projection put him past the far plane.
-                float num4 = (float) Math.Atan2((double) num, (double) num2);
+                float heroBearing = (float) Math.Atan2(toCameraX, toCameraZ);
                 // Both bearings lie in -PI to PI, so a raw difference can be off by a full turn.
-                // This test covers the case with no wrap, and the two tests below retry with num3
-                // shifted by +2PI and -2PI. For example, num3 = 3.0 and num4 = -3.0 are about 0.28
+                // This test covers the case with no wrap, and the two tests below retry with oldManBearing
+                // shifted by +2PI and -2PI. For example, oldManBearing = 3.0 and heroBearing = -3.0 are about 0.28
                 // rad apart but fail here; 3.0 - 2PI = -3.28 then passes.
-                if ((num3 > (num4 - (Math.PI / 2.0))) && (num3 < (num4 + (Math.PI / 2.0))))
+                if ((oldManBearing > (heroBearing - (Math.PI / 2.0))) && (oldManBearing < (heroBearing + (Math.PI / 2.0))))
                 {
                     if (!gameStarted || PauseState_isPaused)
                     {
@@ -74,15 +74,15 @@ namespace Hypotenuse
                 }
                 else
                 {
-                    // The shifted angle is only for the comparison. num3 itself is kept so the
+                    // The shifted angle is only for the comparison. oldManBearing itself is kept so the
                     // -2PI retry below still starts from the original bearing.
-                    float num5 = (float) (num3 + (Math.PI * 2.0));
+                    float shiftedBearing = (float) (oldManBearing + (Math.PI * 2.0));
                     // Set once a shifted angle passes, so the -2PI retry runs only when +2PI
                     // failed and the panels are drawn at most once per call.
-                    bool flag = false;
-                    if ((num5 > (num4 - (Math.PI / 2.0))) && (num5 < (num4 + (Math.PI / 2.0))))
+                    bool shiftedInRange = false;
+                    if ((shiftedBearing > (heroBearing - (Math.PI / 2.0))) && (shiftedBearing < (heroBearing + (Math.PI / 2.0))))
                     {
-                        flag = true;
+                        shiftedInRange = true;
                         if (!gameStarted || PauseState_isPaused)
                         {
                             draw_ingame_displays_oldMan_talking();
@@ -95,12 +95,12 @@ namespace Hypotenuse
                             draw_ingame_displays_oldMan_scrolls();
                         }
                     }
-                    if (!flag)
+                    if (!shiftedInRange)
                     {
-                        num5 = (float) (num3 - (Math.PI * 2.0));
-                        if ((num5 > (num4 - (Math.PI / 2.0))) && (num5 < (num4 + (Math.PI / 2.0))))
+                        shiftedBearing = (float) (oldManBearing - (Math.PI * 2.0));
+                        if ((shiftedBearing > (heroBearing - (Math.PI / 2.0))) && (shiftedBearing < (heroBearing + (Math.PI / 2.0))))
                         {
-                            flag = true;
+                            shiftedInRange = true;
                             if (!gameStarted || PauseState_isPaused)
                             {
                                 draw_ingame_displays_oldMan_talking();
@@ -129,13 +129,13 @@ namespace Hypotenuse
             dataNumbersOffset.Y = -96f;
             // ToString on an int is never empty, so the length check below always passes. A
             // negative count yields a leading '-', which matches no case and leaves a 20 px gap.
-            string str = killsCount.ToString();
-            if (str.Length > 0)
+            string digits = killsCount.ToString();
+            if (digits.Length > 0)
             {
-                for (int i = 0; i < str.Length; i++)
+                for (int i = 0; i < digits.Length; i++)
                 {
                     dataNumbersOffset.X = 36f + (20f * i);
-                    switch (str[i])
+                    switch (digits[i])
                     {
                         case '0':
                             spriteBatch.Draw(t_numbers[0], new Vector2(((screenPOS.X - windowOffset.X) + dataNumbersOffset.X), ((screenPOS.Y - windowOffset.Y) + dataNumbersOffset.Y)), Color.White);
@@ -189,15 +189,15 @@ namespace Hypotenuse
         {
             dataNumbersOffset.X = 0f;
             dataNumbersOffset.Y = -96f;
-            string str = ninjaStarsCount.ToString();
-            if (str.Length > 0)
+            string digits = ninjaStarsCount.ToString();
+            if (digits.Length > 0)
             {
-                for (int i = str.Length - 1; i >= 0; i--)
+                for (int i = digits.Length - 1; i >= 0; i--)
                 {
                     // For example, with "42", i=1 gives 263-20=243 for '2', and i=0 gives
                     // 263-40=223 for '4'. Longer numbers grow leftward by 20 px per digit.
-                    dataNumbersOffset.X = 263f - (20f * (str.Length - i));
-                    switch (str[i])
+                    dataNumbersOffset.X = 263f - (20f * (digits.Length - i));
+                    switch (digits[i])
                     {
                         case '0':
                             spriteBatch.Draw(t_numbers[0], new Vector2(((screenPOS.X - windowOffset.X) + dataNumbersOffset.X), ((screenPOS.Y - windowOffset.Y) + dataNumbersOffset.Y)), Color.White);
@@ -251,13 +251,13 @@ namespace Hypotenuse
         {
             dataNumbersOffset.X = 0f;
             dataNumbersOffset.Y = -96f;
-            string str = scrollsCount.ToString();
-            if (str.Length > 0)
+            string digits = scrollsCount.ToString();
+            if (digits.Length > 0)
             {
-                for (int i = str.Length - 1; i >= 0; i--)
+                for (int i = digits.Length - 1; i >= 0; i--)
                 {
-                    dataNumbersOffset.X = 176f - (20f * (str.Length - i));
-                    switch (str[i])
+                    dataNumbersOffset.X = 176f - (20f * (digits.Length - i));
+                    switch (digits[i])
                     {
                         case '0':
                             spriteBatch.Draw(t_numbers[0], new Vector2(((screenPOS.X - windowOffset.X) + dataNumbersOffset.X), ((screenPOS.Y - windowOffset.Y) + dataNumbersOffset.Y)), Color.White);
@@ -317,7 +317,7 @@ namespace Hypotenuse
                     // Reprojection repeats the caller's result, since the matrices and infoManPOS
                     // do not change between the two calls.
                     screenPOS = graphics.GraphicsDevice.Viewport.Project(infoManPOS, projectionMatrix, cameraRenderMatrix, Matrix.Identity);
-                    spriteBatch.Draw(t_oldManTalking[2], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? ((float) 0) : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
+                    spriteBatch.Draw(t_oldManTalking[2], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? 0f : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
                 }
                 else if (talkingIdx_oldMan == 3)
                 {
@@ -325,38 +325,38 @@ namespace Hypotenuse
                     if (hero.Action == 0)
                     {
                         screenPOS = graphics.GraphicsDevice.Viewport.Project(infoManPOS, projectionMatrix, cameraRenderMatrix, Matrix.Identity);
-                        spriteBatch.Draw(t_oldManTalking[3], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? ((float) 0) : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
+                        spriteBatch.Draw(t_oldManTalking[3], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? 0f : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
                     }
                 }
                 else if (talkingIdx_oldMan == 4)
                 {
                     screenPOS = graphics.GraphicsDevice.Viewport.Project(infoManPOS, projectionMatrix, cameraRenderMatrix, Matrix.Identity);
-                    spriteBatch.Draw(t_oldManTalking[4], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? ((float) 0) : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
+                    spriteBatch.Draw(t_oldManTalking[4], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? 0f : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
                 }
                 else if (talkingIdx_oldMan == 5)
                 {
                     screenPOS = graphics.GraphicsDevice.Viewport.Project(infoManPOS, projectionMatrix, cameraRenderMatrix, Matrix.Identity);
-                    spriteBatch.Draw(t_oldManTalking[5], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? ((float) 0) : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
+                    spriteBatch.Draw(t_oldManTalking[5], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? 0f : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
                 }
                 else if (talkingIdx_oldMan == 6)
                 {
                     screenPOS = graphics.GraphicsDevice.Viewport.Project(infoManPOS, projectionMatrix, cameraRenderMatrix, Matrix.Identity);
-                    spriteBatch.Draw(t_oldManTalking[6], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? ((float) 0) : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
+                    spriteBatch.Draw(t_oldManTalking[6], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? 0f : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
                 }
                 else if (talkingIdx_oldMan == 7)
                 {
                     screenPOS = graphics.GraphicsDevice.Viewport.Project(infoManPOS, projectionMatrix, cameraRenderMatrix, Matrix.Identity);
-                    spriteBatch.Draw(t_oldManTalking[7], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? ((float) 0) : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
+                    spriteBatch.Draw(t_oldManTalking[7], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? 0f : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
                 }
                 else if (talkingIdx_oldMan == 8)
                 {
                     screenPOS = graphics.GraphicsDevice.Viewport.Project(infoManPOS, projectionMatrix, cameraRenderMatrix, Matrix.Identity);
-                    spriteBatch.Draw(t_oldManTalking[8], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? ((float) 0) : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
+                    spriteBatch.Draw(t_oldManTalking[8], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? 0f : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
                 }
                 else if (talkingIdx_oldMan == 9)
                 {
                     screenPOS = graphics.GraphicsDevice.Viewport.Project(infoManPOS, projectionMatrix, cameraRenderMatrix, Matrix.Identity);
-                    spriteBatch.Draw(t_oldManTalking[9], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? ((float) 0) : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
+                    spriteBatch.Draw(t_oldManTalking[9], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? 0f : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
                 }
                 else if (talkingIdx_oldMan == 10)
                 {
@@ -370,58 +370,58 @@ namespace Hypotenuse
                     }
                     else
                     {
-                        spriteBatch.Draw(t_oldManTalking[10], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? ((float) 0) : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
+                        spriteBatch.Draw(t_oldManTalking[10], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? 0f : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
                     }
                 }
                 else if (talkingIdx_oldMan == 11)
                 {
                     screenPOS = graphics.GraphicsDevice.Viewport.Project(infoManPOS, projectionMatrix, cameraRenderMatrix, Matrix.Identity);
-                    spriteBatch.Draw(t_oldManTalking[11], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? ((float) 0) : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
+                    spriteBatch.Draw(t_oldManTalking[11], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? 0f : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
                 }
                 else if (talkingIdx_oldMan == 12)
                 {
                     screenPOS = graphics.GraphicsDevice.Viewport.Project(infoManPOS, projectionMatrix, cameraRenderMatrix, Matrix.Identity);
-                    spriteBatch.Draw(t_oldManTalking[12], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? ((float) 0) : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
+                    spriteBatch.Draw(t_oldManTalking[12], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? 0f : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
                 }
                 else if (talkingIdx_oldMan == 13)
                 {
                     screenPOS = graphics.GraphicsDevice.Viewport.Project(infoManPOS, projectionMatrix, cameraRenderMatrix, Matrix.Identity);
-                    spriteBatch.Draw(t_oldManTalking[13], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? ((float) 0) : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
+                    spriteBatch.Draw(t_oldManTalking[13], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? 0f : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
                 }
                 else if (talkingIdx_oldMan == 14)
                 {
                     screenPOS = graphics.GraphicsDevice.Viewport.Project(infoManPOS, projectionMatrix, cameraRenderMatrix, Matrix.Identity);
-                    spriteBatch.Draw(t_oldManTalking[14], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? ((float) 0) : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
+                    spriteBatch.Draw(t_oldManTalking[14], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? 0f : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
                 }
                 else if (talkingIdx_oldMan == 15)
                 {
                     screenPOS = graphics.GraphicsDevice.Viewport.Project(infoManPOS, projectionMatrix, cameraRenderMatrix, Matrix.Identity);
-                    spriteBatch.Draw(t_oldManTalking[15], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? ((float) 0) : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
+                    spriteBatch.Draw(t_oldManTalking[15], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? 0f : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
                 }
                 else if (talkingIdx_oldMan == 16)
                 {
                     screenPOS = graphics.GraphicsDevice.Viewport.Project(infoManPOS, projectionMatrix, cameraRenderMatrix, Matrix.Identity);
-                    spriteBatch.Draw(t_oldManTalking[16], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? ((float) 0) : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
+                    spriteBatch.Draw(t_oldManTalking[16], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? 0f : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
                 }
                 else if (talkingIdx_oldMan == 17)
                 {
                     screenPOS = graphics.GraphicsDevice.Viewport.Project(infoManPOS, projectionMatrix, cameraRenderMatrix, Matrix.Identity);
-                    spriteBatch.Draw(t_oldManTalking[17], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? ((float) 0) : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
+                    spriteBatch.Draw(t_oldManTalking[17], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? 0f : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
                 }
                 else if (talkingIdx_oldMan == 18)
                 {
                     screenPOS = graphics.GraphicsDevice.Viewport.Project(infoManPOS, projectionMatrix, cameraRenderMatrix, Matrix.Identity);
-                    spriteBatch.Draw(t_oldManTalking[18], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? ((float) 0) : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
+                    spriteBatch.Draw(t_oldManTalking[18], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? 0f : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
                 }
                 else if (talkingIdx_oldMan == 19)
                 {
                     screenPOS = graphics.GraphicsDevice.Viewport.Project(infoManPOS, projectionMatrix, cameraRenderMatrix, Matrix.Identity);
-                    spriteBatch.Draw(t_oldManTalking[19], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? ((float) 0) : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
+                    spriteBatch.Draw(t_oldManTalking[19], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? 0f : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
                 }
                 else if (talkingIdx_oldMan == 20)
                 {
                     screenPOS = graphics.GraphicsDevice.Viewport.Project(infoManPOS, projectionMatrix, cameraRenderMatrix, Matrix.Identity);
-                    spriteBatch.Draw(t_oldManTalking[20], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? ((float) 0) : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
+                    spriteBatch.Draw(t_oldManTalking[20], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? 0f : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);
                 }
             }
         }
