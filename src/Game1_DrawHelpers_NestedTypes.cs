@@ -97,8 +97,8 @@ namespace Hypotenuse
                 ROT = thisROT;
 
                 float dist = 100f;
-                POS.X += dist * -(float)System.Math.Sin((double)ROT);
-                POS.Z += dist * -(float)System.Math.Cos((double)ROT);
+                POS.X += dist * -(float)System.Math.Sin(ROT);
+                POS.Z += dist * -(float)System.Math.Cos(ROT);
             }
         }
 

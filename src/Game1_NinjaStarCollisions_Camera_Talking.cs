@@ -572,7 +572,7 @@ namespace Hypotenuse
                 float tarAngle = 0.7414607f;
                 // MathHelper.Distance is an absolute difference, so the sign of the turn comes
                 // from comparing the two angles.
-                var d = (float)Microsoft.Xna.Framework.MathHelper.Distance(cameraROT, tarAngle);
+                var d = Microsoft.Xna.Framework.MathHelper.Distance(cameraROT, tarAngle);
                 // Each frame closes 9.7% of the remaining gap. For example, a gap of 1.0 shrinks
                 // by 0.097 to 0.903.
                 cameraROT += (cameraROT < tarAngle ? d : -d) * 0.097f;
@@ -593,7 +593,7 @@ namespace Hypotenuse
                 // Atan2(x, z) gives the heading from the hero to infoManPOS. It matches the
                 // sin/cos use of cameraROT below, where X uses sin and Z uses cos.
                 var tarAngle = (float)System.Math.Atan2(xComp, zComp);
-                var d = (float)Microsoft.Xna.Framework.MathHelper.Distance(cameraROT, tarAngle);
+                var d = Microsoft.Xna.Framework.MathHelper.Distance(cameraROT, tarAngle);
 
                 // The distance is unsigned, so the sign of the turn comes from comparing the two
                 // angles.
@@ -610,12 +610,12 @@ namespace Hypotenuse
                 var tarUp = 0.7755565f;
                 if (cameraROT_up < tarUp)
                 {
-                    var e = (float)Microsoft.Xna.Framework.MathHelper.Distance(cameraROT_up, 0.7755565f);
+                    var e = Microsoft.Xna.Framework.MathHelper.Distance(cameraROT_up, 0.7755565f);
                     cameraROT_up += e * 0.097f;
                 }
                 else if (cameraROT_up > tarUp)
                 {
-                    var e = (float)Microsoft.Xna.Framework.MathHelper.Distance(cameraROT_up, 0.7755565f);
+                    var e = Microsoft.Xna.Framework.MathHelper.Distance(cameraROT_up, 0.7755565f);
                     cameraROT_up -= e * 0.097f;
                 }
 

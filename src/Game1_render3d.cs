@@ -394,7 +394,7 @@ namespace Hypotenuse
                     // volume of 0 draws none.
                     for (j = 0; j < optionVolumeEffects; j += 0.05f)
                     {
-                        spriteBatch.Draw(t_menu_volTick, new Vector2((screenPOS.X - windowOffset.X - 640) + 476 + (float)(20f * (j * 10)), 229), Color.White);
+                        spriteBatch.Draw(t_menu_volTick, new Vector2((screenPOS.X - windowOffset.X - 640) + 476 + (20f * (j * 10)), 229), Color.White);
                     }//effects
 
                     spriteBatch.Draw(t_menu_volBG, new Vector2((screenPOS.X - windowOffset.X - 640) + 456, 266), Color.White);
@@ -402,7 +402,7 @@ namespace Hypotenuse
                     // loop variable.
                     for (k = 0; k < optionVolumeAmbient; k += 0.05f)
                     {
-                        spriteBatch.Draw(t_menu_volTick, new Vector2((screenPOS.X - windowOffset.X - 640) + 476 + (float)(20f * (k * 10)), 266), Color.White);
+                        spriteBatch.Draw(t_menu_volTick, new Vector2((screenPOS.X - windowOffset.X - 640) + 476 + (20f * (k * 10)), 266), Color.White);
                     }//ambient
                     // On/off markers for gore, vibration and screen effects sit 550 right of the
                     // bubble's edge, at rows 339, 375 and 411.
@@ -436,13 +436,13 @@ namespace Hypotenuse
                     // 200 * l.
                     for (l = 0; l < optionVolumeEffects; l += 0.05f)
                     {
-                        spriteBatch.Draw(t_menu_volTick, new Vector2((screenPOS.X - windowOffset.X - 640) + 476 + (float)(20f * (l * 10)), (screenPOS.Y - windowOffset.Y - 527) + 229), Color.White);
+                        spriteBatch.Draw(t_menu_volTick, new Vector2((screenPOS.X - windowOffset.X - 640) + 476 + (20f * (l * 10)), (screenPOS.Y - windowOffset.Y - 527) + 229), Color.White);
                     }//effects
 
                     spriteBatch.Draw(t_menu_volBG, new Vector2((screenPOS.X - windowOffset.X - 640) + 456, (screenPOS.Y - windowOffset.Y - 527) + 266), Color.White);
                     for (i = 0; i < optionVolumeAmbient; i += 0.05f)
                     {
-                        spriteBatch.Draw(t_menu_volTick, new Vector2((screenPOS.X - windowOffset.X - 640) + 476 + (float)(20f * (i * 10)), (screenPOS.Y - windowOffset.Y - 527) + 266), Color.White);
+                        spriteBatch.Draw(t_menu_volTick, new Vector2((screenPOS.X - windowOffset.X - 640) + 476 + (20f * (i * 10)), (screenPOS.Y - windowOffset.Y - 527) + 266), Color.White);
                     }//ambient
                     if (optionBool_gore)
                     { spriteBatch.Draw(t_menu_on, new Vector2((screenPOS.X - windowOffset.X - 640) + 550, (screenPOS.Y - windowOffset.Y - 527) + 339), Color.White); }
