@@ -580,7 +580,7 @@ namespace Hypotenuse
                 // and the film mode returns to 0.
                 if (d < 0.001f)
                 {
-                    cameraROT = 0.7414607f;
+                    cameraROT = tarAngle;
                     filmCameraIdx = 0;
                 }
             }
@@ -610,12 +610,12 @@ namespace Hypotenuse
                 var tarUp = 0.7755565f;
                 if (cameraROT_up < tarUp)
                 {
-                    var e = Microsoft.Xna.Framework.MathHelper.Distance(cameraROT_up, 0.7755565f);
+                    var e = Microsoft.Xna.Framework.MathHelper.Distance(cameraROT_up, tarUp);
                     cameraROT_up += e * 0.097f;
                 }
                 else if (cameraROT_up > tarUp)
                 {
-                    var e = Microsoft.Xna.Framework.MathHelper.Distance(cameraROT_up, 0.7755565f);
+                    var e = Microsoft.Xna.Framework.MathHelper.Distance(cameraROT_up, tarUp);
                     cameraROT_up -= e * 0.097f;
                 }
 
@@ -644,8 +644,8 @@ namespace Hypotenuse
             }
 
             // cam rotations
-            cameraROT_up = cameraROT_up >= 1.570796326794897 ? (float)1.570796326794897 : cameraROT_up;
-            cameraROT_up = cameraROT_up <= -1.570796326794897 ? (float)-1.570796326794897 : cameraROT_up;
+            cameraROT_up = cameraROT_up >= Microsoft.Xna.Framework.MathHelper.PiOver2 ? Microsoft.Xna.Framework.MathHelper.PiOver2 : cameraROT_up;
+            cameraROT_up = cameraROT_up <= -Microsoft.Xna.Framework.MathHelper.PiOver2 ? -Microsoft.Xna.Framework.MathHelper.PiOver2 : cameraROT_up;
 
             // The look-at point is dist_heroToCamera ahead of the hero along cameraROT. It is
             // raised by sin(pitch) × that distance plus cameraLookAtHeight.
@@ -666,13 +666,13 @@ namespace Hypotenuse
             cameraRenderMatrix = Microsoft.Xna.Framework.Matrix.CreateLookAt(cameraPOS, cameraLookAtPOS, Microsoft.Xna.Framework.Vector3.Up);
 
             // camera angle forever fix
-            if (cameraROT > 6.2831855f)
+            if (cameraROT > Microsoft.Xna.Framework.MathHelper.TwoPi)
             {
-                cameraROT -= 6.2831855f;
+                cameraROT -= Microsoft.Xna.Framework.MathHelper.TwoPi;
             }
-            else if (cameraROT < -6.2831855f)
+            else if (cameraROT < -Microsoft.Xna.Framework.MathHelper.TwoPi)
             {
-                cameraROT += 6.2831855f;
+                cameraROT += Microsoft.Xna.Framework.MathHelper.TwoPi;
             }
         }
 
