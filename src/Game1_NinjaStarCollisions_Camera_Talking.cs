@@ -572,13 +572,13 @@ namespace Hypotenuse
                 float tarAngle = 0.7414607f;
                 // MathHelper.Distance is an absolute difference, so the sign of the turn comes
                 // from comparing the two angles.
-                var d = Microsoft.Xna.Framework.MathHelper.Distance(cameraROT, tarAngle);
+                var yawGap = Microsoft.Xna.Framework.MathHelper.Distance(cameraROT, tarAngle);
                 // Each frame closes 9.7% of the remaining gap. For example, a gap of 1.0 shrinks
                 // by 0.097 to 0.903.
-                cameraROT += (cameraROT < tarAngle ? d : -d) * 0.097f;
+                cameraROT += (cameraROT < tarAngle ? yawGap : -yawGap) * 0.097f;
                 // The move ends once the gap is under 0.001. The angle then snaps to the target
                 // and the film mode returns to 0.
-                if (d < 0.001f)
+                if (yawGap < 0.001f)
                 {
                     cameraROT = tarAngle;
                     filmCameraIdx = 0;
@@ -593,36 +593,36 @@ namespace Hypotenuse
                 // Atan2(x, z) gives the heading from the hero to infoManPOS. It matches the
                 // sin/cos use of cameraROT below, where X uses sin and Z uses cos.
                 var tarAngle = (float)System.Math.Atan2(xComp, zComp);
-                var d = Microsoft.Xna.Framework.MathHelper.Distance(cameraROT, tarAngle);
+                var yawGap = Microsoft.Xna.Framework.MathHelper.Distance(cameraROT, tarAngle);
 
                 // The distance is unsigned, so the sign of the turn comes from comparing the two
                 // angles.
                 if (cameraROT < tarAngle)
                 {
-                    cameraROT += d * 0.097f;
+                    cameraROT += yawGap * 0.097f;
                 }
                 else if (cameraROT > tarAngle)
                 {
-                    cameraROT -= d * 0.097f;
+                    cameraROT -= yawGap * 0.097f;
                 }
 
                 // vertical
                 var tarUp = 0.7755565f;
                 if (cameraROT_up < tarUp)
                 {
-                    var e = Microsoft.Xna.Framework.MathHelper.Distance(cameraROT_up, tarUp);
-                    cameraROT_up += e * 0.097f;
+                    var pitchGap = Microsoft.Xna.Framework.MathHelper.Distance(cameraROT_up, tarUp);
+                    cameraROT_up += pitchGap * 0.097f;
                 }
                 else if (cameraROT_up > tarUp)
                 {
-                    var e = Microsoft.Xna.Framework.MathHelper.Distance(cameraROT_up, tarUp);
-                    cameraROT_up -= e * 0.097f;
+                    var pitchGap = Microsoft.Xna.Framework.MathHelper.Distance(cameraROT_up, tarUp);
+                    cameraROT_up -= pitchGap * 0.097f;
                 }
 
 
                 // Only the horizontal gap decides the end of the move. The pitch is then snapped
                 // to its target even if it had not arrived.
-                if (d < 0.001f)
+                if (yawGap < 0.001f)
                 {
                     cameraROT = tarAngle;
                     cameraROT_up = tarUp;
