@@ -32,7 +32,7 @@ namespace Hypotenuse
                         // so how fast a body falls follows the frame rate. Example: Y = 20 becomes
                         // 10.658, then 1.316, then -8.026, which the clamp sets to 0, so the body
                         // lands on the third frame.
-                        DeathAnis[on_guy].POS.Y -= 9.342f;
+                        DeathAnis[on_guy].POS.Y -= CommonVars.gravityForce;
                         //got floor yet?
                         if (DeathAnis[on_guy].POS.Y < 0)
                         {

@@ -322,7 +322,7 @@ namespace Hypotenuse
                 else if (talkingIdx_oldMan == 3)
                 {
                     // Panel 3 shows only while hero.Action is 0.
-                    if (hero.Action == 0)
+                    if (hero.Action == CommonVars.Action_idle)
                     {
                         screenPOS = graphics.GraphicsDevice.Viewport.Project(infoManPOS, projectionMatrix, cameraRenderMatrix, Matrix.Identity);
                         spriteBatch.Draw(t_oldManTalking[3], new Vector2(screenPOS.X - windowOffset.X - 640f, (screenPOS.Y - windowOffset.Y) < 0f ? 0f : (screenPOS.Y - windowOffset.Y)), Color.White * 0.9f);

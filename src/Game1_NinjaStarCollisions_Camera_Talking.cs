@@ -31,7 +31,7 @@ namespace Hypotenuse
                 dist = Microsoft.Xna.Framework.Vector3.Distance(
                     new Microsoft.Xna.Framework.Vector3(
                         NinjaStars[nIdx].POS.X,
-                        NinjaStars[nIdx].POS.Y - (hasSettled ? 0 : 70),
+                        NinjaStars[nIdx].POS.Y - (hasSettled ? 0 : CommonVars.ninjaStar_height),
                         NinjaStars[nIdx].POS.Z),
                     hero.POS);
 
@@ -156,7 +156,7 @@ namespace Hypotenuse
                     dist = Microsoft.Xna.Framework.Vector3.Distance(
                         new Microsoft.Xna.Framework.Vector3(
                             NinjaStars[nIdx].POS.X,
-                            NinjaStars[nIdx].POS.Y - (hasSettled ? 0 : 70),
+                            NinjaStars[nIdx].POS.Y - (hasSettled ? 0 : CommonVars.ninjaStar_height),
                             NinjaStars[nIdx].POS.Z),
                         Enemies[eIdx].POS);
 
@@ -167,7 +167,7 @@ namespace Hypotenuse
                         // Hit
                         //
 
-                        if (Enemies[eIdx].Action == 12 && calc_isAttackFromBehind(ref NinjaStars[nIdx].POS, ref Enemies[eIdx].POS, ref Enemies[eIdx].ROT) == false)
+                        if (Enemies[eIdx].Action == CommonVars.Action_block && calc_isAttackFromBehind(ref NinjaStars[nIdx].POS, ref Enemies[eIdx].POS, ref Enemies[eIdx].ROT) == false)
                         {
                             // Block!
                             audio_play_ninjaStarBlock();
@@ -193,7 +193,7 @@ namespace Hypotenuse
                                 load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
                                 // Action 0 is idle. A quick block, held under 10 counts, returns
                                 // the enemy straight to idle.
-                                Enemies[eIdx].Action = 0; // set idle
+                                Enemies[eIdx].Action = CommonVars.Action_idle; // set idle
                                 // TryAction -1 clears any queued action, so the new animation is
                                 // not overridden at once.
                                 Enemies[eIdx].TryAction = -1;
@@ -211,7 +211,7 @@ namespace Hypotenuse
                                 load_setupAnimationPlayer(ref Enemies[eIdx].ap, false);
                                 // Action 200 is the broken-block state, used when the block was
                                 // held 10 counts or longer.
-                                Enemies[eIdx].Action = 200; // set bokenBlock
+                                Enemies[eIdx].Action = CommonVars.Action_blockBroken; // set bokenBlock
                                 Enemies[eIdx].TryAction = -1;
                             }
 
@@ -232,7 +232,7 @@ namespace Hypotenuse
 
                             //
                             // over defense count - debuff - Make ninja star speed slow down
-                            if (Enemies[eIdx].Action != 200)
+                            if (Enemies[eIdx].Action != CommonVars.Action_blockBroken)
                             {
                                 NinjaStars[nIdx].speed = 15;
                             }
@@ -383,7 +383,7 @@ namespace Hypotenuse
                                         {
                                             // If the enemy is already blocking, this roll does
                                             // nothing, and the watch is still cleared below.
-                                            if (Enemies[eIdx].Action != 12) // don't repeat block action
+                                            if (Enemies[eIdx].Action != CommonVars.Action_block) // don't repeat block action
                                             {
                                                 // The hold counter is loaded before TryAction 12 is
                                                 // set. Type 8 and type 7 hold for 50, and the
@@ -407,7 +407,7 @@ namespace Hypotenuse
                                         // evading takes three quarters of reactions.
                                         if (random == 0)
                                         {
-                                            if (Enemies[eIdx].Action != 12) // don't repeat block action
+                                            if (Enemies[eIdx].Action != CommonVars.Action_block) // don't repeat block action
                                             {
                                                 Enemies[eIdx].block_keepHoldingCounter = 50;
                                                 Enemies[eIdx].TryAction = 12; // imminent Ninja Star Block
@@ -457,7 +457,7 @@ namespace Hypotenuse
                                         }
                                         else // Block
                                         {
-                                            if (Enemies[eIdx].Action != 12) // don't repeat block action
+                                            if (Enemies[eIdx].Action != CommonVars.Action_block) // don't repeat block action
                                             {
                                                 Enemies[eIdx].block_keepHoldingCounter = 100;
                                                 Enemies[eIdx].TryAction = 12; // imminent Ninja Star Block

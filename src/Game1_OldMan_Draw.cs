@@ -39,7 +39,7 @@ namespace Hypotenuse
             {
                 // The player can only continue once the hero is in action 0. The hero is turned to
                 // face Pi once, when the camera first switches to view 1.
-                if (hero.Action == 0)
+                if (hero.Action == CommonVars.Action_idle)
                 {
                     if (filmCameraIdx == -1)
                     {
