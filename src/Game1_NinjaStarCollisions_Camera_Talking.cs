@@ -287,10 +287,10 @@ namespace Hypotenuse
                         // enemy look at and possibly set his TryAction to BLOCK.
                         //
 
-                        if (!(Enemies[eIdx].enemyType == 2 ||
-                                    Enemies[eIdx].enemyType == 1 ||
-                                    Enemies[eIdx].enemyType == 4 ||
-                                    ((Enemies[eIdx].enemyType == 5 || Enemies[eIdx].enemyType == 3) && rand.Next(2) == 0))) //50% chance of not blocking
+                        if (!(Enemies[eIdx].enemyType == CommonVars.EnemyType_Timid ||
+                                    Enemies[eIdx].enemyType == CommonVars.EnemyType_TimidNoob ||
+                                    Enemies[eIdx].enemyType == CommonVars.EnemyType_Dumb ||
+                                    ((Enemies[eIdx].enemyType == CommonVars.EnemyType_Normal || Enemies[eIdx].enemyType == CommonVars.EnemyType_TimidCrazy) && rand.Next(2) == 0))) //50% chance of not blocking
                         {
                             // enemy gets a onetime
                             //  think (we tell him to set TryAction = 2 at the right time)
@@ -339,15 +339,15 @@ namespace Hypotenuse
                     else if (NinjaStars[nIdx].hasSettled == false &&
                             nIdx != Enemies[eIdx].ninjaStar_flyingJustBlockedIdx &&
                             dist < 500 &&
-                            !(Enemies[eIdx].enemyType == 2 ||
-                                Enemies[eIdx].enemyType == 1 ||
-                                Enemies[eIdx].enemyType == 4))
+                            !(Enemies[eIdx].enemyType == CommonVars.EnemyType_Timid ||
+                                Enemies[eIdx].enemyType == CommonVars.EnemyType_TimidNoob ||
+                                Enemies[eIdx].enemyType == CommonVars.EnemyType_Dumb))
                     {
                         //
                         // enemy look at/react to flying ninja star
                         //
 
-                        if (!((Enemies[eIdx].enemyType == 5 || Enemies[eIdx].enemyType == 3) && rand.Next(2) == 0)) //50% chance of not reacting
+                        if (!((Enemies[eIdx].enemyType == CommonVars.EnemyType_Normal || Enemies[eIdx].enemyType == CommonVars.EnemyType_TimidCrazy) && rand.Next(2) == 0)) //50% chance of not reacting
                         {
                             //make him look at it
                             //see if we're different
@@ -370,7 +370,7 @@ namespace Hypotenuse
 
                                     // PINNACLE ENEMY - jump over flying ninja star, BLOCK, or jump into an attack
 
-                                    if (Enemies[eIdx].enemyType == 8)
+                                    if (Enemies[eIdx].enemyType == CommonVars.EnemyType_WhiteKnight)
                                     {
                                         // For type 8 a roll of 0 jumps (104), 1 blocks and 2 or 3
                                         // jump into an attack (101). That gives a 1-in-2 chance of
@@ -401,7 +401,7 @@ namespace Hypotenuse
                                     // FRONT LINE - counter or move
                                     //
 
-                                    else if (Enemies[eIdx].enemyType == 7)
+                                    else if (Enemies[eIdx].enemyType == CommonVars.EnemyType_BlackKnight)
                                     {
                                         // For type 7 a roll of 0 blocks and 1 to 3 evade, so
                                         // evading takes three quarters of reactions.

@@ -764,18 +764,18 @@ namespace Hypotenuse
                     // default.
                     if (enemyLockedOnIdx != -1 && enemyLockedOnIdx == i)
                     {
-                        if (Enemies[i].enemyType == 7)
+                        if (Enemies[i].enemyType == CommonVars.EnemyType_BlackKnight)
                             draw_ingame_enemies_atAction(ref i, ref m_enemy, ref t_enemyDark_lockedOnto, ref gameTime);
-                        else if (Enemies[i].enemyType == 8)
+                        else if (Enemies[i].enemyType == CommonVars.EnemyType_WhiteKnight)
                             draw_ingame_enemies_atAction(ref i, ref m_enemy, ref t_enemyLight_lockedOnto, ref gameTime);
                         else
                             draw_ingame_enemies_atAction(ref i, ref m_enemy, ref t_enemy_lockedOnto, ref gameTime);
                     }
                     else
                     {
-                        if (Enemies[i].enemyType == 7)
+                        if (Enemies[i].enemyType == CommonVars.EnemyType_BlackKnight)
                             draw_ingame_enemies_atAction(ref i, ref m_enemy, ref t_enemyDark, ref gameTime);
-                        else if (Enemies[i].enemyType == 8)
+                        else if (Enemies[i].enemyType == CommonVars.EnemyType_WhiteKnight)
                             draw_ingame_enemies_atAction(ref i, ref m_enemy, ref t_enemyLight, ref gameTime); 
                         else
                             draw_ingame_enemies_atAction(ref i, ref m_enemy, ref t_enemy, ref gameTime);
