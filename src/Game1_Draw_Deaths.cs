@@ -10,7 +10,6 @@ namespace Hypotenuse
 {
     public partial class Game1 : Microsoft.Xna.Framework.Game
     {
-        //30.
         void draw_ingame_deaths(ref GameTime gameTime)
         {
             // Advances and draws every death animation in DeathAnis for one frame. Finished,
