@@ -408,17 +408,17 @@ namespace Hypotenuse
             {
                 // State 0 is loading, state 1 is welcome and state 2 is in-game. update_loading
                 // moves straight from 0 to 1 on its first frame.
-                case 2:
+                case GameState_ingame:
                     // The controller is only read while in-game, so button and malfunction values
                     // seen by update_ingame always come from this frame.
                     controller.readFullController();
                     controller.vibrationUpdate();
                     update_ingame(ref gameTime);
                     break;
-                case 0:
+                case GameState_loading:
                     update_loading();
                     break;
-                case 1:
+                case GameState_welcome:
                     update_welcome();
                     break;
                 default:

@@ -588,17 +588,17 @@ namespace Hypotenuse
 
         protected override void Draw(GameTime gameTime)
         {
-            if (GameState == 2)
+            if (GameState == GameState_ingame)
             {
                 GraphicsDevice.Clear(Color.White);
                 draw_ingame(ref gameTime);
             }
-            else if (GameState == 0)
+            else if (GameState == GameState_loading)
             {
                 GraphicsDevice.Clear(Color.Black);
                 draw_loading();
             }
-            else if (GameState == 1)
+            else if (GameState == GameState_welcome)
             {
                 GraphicsDevice.Clear(Color.Black);
                 draw_welcome();
@@ -624,7 +624,7 @@ namespace Hypotenuse
                 fadeIn = 1f;
                 generalCounter = 0;
                 hero.Start();
-                GameState = 2;
+                GameState = GameState_ingame;
             }
             else if (fadeIn > 0.75f)
             {
